@@ -1,0 +1,52 @@
+namespace AnimationOrTween
+{
+    /// <summary>
+    /// The sign gives the play direction; 0 toggles the current one.
+    /// </summary>
+    public enum Direction
+    {
+        Reverse = -1,
+        Toggle = 0,
+        Forward = 1,
+    }
+
+    /// <summary>
+    /// The sign matches Direction, so a condition can be compared with the direction that just
+    /// finished.
+    /// </summary>
+    public enum DisableCondition
+    {
+        DisableAfterReverse = -1,
+        DoNotDisable = 0,
+        DisableAfterForward = 1,
+    }
+
+    public enum EnableCondition
+    {
+        DoNothing = 0,
+        EnableThenPlay = 1,
+        IgnoreDisabledState = 2,
+    }
+
+    /// <summary>
+    /// Input events that can start a tween; the True and False variants fire only on that state of
+    /// the event.
+    /// </summary>
+    public enum Trigger
+    {
+        OnClick = 0,
+        OnHover = 1,
+        OnPress = 2,
+        OnHoverTrue = 3,
+        OnHoverFalse = 4,
+        OnPressTrue = 5,
+        OnPressFalse = 6,
+        OnActivate = 7,
+        OnActivateTrue = 8,
+        OnActivateFalse = 9,
+        OnDoubleClick = 10,
+        OnSelect = 11,
+        OnSelectTrue = 12,
+        OnSelectFalse = 13,
+    }
+}

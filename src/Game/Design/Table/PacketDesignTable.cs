@@ -1,0 +1,20 @@
+using Game.Core.Constant;
+using Game.Core.Constant.UnicodeType;
+using Game.Core.Utility;
+using Game.Design.Row;
+
+using UnityEngine;
+
+namespace Game.Design.Table
+{
+    /// <summary>
+    /// Packet rows, with only id lookup from the base table.
+    /// </summary>
+    public class PacketDesignTable : DesignTable<PacketDesignData>
+    {
+        public PacketDesignTable()
+        {
+            this.fileName = "packet";
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Game.Core.Common;
+using Game.Core.MiddlewareCommon;
+using Game.Core.Net;
+using Game.Core.Pool;
+using Game.Design.GameProcess;
+using Game.Scene;
+using Game.Design.Row;
+using Game.Play;
+using Game.UI;
+
+namespace Game.Gamble
+{
+    /// <summary>
+    /// Takes all of its behaviour from GambleBase and adds nothing of its own.
+    /// </summary>
+    public class BRALENOGamble : GambleBase
+    {
+        #region Constructors
+
+        public BRALENOGamble()
+        {
+
+        }
+        #endregion
+    }
+}

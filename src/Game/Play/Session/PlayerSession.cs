@@ -1,0 +1,87 @@
+using System.Collections;
+using Game.Common;
+using Game.Core.Common;
+using Game.Core.Event;
+using Game.Core.TcpNet;
+using TcpNet;
+using UnityEngine;
+
+namespace Game.Play.Session
+{
+    public sealed class PlayerSession
+    {
+        public uint ServerTime { get; set; }
+        public EventDispatcher<SessionEvent> Event { get; private set; }
+        
+        private IEnumerator _heartbeatCoroutine;
+
+        public PlayerSession()
+        {
+            ServerTime = 0;
+
+            _heartbeatCoroutine = null;
+
+            Event = new EventDispatcher<SessionEvent>();
+            Event.AddListener(SessionEventType.HeartbeatProc, HandlerSessionHeartbeatProc);
+        }
+
+        /// <summary>
+        /// Sends one request every 3.1 seconds until the coroutine is stopped. The first request is
+        /// sent right away.
+        /// </summary>
+        private IEnumerator HeartbeatCoroutine()
+        {
+            while (true)
+            {
+                SendHeartbeatReq();
+                yield return new WaitForSeconds(3.1f);
+            }
+        }
+        
+        private void SendHeartbeatReq()
+        {
+            FlashRequestWithStr frws = new FlashRequestWithStr((uint)PACKET_TYPE.SESSION);
+            SingletonBase<NetAgent>.Instance.Send(frws);
+        }
+        
+        private void StartHeartbeatCoroutine()
+        {
+            // The enumerator is reused if one exists. A second HeartbeatProc event calls
+            // StartCoroutine on it again.
+            if (null == _heartbeatCoroutine)
+            {
+                _heartbeatCoroutine = HeartbeatCoroutine();
+            }
+            SingletonBase<Player>.Instance.StartCoroutine(_heartbeatCoroutine);
+        }
+        
+        private void StopHeartbeatCoroutine()
+        {
+            if (null != _heartbeatCoroutine)
+            {
+                SingletonBase<Player>.Instance.StopCoroutine(_heartbeatCoroutine);
+                _heartbeatCoroutine = null;
+            }
+            
+            // Stopping also removes the listener and nulls Event, so this session cannot restart
+            // the heartbeat afterwards.
+            if (null != Event)
+            {
+                Event.RemoveListener(SessionEventType.HeartbeatProc, HandlerSessionHeartbeatProc);
+                Event = null;
+            }
+        }
+        
+        private void HandlerSessionHeartbeatProc(SessionEvent e)
+        {
+            StartHeartbeatCoroutine();
+        }
+    }
+    
+    public sealed class SessionEvent : EventBase
+    {
+        public SessionEvent()
+        {
+        }
+    }
+}

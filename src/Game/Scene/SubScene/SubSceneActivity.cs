@@ -1,0 +1,94 @@
+using UnityEngine;
+
+using System.Collections;
+
+using Game.Common;
+using Game.Core.Gui.Panel;
+using Game.Core.Scene;
+using Game.Core.Common;
+using Game.Play;
+
+
+namespace Game.Scene.SubScene
+{
+	public class SubSceneActivity : SceneBase
+	{
+        public Transform Anchor;
+		
+		protected override void OnSceneAwake()
+		{
+			SceneName = "activity";
+		}
+		
+		protected override void OnSceneStart()
+		{
+		}
+
+		protected override void OnSceneUpdate()
+		{
+		}
+		
+		protected override void OnSceneEnabled()
+		{
+            Progress = 0;
+            StartCoroutine(StartShowPanel());
+            StartCoroutine(ShowPanelWhenWaitTooLong());
+		}
+		
+		protected override void OnSceneDisabled()
+		{
+            if (SingletonBase<PanelManager>.Instance.PanelIsExist("panel_activity"))
+            {
+                SingletonBase<PanelManager>.Instance.SetPanelActive("panel_activity", false);
+            }
+
+            StopCoroutine(StartShowPanel());
+		}
+		
+		protected override void OnSceneDestroy()
+		{
+		}
+		
+		protected override void OnScenePreload()
+		{
+		}
+
+		protected override void OnSceneSwitched()
+		{
+		}
+        IEnumerator StartShowPanel()
+        {
+            SceneManager.Instance.ShowHorseLoading(LoadingType.normal, true);
+
+            if (PanelManager.Instance.PanelIsExist("panel_activity"))
+            {
+                PanelManager.Instance.SetPanelActive("panel_activity", true);
+            }
+
+            while (!PanelManager.Instance.PanelIsExist("panel_activity"))
+            {
+                PanelManager.Instance.LoadPanel("panel_activity", Anchor);
+                yield return null;
+            }
+
+            PanelManager.Instance.SetPanelActive("panel_activity", true);
+
+            while (Progress != 1.0f)
+            {
+                yield return null;
+            }
+            
+            SceneManager.Instance.ShowHorseLoading(LoadingType.normal, false);
+            PanelManager.Instance.SetPanelActive("panel_activity",true);
+
+
+        }
+        
+        IEnumerator ShowPanelWhenWaitTooLong()
+        {
+            yield return new WaitForSeconds(5.0f);
+            if (Progress != 1.0f)
+                Progress = 1.0f;
+        }
+	}
+}

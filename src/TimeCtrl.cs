@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class TimeCtrl : MonoBehaviour
+{
+	void Start ()
+	{
+		
+	}
+	
+	void Update ()
+	{
+	}
+}
