@@ -4,12 +4,9 @@ using Game.Core.Design;
 using Game.Core.Scene;
 using Game.Play;
 using Game.Design;
-using Game.Design.Msg;
 using Game.Design.Table;
-using Game.Build;
 using Game.Common;
 
-using UnityTCP;
 /// <summary>
 /// 累積比賽局數活動
 /// </summary>

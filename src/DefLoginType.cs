@@ -7,4 +7,5 @@ internal class DefLoginType
     public const int LOGIN_WEB_TYPE_CONSOLE = 1;
     public const int LOGIN_WEB_TYPE_EXTERNAL_ACC = 2;
     public const int LOGIN_WEB_TYPE_NUM = 3;
+    public const int LOGIN_WEB_TYPE_NONE = -1;
 }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Dest.Math;
 using UnityEngine;
 using Quaternion = UnityEngine.Quaternion;
 using Random = UnityEngine.Random;

@@ -3,8 +3,6 @@ using Game.Gamble;
 using System.Collections.Generic;
 using Game.Common;
 using Game.Play;
-using Game.Core.Design.Table;
-using Language;
 
 /// <summary>
 /// One row of the offline race result list; the row index picks both the data entry and the

@@ -194,7 +194,7 @@ public class RacingMgr : MonoBehaviour
 			// Only a player already past the tutorial and currently racing is sent back to the
 			// lobby; the race must also have been started.
 			if (SingletonBase<Player>.Instance.PlayerTeaching.isTeachingDone &&
-				SingletonBase<Player>.Instance.PlayerInfo.playerState == Game.Play.PlayerInfo.PlayerState.racing &&
+				SingletonBase<Player>.Instance.PlayerInfo.playerState == Game.Play.Info.PlayerInfo.PlayerState.racing &&
 				_isEnableCheckPause)
 			{
 				// 遊戲暫停，回到大廳
@@ -217,7 +217,7 @@ public class RacingMgr : MonoBehaviour
 	void ReturnToLobbyWhenPause()
 	{
 		SingletonBase<Player>.Instance.PlayerLobby.isNeedShowRacingStopMsg = true;
-		SingletonBase<CommonSendAgent>.Instance.RequestAction((int)CommonSendAgent.ActionType.returnToLobby, 0, 1);
+		SingletonBase<CommonSendAgent>.Instance.RequestAction(Game.Net.NetCmd.NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
 	}
 
 

@@ -8,6 +8,7 @@ using Game.Core.Asset;
 using Game.Core.Common;
 using Game.Common;
 using Game.Play;
+using AudioType = Game.Core.Audio.AudioType;
 
 /// <summary>
 /// Loads the race clips by name and plays commentary sequences; the Taiwan list is loaded here and

@@ -7,7 +7,6 @@ using Game.Core.Design;
 using Game.Core.Scene;
 using Game.Play;
 using Game.Design;
-using Game.Design.Msg;
 using Game.Design.Table;
 using Game.Common;
 namespace Game.Activity
@@ -325,7 +324,7 @@ namespace Game.Activity
             {
                 ActivityRewardBase tempReward = item.GetComponent<ActivityRewardBase>();
                 int rewardState = tempReward._rewardState;
-                if (rewardState == (int)EActivityJourneyState.AlreadyGetReward || rewardState == (int)EActivityJourneyState.Expried)
+                if (rewardState == Play.activity.PlayerActivityDefine.REWARD_STATE_HAS_BEEN_GET || rewardState == Play.activity.PlayerActivityDefine.REWARD_STATE_OVERDUE)
                 {
                     childTran.Add(tempReward.transform);
                 }

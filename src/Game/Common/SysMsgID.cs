@@ -265,5 +265,12 @@ namespace Game.Common
         GoogleGood = 366,
         IosGood = 367,
         LeaveBetMsg = 368, //Leave?bet
+        OfflineBetTable = 369,
+        PaymenyRewardingTital = 370,
+        GetRewardSucces = 371,
+        MsgPayGetRewardDay = 372,
+        LobbyVersion = 373,
+        GameAgreement = 374,
+        Invalid = 0,
     }
 }

@@ -4,6 +4,10 @@ namespace Game.Device
 {
 	public sealed class GameDevice
 	{
+		public enum GameDeviceMCC { mcc_unknow = -1 }
+		public enum GameDeviceMNC { mnc_unknow = -1 }
+		public enum GameDeviceInteg { integ_unknow = -1 }
+
 		public GameDevice()
 		{
 

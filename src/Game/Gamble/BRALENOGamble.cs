@@ -1,12 +1,8 @@
 using Game.Core.Common;
-using Game.Core.MiddlewareCommon;
 using Game.Core.Net;
-using Game.Core.Pool;
-using Game.Design.GameProcess;
 using Game.Scene;
 using Game.Design.Row;
 using Game.Play;
-using Game.UI;
 
 namespace Game.Gamble
 {

@@ -8,13 +8,10 @@ using Game.Common;
 using Game.Core.Scene;
 using Game.Net.Gamble;
 
-using Game.Core.Tlv;
 using Game.Play.Info;
 
-using Game.Design.Sensitive;
 using Game.Core.Design;
 using Game.Design.Table;
-using Game.Core.Utility;
 using Game.Core.Gui.Panel;
 using Game.Gui.Panel;
 using Game.Play.Gamble;

@@ -5,20 +5,16 @@ using Game.Core.Asset;
 using Game.Core.Audio;
 using Game.Core.Common;
 using Game.Core.Design;
-using Game.Core.Effect;
 using Game.Core.Event;
 using Game.Core.Scene;
-using Game.Core.Timer;
-using Game.Core.UI;
-using Game.Core.Middleware;
 using Game.Core.Net;
 using Game.Core.Util;
-using Game.Core.Warp;
 using Game.Play;
 using Game.Gamble;
 using Game.Design.Table;
 using Game.Design.Row;
 using Game.Common;
+using AudioType = Game.Core.Audio.AudioType;
 
 namespace Game.Gamble
 {

@@ -6,7 +6,6 @@ using UnityEngine;
 using Game.Core.Common;
 using Game.Gui.Panel;
 using Game.Gui.Component;
-using Game.Div;
 using Game.Core.Gui.Panel;
 using Game.Net;
 using Game.Scene;

@@ -10,12 +10,9 @@ using System.Collections.Generic;
 using System;
 using Game.Core.Event;
 using Game.Core.Conf;
-using Game.Net.Back;
-using Game.Etc;
 using Game.Play.Payment;
 using Game.Core.Data;
 using Game.Gui.Panel;
-using Game.CPlayer;
 using Game.Core.TcpNet;
 using Game.Common;
 
@@ -256,11 +253,11 @@ namespace Game.Gamble
             _lastTimeLabel = _lastTimeObj.transform.FindChild("Lable_LastTime").GetComponent<UILabel>();
             
 
-            if (initState == (int)PaymentState.PLH_Effect)
+            if (initState == PlayerPaymentDefine.PLH_STATE_START)
             {
                 _lastTimeObj.SetActive(true);
                 // Each call starts another countdown chain. Repeated calls while the state is
-                // PLH_Effect run several chains in parallel.
+                // PLH_STATE_START run several chains in parallel.
                 StartCoroutine(WaitTimeShowLastTime());
             }
             else
@@ -269,7 +266,7 @@ namespace Game.Gamble
 
         void OnBtnPaymentClick(GameObject btn)
         {
-            if (SingletonBase<Player>.Instance.PlayerPayment.PLHState == (int)PaymentState.PLH_Effect)
+            if (SingletonBase<Player>.Instance.PlayerPayment.PLHState == PlayerPaymentDefine.PLH_STATE_START)
                 SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("payment_luck_horse");//to PLHPayment
             else
                 SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("payment");            
@@ -315,13 +312,13 @@ namespace Game.Gamble
 
             // This check runs first so that a state change made elsewhere stops the chain even
             // when time still remains.
-            if (_state != (int)PaymentState.PLH_Effect)
+            if (_state != PlayerPaymentDefine.PLH_STATE_START)
             {
                 _lastTimeObj.SetActive(false);
                 return;
             }
 
-            // At zero the label is hidden and the state is set back to Default locally, so a later
+            // At zero the label is hidden and the state is set back to PLH_STATE_CLOSE locally, so a later
             // InitPaymentBtn keeps the countdown hidden.
             if (lastTime > 0)
             {
@@ -330,7 +327,7 @@ namespace Game.Gamble
             else
             {
                 _lastTimeObj.SetActive(false);
-                SingletonBase<Player>.Instance.PlayerPayment.PLHState = (int)PaymentState.Default;
+                SingletonBase<Player>.Instance.PlayerPayment.PLHState = PlayerPaymentDefine.PLH_STATE_CLOSE;
             }
         }
 
@@ -376,7 +373,7 @@ namespace Game.Gamble
         {
             // Bets are taken only in the ready state, and are blocked at zero free bets before
             // anything is sent to the server.
-            if (SingletonBase<Player>.Instance.PlayerInfo.playerState != (int)NormalToHHRState.ready)
+            if (SingletonBase<Player>.Instance.PlayerInfo.playerState != Game.Play.Info.PlayerInfo.PlayerState.bet)
             {
                 return;
             }
@@ -559,7 +556,7 @@ namespace Game.Gamble
         
         void CheckFBLogin()
         {
-            if (SingletonBase<Player>.Instance.PlayerWeb.WebType == PlayerWebType.FB)
+            if (SingletonBase<Player>.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
                 SingletonBase<Player>.Instance.PlayerInfo.PhotoNum = (int)PhotoType.FBPic;
                 SingletonBase<GambleSendAgent>.Instance.SendPhotoNumber(SingletonBase<Player>.Instance.PlayerInfo.PhotoNum);
@@ -587,7 +584,7 @@ namespace Game.Gamble
 
         void CheckFirstFastLogin()
         {
-            if (SingletonBase<Player>.Instance.PlayerWeb.WebType != PlayerWebType.FB)
+            if (SingletonBase<Player>.Instance.PlayerWeb.WebType != DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
                 SingletonBase<Player>.Instance.PlayerInfo.PhotoNum = (int)PhotoType.FastPic;
                 SingletonBase<GambleSendAgent>.Instance.SendPhotoNumber(SingletonBase<Player>.Instance.PlayerInfo.PhotoNum);
@@ -697,10 +694,10 @@ namespace Game.Gamble
             UIEventListener.Get(_ChangeToDoubleOddModeBtn).onClick = ChangeRacingModeDoubleOdd;
             UIEventListener.Get(_btnPayment).onClick = OnBtnPaymentClick;
             // The reconnect test button appears only when the runtime flag is set and the build
-            // uses full local bundles; otherwise it is hidden.
+            // is in Develop mode; otherwise it is hidden.
             if (GameRuntime.IsTestAutoReconnect)
             {
-                if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == NetRetDevMode.RetNetPatchWithFullLocalBundles)
+                if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == Conf.APK_DEV_MODE.Develop)
                 {
                     _reconnectBtn.SetActive(true);
                     // Event id 2 is the test reconnect, and id 1 is return-to-lobby.

@@ -27,18 +27,18 @@ namespace Game.Login
             // Parameters are positional: the URL, empty here, then the web mode.
             ArrayList parms = new ArrayList();
             parms.Add(string.Empty);
-            parms.Add((int) (WebDefine.WebMode.MODE_WEB_NORMAL));
+            parms.Add(LoginDefineSend.LOGIN_TYPE_FRONTEND);
             SingletonBase<WebManager>.Instance.StartCoroutine(SingletonBase<WebManager>.Instance.GetLoginInfo(parms));
 
         }
 
         public void HandlerLoginProc(string strData)
         {
-            SingletonBase<Player>.Instance.PlayerWeb.WebType = (int)WebDefine.WebMode.MODE_TCP_ACC;        
+            SingletonBase<Player>.Instance.PlayerWeb.WebType = DefLoginType.LOGIN_WEB_TYPE_CONSOLE;        
             SingletonBase<Player>.Instance.PlayerInfo.uid = _acc;
             // Field order is the login packet layout and must match the server: type, account,
             // version, password, two flag bytes, three ints, device type.
-            FlashRequestWithStr flashReq = new FlashRequestWithStr((int)RequestStatus.LOGIN_REQ);
+            FlashRequestWithStr flashReq = new FlashRequestWithStr(FrontendLoginDefine.LOGIN_REQ);
             // The usertype value is 1 for an account and 2 for Facebook.
             int usertype = 1;//new access type  1: account 2: facebook
             flashReq.writeShort(usertype);
@@ -64,7 +64,7 @@ namespace Game.Login
             if (SingletonBase<NetAgent>.Instance.Connect(_host, _port, flashReq))
             {
                 //NOTICE:TCP need to record the login info, due to TCP doesn't allow to retry (only RECONNECT)
-                SingletonBase<NetAgent>.Instance.AutoReconnect.RecordLoginMode((int)TcpDefine.LoginState.LOGIN_STATE_ACC,true );
+                SingletonBase<NetAgent>.Instance.AutoReconnect.RecordLoginMode(DefLoginType.LOGIN_WEB_TYPE_CONSOLE,true );
                 SingletonBase<NetAgent>.Instance.AutoReconnect.RecordLoignHost(_host, _port);
                 SingletonBase<NetAgent>.Instance.AutoReconnect.FirstPkt = flashReq;
             }

@@ -8,6 +8,7 @@ using Game.Core.Common;
 using Game.Core.Data;
 using Game.Core.PushNotification;
 using Game.Core.Scene;
+using Game.Core.TcpNet;
 using Game.Core.Web;
 using Game.Device;
 using Game.Play;
@@ -96,7 +97,7 @@ namespace Game.Login
 
             // Same packet layout as the account login, but with the authcode from the web reply in
             // place of a password.
-            FlashRequestWithStr flashReq = new FlashRequestWithStr((int)RequestStatus.LOGIN_REQ);
+            FlashRequestWithStr flashReq = new FlashRequestWithStr(FrontendLoginDefine.LOGIN_REQ);
 			flashReq.writeShort(webtype); //new access type  1: account 2: facebook
 			flashReq.writeString(uid);
 			flashReq.writeString("1.0.0.0");
@@ -118,7 +119,7 @@ namespace Game.Login
             if (SingletonBase<NetAgent>.Instance.Connect(lianServeIp, lianServePort, flashReq))
             {
 			    //NOTICE:TCP need to record the login info, due to TCP doesn't allow to retry (only RECONNECT)
-			    SingletonBase<NetAgent>.Instance.AutoReconnect.RecordLoginMode((int)TcpDefine.LoginState.LOGIN_STATE_FB,true);
+			    SingletonBase<NetAgent>.Instance.AutoReconnect.RecordLoginMode(DefLoginType.LOGIN_WEB_TYPE_FACEBOOK,true);
 			    SingletonBase<NetAgent>.Instance.AutoReconnect.RecordLoignHost(lianServeIp, lianServePort);
 			    SingletonBase<NetAgent>.Instance.AutoReconnect.FirstPkt = flashReq;
             }
@@ -130,7 +131,7 @@ namespace Game.Login
             int replyID = (int)WebResponse.GetNumber("replyID");
 
             // Replies belonging to other web requests are ignored.
-            if (replyID != (int)WebDefine.WebMode.MODE_WEB_FACEBOOK_REQ_V01)
+            if (replyID != LoginDefineRecvd.LOGIN_TYPE_FB)
             {
                 return;
             }
@@ -233,10 +234,10 @@ namespace Game.Login
             info["1"] = string.Empty;
             info["2"] = GameDevice.GetLoginDeviceType();
             info["3"] = ConfigVersion.Version;
-            string webUrlLogin = string.Format(SingletonBase<WebManager>.Instance.WebPath, ((int)WebDefine.WebMode.MODE_WEB_FACEBOOK_LOGIN), info.ToJson());
+            string webUrlLogin = string.Format(SingletonBase<WebManager>.Instance.WebPath, LoginDefineSend.LOGIN_TYPE_FB, info.ToJson());
             ArrayList parms = new ArrayList();
             parms.Add(webUrlLogin);
-            parms.Add((int)WebDefine.WebMode.MODE_WEB_FACEBOOK_LOGIN);
+            parms.Add(LoginDefineSend.LOGIN_TYPE_FB);
             SingletonBase<WebManager>.Instance.StartCoroutine(SingletonBase<WebManager>.Instance.GetLoginInfo(parms));
         }
 
@@ -250,7 +251,7 @@ namespace Game.Login
             info["3"] = FacebookCombo.getAccessToken();
             // WebPath is used as a format string. Arguments beyond its placeholders are ignored by
             // string.Format.
-            string webUrlLogin = string.Format(SingletonBase<WebManager>.Instance.WebPath, ((int)WebDefine.WebMode.MODE_WEB_FACEBOOK_RECORD), info.ToJson(),  ConfigVersion.Version, 
+            string webUrlLogin = string.Format(SingletonBase<WebManager>.Instance.WebPath, LoginDefineSend.LOGIN_TYPE_FB_BIND, info.ToJson(),  ConfigVersion.Version, 
                                                GameDevice.GetLoginDeviceType());
             SingletonBase<WebManager>.Instance.StartCoroutine(SingletonBase<WebManager>.Instance.SendFackbookBindReq(webUrlLogin));
         }

@@ -10,8 +10,8 @@ using Game.Core.Common;
 using Game.Core.Scene;
 using Game.Core.Data;
 using Game.Core.Web;
+using Game.Web;
 using Game.Conf;
-using Game.UI;
 using Game.Account;
 using Game.Device;
 using Game.Play;
@@ -50,17 +50,17 @@ namespace Game.Login
 
             string jsonParam = jsonData.ToJson();
             // WebPath takes the process type as {0} and the JSON text as {1}.
-            string strFrontEnd = string.Format(webMgr.WebPath, (int)EnumLoginWebProcType.frontend, jsonParam);
+            string strFrontEnd = string.Format(webMgr.WebPath, FrontendLoginDefine.LOGIN_REQ, jsonParam);
             // GetLoginInfo receives the URL at index 0 and the process type at index 1.
             ArrayList parm = new ArrayList();
             parm.Add(strFrontEnd);
-            parm.Add((int)EnumLoginWebProcType.frontend);
+            parm.Add(FrontendLoginDefine.LOGIN_REQ);
             webMgr.StartCoroutine(webMgr.GetLoginInfo(parm));
         }
 
         private IEnumerator GetFrontendToken(WebManager webMgr)
         {
-            string strWebPath = string.Format(webMgr.WebPath, (int)EnumLoginWebProcType.send_token, "0");
+            string strWebPath = string.Format(webMgr.WebPath, FrontendLoginDefine.GET_TOKEN_REQ, "0");
 
             WWW www = new WWW(strWebPath);
             // Polls once per frame until the request finishes.
@@ -83,7 +83,7 @@ namespace Game.Login
                 // and the login stops here.
                 switch (protocol)
                 {
-                    case (int)(ReplyIDFrontend.REPLY_FRONTEND_SESSIONKEY):
+                    case FrontendLoginDefine.GET_TOKEN_REP:
                         PrepareLoginInfo(webMgr, json.GetString("qpKey"));
                         break;
                     default:
@@ -118,21 +118,21 @@ namespace Game.Login
             {
                 // Only the login reply is handled. Other protocol ids, and acks other than OK, are
                 // ignored without a log.
-                case (int)ReplyIDFrontend.REPLY_FRONTEND_LOGIN:
-                    var ack = json.GetString(ServerWebInfo.ACK);
-                    if (ack.Equals(ServerWebInfo.ACK_VALUE_OK))
+                case FrontendLoginDefine.LOGIN_REP:
+                    var ack = json.GetString(WebAckDefine.ACK);
+                    if (ack.Equals(WebAckDefine.ACK_OK))
                     {
                         SingletonBase<Player>.Instance.PlayerAcc.InGameAccount = (int)json.GetNumber("nAccount");
                         SingletonBase<Game.Core.PushNotification.PushNotificationManager>.Instance.GcmProjectID = json.GetString(ServerWebInfo.INFO_GCM_PROJECT_ID);
                         SingletonBase<Player>.Instance.PlayerWeb.LanguageLocale = json.GetString(ServerWebInfo.INFO_LANGUAGE_LOCALE);
                         SingletonBase<Player>.Instance.PlayerWeb.PatchURL = json.GetString(ServerWebInfo.INFO_PATCH_URL);
-                        SingletonBase<Player>.Instance.PlayerWeb.WebType = (int)EnumWebType.WEBTYPE_GID;
+                        SingletonBase<Player>.Instance.PlayerWeb.WebType = DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC;
 
                         Game.Account.Define.AccInfoStruct accInfo = new Game.Account.Define.AccInfoStruct();
                         accInfo.loginToken = string.Empty;
                         accInfo.loginWebUid = json.GetString("szGID");
                         accInfo.loginWebPwd = json.GetString(ServerWebInfo.INFO_PWD);
-                        accInfo.loginWebType = (int)EnumWebType.WEBTYPE_GID;
+                        accInfo.loginWebType = DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC;
                         accInfo.inGameAccount = (int)json.GetNumber("nAccount");
 
                         AccContainer datacontainer = SingletonBase<DataContainerManager>.Instance.GetDataContainer<AccContainer>();

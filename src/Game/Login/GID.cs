@@ -14,10 +14,9 @@ using Game.Device;
 using Game.Core.PushNotification;
 using Game.Core.Data;
 using Game.Core.Web;
-using Game.UI;
+using Game.Web;
 using Game.Account;
 using Boomlagoon.JSON;
-using Game.UI.NGUI;
 using Game.Scene;
 using TitanUtil;
 
@@ -139,7 +138,7 @@ namespace Game.Login
             SingletonBase<Player>.Instance.PlayerWeb.LanguageLocale = jsonData.GetString(ServerWebInfo.INFO_LANGUAGE_LOCALE);
             // WebType must be set before HandledLoginServer, because SaveAccInfo and
             // RecordLoginMode read it.
-            SingletonBase<Player>.Instance.PlayerWeb.WebType = (int)EnumWebType.WEBTYPE_GID;
+            SingletonBase<Player>.Instance.PlayerWeb.WebType = DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC;
 
             HandledLoginServer(loginWebUid, loginwebpwd, authcode, ip, port);
         }
@@ -155,28 +154,28 @@ namespace Game.Login
 
             // Each error ack hides the loading indicator before raising its handler. An ack not
             // listed here does nothing.
-            if (realMsgID == (int)ReplyIDLogin.REPLY_LOGIN_LOGIN)
+            if (realMsgID == LoginDefineRecvd.LOGIN_TYPE_GID)
             {
-                switch (json.GetString(ServerWebInfo.ACK))
+                switch (json.GetString(WebAckDefine.ACK))
                 {
-                    case ServerWebInfo.ACK_VALUE_OK:
+                    case WebAckDefine.ACK_OK:
                         ParseDataAndLoginServer(json);
                         break;
-                    case ServerWebInfo.ACK_VALUE_UPDATE:
+                    case WebAckDefine.ACK_UPDATAE:
                         SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
                         SingletonBase<WebManager>.Instance.OnOldVersion();
 
                         break;
-                    case ServerWebInfo.ACK_VALUE_MAINTENANCE:
+                    case WebAckDefine.ACK_MAINTEN:
                         SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
                         SingletonBase<WebManager>.Instance.OnSvrMaintenance();
 
                         break;
-                    case ServerWebInfo.ACK_VALUE_ENCRYPT_ERROR:
+                    case WebAckDefine.ACK_ENCRYPT_ERR:
                         SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
                         SingletonBase<WebManager>.Instance.OnGIDEncryptError();
                         break;
-                    case ServerWebInfo.ACK_VALUE_BIND_ERROR:
+                    case WebAckDefine.ACK_BIND_ERR:
                         SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
                         SingletonBase<WebManager>.Instance.OnBindError();
                         break;

@@ -1,4 +1,3 @@
-using TitanUtil;
 using Game.Core.Common;
 
 namespace Game.Login

@@ -1,23 +1,16 @@
 using UnityEngine;
 
-using Login;
-using Gamble;
-using BgMusic;
 using Game.Core;
 using Game.Core.Common;
 using Game.Core.PushNotification;
 using Game.Core.Data;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
-using Game.Core.VoiceNet;
 using Game.Core.Web;
 using Game.Play;
 using Game.Play.Rank;
 using Game.Device;
 using Game.Net;
-using Game.Net.Translate;
-using Game.UI;
-using Game.UI.NGUI;
 using Game.Scene;
 using TcpNet;
 
@@ -51,7 +44,7 @@ namespace Game.Net
             if (IsNetConnected())
             {
                 // Layout: short type, int valueA, int valueB.
-                FlashRequestWithStr packetZone = new FlashRequestWithStr((ushort)ProtoGS.CS_COMMON_REQUEST);
+                FlashRequestWithStr packetZone = new FlashRequestWithStr(NetCmd.NetSendCmd.CMD_ACTION);
                 packetZone.writeShort(type);
                 packetZone.writeInt(valueA);
                 packetZone.writeInt(valueB);

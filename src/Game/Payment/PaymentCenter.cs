@@ -8,13 +8,12 @@ using Game.Play.Payment;
 using Game.Core.Scene;
 using Game.Core.Common;
 using Game.Core.TcpNet;
-using Game.Core.Resource;
-using Game.Core.Module;
 using Game.Core.Billing;
 using Game.Core.Conf;
 using Game.Conf;
 using Game.Common;
 using Game.Play;
+using Prime31;
 
 namespace Game.Payment
 {

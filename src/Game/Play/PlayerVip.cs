@@ -1,6 +1,6 @@
-using Game.Core.TcpNets.TcpInterface;
 using Game.Core.TcpNet;
 using Game.Core.Common;
+using TcpNet;
 
 namespace Game.Play
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
-using BitStream;
 using Game.Core.Common;
-using Game.Core.Game;
 
 namespace Game.Racing
 {

@@ -10,14 +10,12 @@ using Game.Core.Design;
 using Game.Core.Gui.Panel;
 using TitanUtil;
 using Game.Design.Table;
-using PathologicalGames;
 using Game.Gui.Panel;
 using Game.Ingame;
 using Game.Play;
 using Game.Gamble;
 using Game.Net;
 using Game.Net.NetReceiver;
-using Game.Core.Sound;
 
 namespace Game.Scene
 {
@@ -146,7 +144,7 @@ namespace Game.Scene
                 yield return new WaitForSeconds(0.2f);
             }
 
-            if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == ConfigPatch.DevMode.DEV_MODE_YES)
+            if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == APK_DEV_MODE.Develop)
             {
                 while (!SingletonBase<PanelManager>.Instance.PanelIsExist("panel_gm_ctrl"))
                 {
@@ -169,7 +167,7 @@ namespace Game.Scene
             {
                 // The leave event is hooked only when the panel is found; without it the bet panel
                 // has no route back to the lobby.
-                _panelBet.Event.AddListener( (int)PanelBetUICtrl.PanelBetCtrlEventId.EVENT_ID_LEAVE, ReturnLobbyScene );
+                _panelBet.Event.AddListener( PanelBetEventType.CLICK_RETURN_LOBBY_BUTTON, ReturnLobbyScene );
             }
 
             // Fetched here, after the wait on isReady; ReturnLobbyScene uses it, so it must not
@@ -185,7 +183,7 @@ namespace Game.Scene
         {
             // Asks the server for the lobby scene through action 9 rather than switching scenes
             // locally.
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9,0,(int)SceneTypeDefine.SceneType.Lobby);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(9,0,SceneStatusDefine.SCENE_LOBBY);
             _gambleSound.ClickNomalButton();
         }
 

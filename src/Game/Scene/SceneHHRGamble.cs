@@ -7,7 +7,6 @@ using Game.Core.Gui.Panel;
 using Game.Design.Table;
 using Game.Core.Data;
 using Game.Core.Design;
-using PathologicalGames;
 using Game.Gamble;
 using Game.Net;
 using Game.Net.NetReceiver;
@@ -148,7 +147,7 @@ namespace Game.Scene
             if (_panelHHRBet)
             {
                 // Without this listener the bet panel's leave event does nothing.
-                _panelHHRBet.Event.AddListener((int)PanelHHRBet.PanelHHRBetCtrlEventId.EVENT_ID_LEAVE, ReturnLobbyScene);
+                _panelHHRBet.Event.AddListener(PanelHHRBetEventType.CLICK_RETURN_LOBBY_BUTTON, ReturnLobbyScene);
             }
             _gambleSound = SingletonBase<DataContainerManager>.Instance.GetDataContainer<GambleSound>();
             // A fixed 0.3s pause after setup and before the scene is enabled.
@@ -165,7 +164,7 @@ namespace Game.Scene
         {
             // The return to lobby is requested from the server through action 9, not switched
             // locally.
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, (int)SceneTypeDefine.SceneType.Lobby);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, SceneStatusDefine.SCENE_LOBBY);
             _gambleSound.ClickNomalButton();
         }
 

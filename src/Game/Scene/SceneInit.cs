@@ -2,7 +2,6 @@ using Game.Core.Common;
 using Game.Conf;
 using Game.Core.Conf;
 using Game.Core.Scene;
-using Game.Core.Sound;
 using Game.Core.Data;
 using TitanUtil;
 
@@ -91,7 +90,7 @@ namespace Game.Scene
 		{
             ConfigPatch conf = SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance();
 
-            if (conf.ApkDevMode == ConfigPatch.DevMode.DEV_MODE_YES)
+            if (conf.ApkDevMode == APK_DEV_MODE.Develop)
             {
                 //Debug objects
                 CoroutineAggregator aggregator = new CoroutineAggregator();

@@ -1,8 +1,10 @@
 using Game.Common;
 using Game.Core.Common;
-using Game.Core.Cst;
-using Game.Core.Design.Struct;
 using Game.Core.Gui.Panel;
+using Game.Core.Design;
+using Game.Core.Scene;
+using Game.Design.Table;
+using Game.Gui.Panel;
 using Game.Net.NetReceiver;
 using Game.Play;
 using System;
@@ -217,7 +219,7 @@ namespace Game.Scene
 
         private void OnWHRBtnOnClick(Gui.Panel.PanelLobbyEvent e)
         {
-            if (Player.Instance.PlayerAutoBet.autoBetState == AutoBet.AutoBetState.OfflineAutoBet)
+            if (Player.Instance.PlayerAutoBet.autoBetState == Play.AutoBet.AutoBetState.OfflineAutoBet)
             {
                 SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("offline_bet");
                 return;
@@ -225,7 +227,7 @@ namespace Game.Scene
             var tableListDesignTable = SingletonBase<DesignTableManager>.Instance.GetDesignTable<TableListDesignTable>();
             if(tableListDesignTable.GetInitOpen(e.EventType) == 1)
             {
-                if (Player.Instance.PlayerGamble.GetWhrNearlyData().GetWhrState == 0 || Player.Instance.PlayerGamble.GetWhrNearlyData().GetWhrState == Gamble.WHRState.Wait_to_Open)
+                if (Player.Instance.PlayerGamble.GetWhrNearlyData().GetWhrState == 0 || Player.Instance.PlayerGamble.GetWhrNearlyData().GetWhrState == Play.Gamble.WHRState.Wait_to_Open)
                 {
                     SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("whr_open_msg");
                 }
@@ -246,7 +248,7 @@ namespace Game.Scene
 
         private void OnBRALENOBtnOnClick(Gui.Panel.PanelLobbyEvent e)
         {
-            if (Player.Instance.PlayerAutoBet.autoBetState == AutoBet.AutoBetState.OfflineAutoBet)
+            if (Player.Instance.PlayerAutoBet.autoBetState == Play.AutoBet.AutoBetState.OfflineAutoBet)
             {
                 SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("offline_bet");
                 return;
@@ -261,7 +263,7 @@ namespace Game.Scene
 
         private void OnHHRBtnOnClick(Gui.Panel.PanelLobbyEvent e)
         {
-            if (Player.Instance.PlayerAutoBet.autoBetState == AutoBet.AutoBetState.OfflineAutoBet)
+            if (Player.Instance.PlayerAutoBet.autoBetState == Play.AutoBet.AutoBetState.OfflineAutoBet)
             {
                 SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("offline_bet");
                 return;

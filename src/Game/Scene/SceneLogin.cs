@@ -148,7 +148,7 @@ namespace Game.Scene
 			foreach (AccInfoStruct accInfo in accContainer.AccInfoList)
 			{
 				// different branches  calling api/login
-				if (accInfo.loginWebType == (int)LW_ACCOUNT_BRANCH.BRANCH_FACEBOOK)
+				if (accInfo.loginWebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
 				{
 					SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, true);
 
@@ -195,7 +195,7 @@ namespace Game.Scene
 			foreach (AccInfoStruct info in accContainer.AccInfoList)
 			{
 				// different branches  calling api/login
-				if (info.loginWebType == (int)LW_ACCOUNT_BRANCH.BRANCH_FRONTEND 
+				if (info.loginWebType == DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC 
 				    && !String.IsNullOrEmpty(info.loginWebUid))
 				{
 					SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, true);

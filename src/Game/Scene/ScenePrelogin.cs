@@ -12,11 +12,8 @@ using Game.Core.Conf;
 using Game.Core.Data;
 using Game.Core.Design;
 using Game.Core.Gui.Panel;
-using Game.Core.Native;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
-using Game.Core.Timer;
-using Game.Core.Tools;
 using Game.Core.Web;
 using Game.Design.Table;
 using Game.Device;
@@ -28,7 +25,6 @@ using Game.Play;
 using LitJson;
 using UnityEngine;
 using TitanUtil;
-using Game.Core.MVC;
 
 namespace Game.Scene
 {

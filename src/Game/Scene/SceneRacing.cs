@@ -1,6 +1,5 @@
 using Game.Core.Gui.Panel;
 using Game.Core.Scene;
-using Game.Core.Kernel;
 using Game.Core.Common;
 using UnityEngine;
 using System.Collections;
@@ -11,10 +10,8 @@ using Game.Core.Data;
 using Game.Gui.Panel;
 using Game.Ingame;
 using Game.Gamble;
-using Game.Core.Timer;
 using Game.Common;
 using Game.Net;
-using Game.Core.MVC;
 using Game.Conf;
 using Game.Core.TcpNet;
 using Game.Net.NetReceiver;

@@ -3,7 +3,6 @@ using Game.Core.Common;
 using Game.Core.Conf;
 using Game.Core.Data;
 using Game.Core.Scene;
-using Game.Core.Kernel;
 using Game.Gui.Panel;
 using Game.Ingame;
 using System.Collections;
@@ -13,8 +12,8 @@ using Game.Net;
 using Game.Net.NetReceiver;
 using Game.Common;
 using Game.Gamble;
-using Game.Core.Tools;
 using Game.Conf;
+using Game.Play;
 
 
 

@@ -1,5 +1,4 @@
 using System;
-using TitanUtil;
 using UnityEngine;
 using Game.Core.Gui;
 using Game.Core.Common;

@@ -304,7 +304,7 @@ namespace Game.Core.Billing
         {
             if (this._supportReq != null)
             {
-                this._supportReq.Done(new BillingPlatformException((int)BillingExceptionResult.Google, error));
+                this._supportReq.Done(new BillingPlatformException(BillingPlatformExceptionNo.GOOGLE_IAB_ERROR, error));
                 this._supportReq = null;
             }
         }
@@ -326,7 +326,7 @@ namespace Game.Core.Billing
         {
             if (this._inventoryReq != null)
             {
-                this._inventoryReq.Done(new BillingPlatformException((int)BillingExceptionResult.Google, error));
+                this._inventoryReq.Done(new BillingPlatformException(BillingPlatformExceptionNo.GOOGLE_IAB_ERROR, error));
                 this._inventoryReq = null;
             }
         }
@@ -351,7 +351,7 @@ namespace Game.Core.Billing
         {
             if (this._purchaseReq != null)
             {
-                this._purchaseReq.Done(new BillingPlatformException((int)BillingExceptionResult.Google, error));
+                this._purchaseReq.Done(new BillingPlatformException(BillingPlatformExceptionNo.GOOGLE_IAB_ERROR, error));
                 this._purchaseReq = null;
             }
         }
@@ -370,7 +370,7 @@ namespace Game.Core.Billing
         {
             if (this._consumeReq != null)
             {
-                this._consumeReq.Done(new BillingPlatformException((int)BillingExceptionResult.Google, error));
+                this._consumeReq.Done(new BillingPlatformException(BillingPlatformExceptionNo.GOOGLE_IAB_ERROR, error));
                 this._consumeReq = null;
             }
         }
@@ -422,11 +422,11 @@ namespace Game.Core.Billing
         /// </summary>
         protected override string ToMessage(int no, params object[] args)
         {
-            switch ((BillingExceptionResult)no)
+            switch (no)
             {
-                case BillingExceptionResult.Google:
+                case BillingPlatformExceptionNo.GOOGLE_IAB_ERROR:
                     return string.Format("Google iab error: {0}", args[0]);
-                case BillingExceptionResult.IOS:
+                case BillingPlatformExceptionNo.IOS_IAP_ERROR:
                     return string.Format("iOS iap error: {0}", args[0]);
                 default:
                     return string.Empty;

@@ -4,6 +4,7 @@ using System.Xml;
 using Game.Core.Common;
 using Game.Core.Asset;
 using Game.Design;
+using TitanUtil;
 
 namespace Game.Core.Design
 {

@@ -33,11 +33,11 @@ namespace Game.Core.Fx
 				// reported with its own exception type.
 				if(_fxException == null && InternalError != null){
 					switch(InternalError.No){
-					case (int)AsyncBuildFxError.OpTimeout :
-						_fxException = new FxException((int)FxExceptionType.EnumBuildFxFailFxOpTimeout);
+					case AsyncOpExceptionNo.OP_TIMEOUT :
+						_fxException = new FxException(FxExceptionNo.BUILDER_ASYNC_OP_TIMEOUT);
 					break;
 					default :
-						_fxException = new FxException((int)FxExceptionType.EnumBuildFxFailDueToAsyncFxError, new object[]{InternalError.ToString()});
+						_fxException = new FxException(FxExceptionNo.BUILDER_ASYNC_OP_ERROR, new object[]{InternalError.ToString()});
 					break;
 					}
 				}

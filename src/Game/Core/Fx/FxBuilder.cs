@@ -43,7 +43,7 @@ namespace Game.Core.Fx
 				fxCtrl.Initiate(new object[]{fxAsset});
 			}catch(System.Exception e){
 				Object.Destroy(instance);
-				throw new FxException((int)FxExceptionType.EnumBuildFxFailInitiateFxCtrl, new object[]{instance, e.ToString()});
+				throw new FxException(FxExceptionNo.CTRL_INITIATE_FAILED, new object[]{instance, e.ToString()});
 			}
 			
 			return fxCtrl;
@@ -111,7 +111,7 @@ namespace Game.Core.Fx
 			FxBuildHandle fxBuildHandle = (FxBuildHandle)args[0];
 			
 			if(assetException != null){
-				fxBuildHandle.Callback(null, new FxException((int)FxExceptionType.EnumBuildFxFailLoadFxAsset, new object[]{assetException.Message}));
+				fxBuildHandle.Callback(null, new FxException(FxExceptionNo.INTERNAL_ASSET_ERROR, new object[]{assetException.Message}));
 				return;
 			}
 			
@@ -123,13 +123,13 @@ namespace Game.Core.Fx
 				fxCtrl = BuildFromFxAsset(fxBuildHandle.FxAsset);
 				// The object is hidden right after it is built, so the caller's callback never
 				// sees it active for a frame.
-				if(BitwiseFlagHelper.HasFlag((int)fxBuildHandle.OptionFlags, (int)FxBuilderOption.ObjHideOnBuild)){
+				if(BitwiseFlagHelper.HasFlag((int)fxBuildHandle.OptionFlags, (int)FxBuilderOption.Hiding)){
 					fxCtrl.gameObject.SetActive(false);
 				}
 			}catch(FxException e){
 				fxException = e;
 			}catch(System.Exception e){
-				fxException = new FxException((int)FxExceptionType.EnumInternalUnhandlerError, new object[]{e.ToString()});
+				fxException = new FxException(FxExceptionNo.INTERNAL_UNHANDLED_ERROR, new object[]{e.ToString()});
 			}finally{
 				if(fxException != null){
 					fxBuildHandle.FxAsset.Unload();

@@ -1,4 +1,3 @@
-using TitanUtil;
 using UnityEngine;
 using Game.Core.Asset;
 using Game.Core.Common;

@@ -15,15 +15,15 @@ namespace Game.Core.Fx
 		protected override string ToMessage (int no, params object[] args)
 		{
 			switch(no){
-			case (int)FxExceptionType.EnumBuildFxFailFxOpTimeout :
+			case FxExceptionNo.BUILDER_ASYNC_OP_TIMEOUT :
 				return "Builder async operation timeout";
-			case (int)FxExceptionType.EnumBuildFxFailDueToAsyncFxError :
+			case FxExceptionNo.BUILDER_ASYNC_OP_ERROR :
 				return string.Format("Builder async operation error: {0}", args[0]);
-			case (int)FxExceptionType.EnumBuildFxFailLoadFxAsset :
+			case FxExceptionNo.INTERNAL_ASSET_ERROR :
 				return string.Format("Internal asset error: {0}", args[0]);
-			case (int)FxExceptionType.EnumBuildFxFailInitiateFxCtrl :
+			case FxExceptionNo.CTRL_INITIATE_FAILED :
 				return string.Format("Failed to initiate ctrl of '{0}': '{1}'", args[0], args[1]);
-			case (int)FxExceptionType.EnumInternalUnhandlerError :
+			case FxExceptionNo.INTERNAL_UNHANDLED_ERROR :
 				return string.Format("Internal unhandled error: {0}", args[0]);
 			}
 			

@@ -5,10 +5,8 @@ using Game.Core.Common;
 using Game.Core.Extension;
 using Game.Core.Gui.Panel;
 using Game.Core.Pause;
-using Game.Core.Sound;
 using Game.Core.TcpNet;
 using Game.Gui.Panel;
-using Prime31;
 using UnityEngine;
 
 namespace Game.Core.Scene
@@ -220,7 +218,7 @@ namespace Game.Core.Scene
             _curScene = sceneScript;
         }
 
-        public void ShowHorseLoading(LoadingType _loadingType, bool _active)
+        public void ShowHorseLoading(LoadingType _loadingType, bool _active = false)
         {
             // A hide request for another loading type is ignored, so one caller cannot hide a
             // panel shown for a different type. A show request always takes over and sets the
@@ -474,7 +472,7 @@ namespace Game.Core.Scene
             ShowMsg(data);
         }
 
-        public void ShowInfoMsgWithoutBtn(SysMsgID contentID, float time, Action cb, params object[] contentArgs)
+        public void ShowInfoMsgWithoutBtn(SysMsgID contentID, float time, Action cb = null, params object[] contentArgs)
         {
             QueryData data = new QueryData();
 
@@ -489,7 +487,7 @@ namespace Game.Core.Scene
             ShowMsg(data);
         }
 
-        public void ShowInfoMsg(SysMsgID contentID, float time, Action cb, params object[] contentArgs)
+        public void ShowInfoMsg(SysMsgID contentID, float time = 0.0f, Action cb = null, params object[] contentArgs)
         {
             StartCoroutine(ShowInfoMsgCoroutine(contentID, time, cb, contentArgs));
         }

@@ -176,15 +176,15 @@ namespace Game.Core.TcpNet
                 switch (AutoReconnect.LastLoginMode)
                 {
                     //登陆账号
-                    case LoginMode.AccountMode:
+                    case DefLoginType.LOGIN_WEB_TYPE_CONSOLE:
                         WebManager.Instance.LoginFromAcc(accContainer.LoginAccParam);
                         break;
                     //facebook登陆
-                    case LoginMode.FaceBookMode:
+                    case DefLoginType.LOGIN_WEB_TYPE_FACEBOOK:
                         WebManager.Instance.LoginFromFB(accContainer.LoginFBToken);
                         break;
                     //游客登陆
-                    case LoginMode.GmailMode:
+                    case DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC:
                         WebManager.Instance.LoginFromGID(accContainer.LoginGIDParam);
                         break;
                     default:
@@ -392,7 +392,7 @@ namespace Game.Core.TcpNet
         /// <summary>
         /// 断开服务器连接
         /// </summary>
-        public void Disconnect(bool isClientDrive)
+        public void Disconnect(bool isClientDrive = false)
         {
             if (null != _flashSocket)
             {

@@ -10,7 +10,6 @@ using UnityEngine;
 using Game.Core.Data;
 using Game.Core.Gui.Panel;
 using Game.Core.Conf;
-using LitJson;
 using Game.Common;
 using Game.Conf;
 using Game.Gui.Panel;
@@ -165,24 +164,24 @@ namespace Game.Core.Web
 		/// </summary>
 		private void OnLogin(int loginType, string strData)
 		{
-			if (loginType == (int)LoginType.NORMAL)
+			if (loginType == LoginDefineSend.LOGIN_TYPE_FRONTEND)
 			{
 				_login.HandlerLoginProc(strData);
 			} 
-			else if (loginType == (int)LoginType.FACEBOOK)
+			else if (loginType == LoginDefineSend.LOGIN_TYPE_FB)
 			{
 				_login.HandlerLoginProc(strData);
 				
 				SingletonBase<Player>.Instance.PlayerWeb.CheckPermission();
 			}
-			else if (loginType == (int)LoginType.GID)
+			else if (loginType == LoginDefineSend.LOGIN_TYPE_GID)
 			{
 				_login.HandlerLoginProc(strData);
 			}
 		}
 		
 		/// <summary>
-		/// Coroutine; arge[0] is the request URL and arge[1] the LoginType as a boxed int, so a
+		/// Coroutine; arge[0] is the request URL and arge[1] the request type (LoginDefineSend) as a boxed int, so a
 		/// different boxed numeric type fails the cast.
 		/// </summary>
 		public IEnumerator GetLoginInfo(ArrayList arge)
@@ -260,15 +259,15 @@ namespace Game.Core.Web
 					else
 					{
 						SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
-						if (loginType == (int)LoginType.NORMAL)
+						if (loginType == LoginDefineSend.LOGIN_TYPE_FRONTEND)
 						{
 							OnAccountNotExist();
 						}
-						else if (loginType == (int)LoginType.FACEBOOK)
+						else if (loginType == LoginDefineSend.LOGIN_TYPE_FB)
 						{
 							OnAccountNotExist();
 						}
-						else if (loginType == (int)LoginType.GID)
+						else if (loginType == LoginDefineSend.LOGIN_TYPE_GID)
 						{
 							SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
 							SceneLogin scene = SingletonBase<SceneManager>.Instance.CurScene as SceneLogin;
@@ -433,7 +432,7 @@ namespace Game.Core.Web
 					string uid = js.GetString("uid");
 					// A reply that is not LINK is shown as a connection timeout, even when the
 					// request itself succeeded.
-					if(replyID == (int)WebEventID.LINK)
+					if(replyID == LoginDefineRecvd.LOGIN_TYPE_FB_BIND)
 					{
 						if(js.GetString("ack").Equals("ok"))
 						{
@@ -442,7 +441,7 @@ namespace Game.Core.Web
 							// Removes the first saved account whose web uid matches the player's
 							// current one, then saves. The break is required because removing an
 							// item while foreach runs would throw on the next step.
-							foreach(Define.AccInfoStruct infoData in container.AccInfoList)
+							foreach(Game.Account.Define.AccInfoStruct infoData in container.AccInfoList)
 							{
 								if(infoData.loginWebUid == SingletonBase<Player>.Instance.PlayerWeb.WebUid)
 								{

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Game.Core.Constant;
-using Game.Core.Utility;
 
 namespace Game.Design.Row
 {

@@ -1,6 +1,3 @@
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Utility;
 using Game.Design.Row;
 
 using UnityEngine;

@@ -1,8 +1,5 @@
 using Game.Design.Row;
 using UnityEngine;
-using Game.Core.Utility;
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
 
 namespace Game.Design.Table
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Constant;
-using Game.Core.Utility;
 using Game.Design.Row;
 
 namespace Game.Design.Table

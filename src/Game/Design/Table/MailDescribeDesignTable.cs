@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 
 using Game.Core.Common;
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Utility;
 using Game.Design.Row;
 using Game.Play;
 

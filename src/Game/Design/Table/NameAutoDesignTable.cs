@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Utility;
 using Game.Design.Row;
 
 using UnityEngine;

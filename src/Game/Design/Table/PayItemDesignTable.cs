@@ -1,6 +1,3 @@
-using Game.Core.Utility;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Constant;
 using Game.Design.Row;
 
 namespace Game.Design.Table

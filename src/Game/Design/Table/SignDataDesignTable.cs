@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game.Core.Common;
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Utility;
 using Game.Design.Row;
 using UnityEngine;
 

@@ -1,7 +1,4 @@
 using Game.Core.Common;
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Utility;
 using Game.Design.Row;
 using Game.Play;
 

@@ -1,8 +1,5 @@
 using System;
 
-using Game.Core.Constant;
-using Game.Core.Constant.UnicodeType;
-using Game.Core.Utility;
 using Game.Design.Row;
 
 using UnityEngine;

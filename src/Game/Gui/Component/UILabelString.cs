@@ -6,20 +6,10 @@ using Game.Core.Extension;
 using Game.Core.Common;
 using UnityEngine;
 using System;
-using Game.Gui.Puzzle;
-using TitanUtil.ExtendLua;
-using LuaInterface;
 using Game.Gui.Panel;
-using Game.CS_Lua;
 using System.Security.Cryptography;
 using Game.Core.Gui;
-using Game.Lang;
-using Game.Gui.Panel;
-using Game.Core.ThDLL;
-using Game.Proto;
-using Game.Core.Network;
 using Game.Core.Scene;
-using TitanUtil.ExtendCSharp;
 
 namespace Game.Gui.Component
 {

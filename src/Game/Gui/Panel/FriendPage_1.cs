@@ -1,10 +1,8 @@
 using System;
 using UnityEngine;
-using Game.Core.Database;
 using Game.Play.Friend;
 using Game.Play;
 using Game.Core.Common;
-using Language;
 using Game.Common;
 using Game.Option.Friend;
 

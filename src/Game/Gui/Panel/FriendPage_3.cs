@@ -103,7 +103,7 @@ namespace Game.Gui.Panel
 		{
 			// Only a Facebook login keeps the invite button at full colour; otherwise both child
 			// sprites are greyed, and the click handler ignores the press.
-			if(SingletonBase<Player>.Instance.PlayerWeb.WebType == WebType.Facebook)
+			if(SingletonBase<Player>.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
 			{
 				_btnFbFriends.transform.GetChild(0).GetComponent<UISprite>().color = Color.white;
 				_btnFbFriends.transform.GetChild(1).GetComponent<UISprite>().color = Color.white;
@@ -149,7 +149,7 @@ namespace Game.Gui.Panel
 		{
 			// The invite dialog needs a Facebook session, so other login types return without
 			// showing it.
-			if(SingletonBase<Player>.Instance.PlayerWeb.WebType != WebType.Facebook)
+			if(SingletonBase<Player>.Instance.PlayerWeb.WebType != DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
 				return;
 			
 			var options = new Dictionary<string, string>(){ 

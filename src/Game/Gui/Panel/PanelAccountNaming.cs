@@ -79,23 +79,30 @@ namespace Game.Gui.Panel
             }
         }
 
+        public enum VerificationStatus
+        {
+            Success = 0,
+            AccOrPassNull = 1,
+            NameUsed = 2,
+        }
+
         /// <summary>
-        /// Returns 0 when valid, 1 when either field is empty, 2 when the name is not 11 bytes
-        /// long.
+        /// Returns Success when valid, AccOrPassNull when either field is empty, NameUsed when the
+        /// name is not 11 bytes long.
         /// </summary>
-        public int HandledGameStartProc()
+        public VerificationStatus HandledGameStartProc()
         {
             if (!IsRightAccOrPwdFormat())
             {
-                return 1;
+                return VerificationStatus.AccOrPassNull;
             }
            
             if (!IsRightAccOrPwdFormatLength())
             {
-                return 2;
+                return VerificationStatus.NameUsed;
             }
 
-            return 0;
+            return VerificationStatus.Success;
         }
 
         /// <summary>
@@ -141,7 +148,7 @@ namespace Game.Gui.Panel
             // No break here, so the last matching trial account wins.
             foreach (AccInfoStruct m in accContainer.AccInfoList)
             {
-                if (m.loginWebType == (int)LogInWebType.TEMP_PWD && !String.IsNullOrEmpty(m.loginWebUid))
+                if (m.loginWebType == DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC && !String.IsNullOrEmpty(m.loginWebUid))
                 {
                     _inputAcc.value = m.loginWebUid;
                     _inputPwd.value = m.loginWebPwd;
@@ -159,12 +166,12 @@ namespace Game.Gui.Panel
 
         private void EventDispatchGameStart()
         {
-            Event.Dispatch((int)PanelAccountNamingEvent.TypeIndex.ClickGameStart);
+            Event.Dispatch(PanelAccountNamingEventType.CLICK_GAME_START);
         }
 
         private void EventDispatchReturnMajorLogin()
         {
-            Event.Dispatch((int)PanelAccountNamingEvent.TypeIndex.ClickReturnMajorLogin);
+            Event.Dispatch(PanelAccountNamingEventType.CLICK_RETURN_MAJOR_LOGIN);
         }
 
         private void RegisterReturnMajorLoginBtnEventListener()

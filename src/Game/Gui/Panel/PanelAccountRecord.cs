@@ -134,7 +134,7 @@ namespace Game.Gui.Panel
             // The first trial account with a non-empty uid is shown.
             foreach (AccInfoStruct m in accContainer.AccInfoList)
             {
-                if (m.loginWebType == (int)LogInWebType.TEMP_PWD && !String.IsNullOrEmpty(m.loginWebUid))
+                if (m.loginWebType == DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC && !String.IsNullOrEmpty(m.loginWebUid))
                 {
                     _loginAccLabel.text = m.loginWebUid;
                     _loginPwdLabel.text = m.loginWebPwd;
@@ -157,17 +157,17 @@ namespace Game.Gui.Panel
 
         private void EventDispatchGameStart()
         {
-            Event.Dispatch((int)PanelAccountRecordEvent.TypeIndex.ClickGameStart);
+            Event.Dispatch(PanelAccountRecordEventType.CLICK_GAME_START);
         }
 
         private void EventDispathTakePhoto()
         {
-            Event.Dispatch((int)PanelAccountRecordEvent.TypeIndex.ClickTakePhoto);
+            Event.Dispatch(PanelAccountRecordEventType.CLICK_TAKE_PHOTO);
         }
 
         private void EventDispatchReturnMajorLogin()
         {
-            Event.Dispatch((int)PanelAccountRecordEvent.TypeIndex.ClickReturnMajorLogin);
+            Event.Dispatch(PanelAccountRecordEventType.CLICK_RETURN_MAJOR_LOGIN);
         }
 
         private void RegisterGameStartBtnEventListener()

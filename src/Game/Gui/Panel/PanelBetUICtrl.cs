@@ -11,7 +11,6 @@ using Game.Core.Data;
 using Game.Core.Event;
 using Game.Core.Gui.Panel;
 using Game.Core.Extension;
-using Game.Core.Scene.Panel;
 using Game.Gamble;
 using Game.Net;
 using Game.Net.Gamble;
@@ -164,22 +163,22 @@ namespace Game.Gui.Panel
             EventDelegate.Add(_returnLobbyBtn.GetComponent<UIButton>().onClick,
                 () =>
                 {
-                    Event.Dispatch(PanelBetEvent.ReturnLobby);
+                    Event.Dispatch(PanelBetEventType.CLICK_RETURN_LOBBY_BUTTON);
                 }
             , true);           
 
             if(GameRuntime.IsTestAutoReconnect)
             {
-                if(SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == AppDevMode.DevMode)
+                if(SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == Conf.APK_DEV_MODE.Develop)
                 {
                     _reconnectBtn.SetActive(true);
                     EventDelegate.Add(_reconnectBtn.GetComponent<UIButton>().onClick,
                         () =>
                         {
-                            Event.Dispatch(PanelBetEvent.TestAutoReconnect);
+                            Event.Dispatch(PanelBetEventType.CLICK_RECONNECT_BUTTON);
                         }
                     , false);
-                    Event.AddListener(PanelBetEvent.TestAutoReconnect, TestAutoReconnect);
+                    Event.AddListener(PanelBetEventType.CLICK_RECONNECT_BUTTON, TestAutoReconnect);
                 }
                 else
                 {
@@ -275,7 +274,7 @@ namespace Game.Gui.Panel
                 if (SingletonBase<Player>.Instance.PlayerAutoBet.autoBetState == AutoBetState.OfflineAutoBet)
                 {
                     SingletonBase<Player>.Instance.PlayerLobby.isNeedShowNoRankMsg = true;
-                    SingletonBase<CommonSendAgent>.Instance.RequestAction(9, RETURN_TO_MAIN_MODE.NORMAL, StreamType.Tcp);
+                    SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
                 }
                 // Stopped by name because it was started by name; a resume-then-pause within a
                 // second must not set the foreground flag.
@@ -1194,7 +1193,7 @@ namespace Game.Gui.Panel
         void ReturnToLobbyAndShowMsg()
         {
             SingletonBase<Player>.Instance.PlayerLobby.isNeedShowPauseTooLongMsg = true;
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, RETURN_TO_MAIN_MODE.NORMAL, StreamType.Tcp);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
         }
 
         /// <summary>
@@ -1208,7 +1207,7 @@ namespace Game.Gui.Panel
 
             SingletonBase<Player>.Instance.PlayerInfo.playerState = 0;
             SingletonBase<Player>.Instance.PlayerLobby.isNeedShowNoRankMsg = true;
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, RETURN_TO_MAIN_MODE.NORMAL, StreamType.Tcp);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
 
             return false;
         }

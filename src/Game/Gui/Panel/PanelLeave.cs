@@ -5,7 +5,6 @@ using Game.Core.Common;
 using Game.Core.Design;
 using Game.Core.Gui.Panel;
 using Game.Core.Scene;
-using Game.Core.Timer;
 using Game.Design.Table;
 using Game.Net;
 using Game.Play;

@@ -1,7 +1,6 @@
 #region
 
 using System.Collections;
-using Deploy;
 using Game.Common;
 using Game.Core.Audio;
 using Game.Core.Common;
@@ -9,15 +8,10 @@ using Game.Core.Design;
 using Game.Core.Gui.Panel;
 using Game.Core.Net;
 using Game.Core.Scene;
-using Game.Core.Timer;
 using Game.Design.Table;
 using Game.Net;
 using Game.Play;
-using Game.Play.GamblePlay;
-using PureMVC.Core;
-using PureMVC.Interfaces;
 using UnityEngine;
-using Hashtable = Game.Core.Common.Hashtable;
 
 #endregion
 

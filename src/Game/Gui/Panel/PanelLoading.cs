@@ -7,11 +7,9 @@ using Game.Core.Event;
 using Game.Core.Extension;
 using Game.Core.Gui.Panel;
 using Game.Core.Scene;
-using Game.Core.Timer;
 using Game.Gamble;
 using Game.Net;
 using Game.Play;
-using Game.Zip;
 using UnityEngine;
 
 #endregion

@@ -9,26 +9,16 @@ using Game.Core.TcpNet;
 using Game.Play.Lobby;
 using Game.Lobby;
 using Game.Core.Event;
-using TitanDebug.Runtime;
-using Game.Net.TcpCallback;
-using P31RestKit;
 using Game.Net;
 using TitanUtil;
-using TitanDebug.Application.Impl;
 using System.Collections.Generic;
-using Game.Core.Help;
 using Game.Play;
 using Game.Play.Gamble;
 using Game.Core.Design;
 using Game.Design.Table;
 using Game.Table.Define;
-using Game.Gui.Panel.DialogSub;
 using Game.Table;
-using Game.Core.Service.Const;
 using System;
-using Game.Core.Service;
-using Game.Core.Service.Unity;
-using Game.Core.Mvc;
 
 namespace Game.Gui.Panel
 {
@@ -315,8 +305,8 @@ namespace Game.Gui.Panel
             // Types added twice through DeployTableList produce duplicate items.
             for (int i = 0; i < tableTypeList.Count; i++)
             {
-                if(tableTypeList[i] == (int)TableListType.WildHorseRacing 
-                    || tableTypeList[i] == (int)TableListType.LegendHorseRacing)
+                if(tableTypeList[i] == TableTypeDefine.WORLD 
+                    || tableTypeList[i] == TableTypeDefine.MERRY)
                 {
                     continue;
                 }
@@ -459,14 +449,14 @@ namespace Game.Gui.Panel
         private void EventDispatchWHRButton()
         {
 
-            Event.Dispatch(PanelLobbyEventType.CLICK_WHR_ENTER);
+            Event.Dispatch(PanelLobbyEventType.CLICK_WHR_BUTTON);
 
         }
 
         private void EventDispatchBRALENOButton()
         {
 
-            Event.Dispatch(PanelLobbyEventType.CLICK_BRALENO_ENTER);
+            Event.Dispatch(PanelLobbyEventType.CLICK_BRALENO_BUTTON);
         }
 
         private void EventDispatchTableItem(int itemIdx)
@@ -477,20 +467,20 @@ namespace Game.Gui.Panel
         private void EventDispatchReconButton()
         {
 
-            Event.Dispatch(PanelLobbyEventType.CLICK_RECONNECT_BTN);
+            Event.Dispatch(PanelLobbyEventType.CLICK_RECONNECT_BUTTON);
         }
 
         private void RegisterHHREvevntDelegate() {
-            RegisterEventListener(_btnHHR, (int)TableListType.LegendHorseRacing,false);
+            RegisterEventListener(_btnHHR, TableTypeDefine.MERRY,false);
         }
 
         private void RefreshTableButton() {
             TableListDesignTable tableDataTable = DesignTableManager.Instance.GetDesignTable<TableListDesignTable>();
             // InitOpen 1 shows the wild race's level requirement. Any other value empties the
             // label and enables the button.
-            if (tableDataTable.GetInitOpen((int)TableListType.WildHorseRacing) == 1)
+            if (tableDataTable.GetInitOpen(TableTypeDefine.WORLD) == 1)
             {
-                _whrLvLabel.text = string.Format("LV {0}",tableDataTable.GetTableLv((int)TableListType.WildHorseRacing).ToString());
+                _whrLvLabel.text = string.Format("LV {0}",tableDataTable.GetTableLv(TableTypeDefine.WORLD).ToString());
             }
             else
             {
@@ -684,7 +674,7 @@ namespace Game.Gui.Panel
         
         void CheckOfflineBtnShow()
         {
-            if (Player.Instance.PlayerAutoBet.autoBetState == AutoBet.AutoBetState.OfflineAutoBet)
+            if (Player.Instance.PlayerAutoBet.autoBetState == Play.AutoBet.AutoBetState.OfflineAutoBet)
             {
                 _btnOfflineBet.SetActive(true);
             }
@@ -900,12 +890,12 @@ namespace Game.Gui.Panel
             // config patch is in Dev mode.
             if (GameRuntime.IsTestAutoReconnect)
             {
-                if (ConfigManager.Instance.GetConfigPatchInstance().ApkDevMode == ApkDevModeEnum.Dev)
+                if (ConfigManager.Instance.GetConfigPatchInstance().ApkDevMode == Conf.APK_DEV_MODE.Develop)
                 { 
                     _reconnectBtn.SetActive(true);
                     EventDelegate.Add(_reconnectBtn.GetComponent<UIButton>().onClick, 
                         new EventDelegate.Callback(EventDispatchReconButton), false);
-                    Event.AddListener(PanelLobbyEventType.CLICK_RECONNECT_BTN, TestAutoReconnect);
+                    Event.AddListener(PanelLobbyEventType.CLICK_RECONNECT_BUTTON, TestAutoReconnect);
                 }
                 else
                 {

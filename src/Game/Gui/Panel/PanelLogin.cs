@@ -128,7 +128,7 @@ namespace Game.Gui.Panel
 
             foreach (Account.Define.AccInfoStruct item in accContainer.AccInfoList)
             {
-                if (item.loginWebType == Core.Web.Define.WEB_TYPE.FrontEnd &&
+                if (item.loginWebType == DefLoginType.LOGIN_WEB_TYPE_EXTERNAL_ACC &&
                     !String.IsNullOrEmpty(item.loginWebUid))
                 {
                     return;
@@ -237,9 +237,7 @@ namespace Game.Gui.Panel
         }
         private void EventDispatchFBLogin()
         {
-            // The Facebook button dispatches FREONTEND_LOGIN, the same code a frontend login would
-            // use.
-            Event.Dispatch((int)PanelLoginEventType.FREONTEND_LOGIN);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_FB_LOGIN_BUTTON);
         }
 
         private void RegisterFBLoginBtnEventDelegate()
@@ -254,7 +252,7 @@ namespace Game.Gui.Panel
 
         private void EventDispatchFrontendRegiser()
         {
-            Event.Dispatch((int)PanelLoginEventType.FREONTEND_REGISTER);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_FRONTEND_REGISTER_BUTTON);
         }
 
         private void RegiserFrontendRegisterEventDelegate()
@@ -267,7 +265,7 @@ namespace Game.Gui.Panel
 
         private void EventDispatchInputAccount()
         {
-            Event.Dispatch((int)PanelLoginEventType.INPPUT_ACCOUNT);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_INPUT_LOGIN_BUTTON);
         }
 
         private void RegisterInputAccountEventDelegate()
@@ -280,7 +278,7 @@ namespace Game.Gui.Panel
 
         private void EventDispatchInternalLogin()
         {
-            Event.Dispatch((int)PanelLoginEventType.INTERNAL_ACC);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_INTERNAL_LOGIN_BUTTON);
         }
 
         private void RegiserInternalLoginEventDelegate()
@@ -293,7 +291,7 @@ namespace Game.Gui.Panel
 
         private void EventDispatchClearGameData()
         {
-            Event.Dispatch((int)PanelLoginEventType.CLEAR_GAMEDATA);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_CLEAR_BUTTON);
         }
 
         private void RegisterClearGameDataBtnEventDelegate()
@@ -306,12 +304,12 @@ namespace Game.Gui.Panel
 
         private void EventDispatchFansWebsite()
         {
-            Event.Dispatch((int)PanelLoginEventType.FANS_WEBSITE);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_FANS_WEBSITE_BUTTON);
         }
 
         private void EventDispatchGameRuleWebsite()
         {
-            Event.Dispatch((int)PanelLoginEventType.GAME_RULE);
+            Event.Dispatch((int)PanelLoginEventType.CLICK_GAME_RULE_BUTTON);
         }
 
         /// <summary>
@@ -320,7 +318,7 @@ namespace Game.Gui.Panel
         /// </summary>
         private void ClearPlayerPrefs()
         {
-            List<string> keyList = PlayerPrefsDefine.PlayerPrefsKey;
+            string[] keyList = PlayerPrefsDefine.PlayerPrefsKey;
 
             foreach (var key in keyList)
             {

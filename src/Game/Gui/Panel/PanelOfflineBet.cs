@@ -1,12 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using LuaInterface;
 using Game.Core.Gui.Panel;
-using Game.Core.Music;
 using Game.Common;
 using Game.Play;
-using Game.Hall.Net;
 using Game.Core.Scene;
 using Game.Core.Common;
 using Game.Core.Design;

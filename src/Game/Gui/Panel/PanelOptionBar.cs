@@ -4,7 +4,6 @@ using System.Collections;
 using Game.Core.Gui.Panel;
 using Game.Core.Common;
 using Game.Play;
-using Game.Net.Misc;
 
 namespace Game.Gui.Panel
 {

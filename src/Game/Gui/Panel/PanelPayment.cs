@@ -8,8 +8,6 @@ using Game.Core.Gui.Panel;
 using Game.Payment;
 using Game.Play;
 using Game.Play.Payment;
-using Game.Net.Pay;
-using Game.Net.Misc;
 
 namespace Game.Gui.Panel
 {
@@ -258,11 +256,11 @@ namespace Game.Gui.Panel
         {
             // Both lucky-horse open states lead to the lucky-horse sub-scene. Every other state
             // goes to "payment".
-            if (SingletonBase<Player>.Instance.PlayerPayment.PLHState == (int)PlayerPayment.PaymentLuckyHorseStatusType.OpenStart)
+            if (SingletonBase<Player>.Instance.PlayerPayment.PLHState == PlayerPaymentDefine.PLH_STATE_WAIT)
             {
                 SingletonBase<Game.Core.Scene.SceneManager>.Instance.CurScene.Switch2SubScene("payment_luck_horse");
             }
-            else if (SingletonBase<Player>.Instance.PlayerPayment.PLHState == (int)PlayerPayment.PaymentLuckyHorseStatusType.OpenEnd)
+            else if (SingletonBase<Player>.Instance.PlayerPayment.PLHState == PlayerPaymentDefine.PLH_STATE_START)
             {   
                 SingletonBase<Game.Core.Scene.SceneManager>.Instance.CurScene.Switch2SubScene("payment_luck_horse");
             }

@@ -177,19 +177,19 @@ namespace Game.Gui.Panel
         private void OnTableButton(GameObject btnObj)
         {
             int buttonType = SingletonBase<Player>.Instance.PlayerPayment.GetButtonType();
-            switch ((PlayerPayment.LuckyHorseButtonType)buttonType)
+            switch (buttonType)
             {
-                case PlayerPayment.LuckyHorseButtonType.Start:
+                case PlayerPaymentDefine.PLH_BUTTON_TYPE_START_TURN:
                     SingletonBase<GambleSendAgent>.Instance.TryToTrunTable();
                     break;
-                case PlayerPayment.LuckyHorseButtonType.StoreValue:
+                case PlayerPaymentDefine.PLH_BUTTON_TYPE_PAYMENT:
                     // Going to the store is ignored while the arrow is still spinning.
                     if (!_tweenRotation.isActiveAndEnabled)
                     {
                         SingletonBase<Game.Core.Scene.SceneManager>.Instance.CurScene.Switch2SubScene("payment");
                     }
                     break;
-                case PlayerPayment.LuckyHorseButtonType.GetAward:
+                case PlayerPaymentDefine.PLH_BUTTON_TYPE_GET_REWARD:
                     SingletonBase<GambleSendAgent>.Instance.TryToGetReward();
                     break;
             }
@@ -245,17 +245,17 @@ namespace Game.Gui.Panel
         {
             UISprite buttonSprite = _tableBtn.transform.FindChild("Sprite_Bg_Text").GetComponent<UISprite>();
             int buttonType = SingletonBase<Player>.Instance.PlayerPayment.GetButtonType();
-            switch ((PlayerPayment.LuckyHorseButtonType)buttonType)
+            switch (buttonType)
             {
-                case PlayerPayment.LuckyHorseButtonType.Start:
+                case PlayerPaymentDefine.PLH_BUTTON_TYPE_START_TURN:
                     buttonSprite.spriteName = "btn_start";
                     //箭頭圖樣
                     _arrowObj.gameObject.transform.rotation = Quaternion.Euler(0, 0,0);
                     break;
-                case PlayerPayment.LuckyHorseButtonType.StoreValue:
+                case PlayerPaymentDefine.PLH_BUTTON_TYPE_PAYMENT:
                     buttonSprite.spriteName = "btn_StoredValue";
                     break;
-                case PlayerPayment.LuckyHorseButtonType.GetAward:
+                case PlayerPaymentDefine.PLH_BUTTON_TYPE_GET_REWARD:
                     buttonSprite.spriteName = "btn_get";
                     break;
             }
@@ -301,7 +301,7 @@ namespace Game.Gui.Panel
         private void CheckPaymentDoneAndShowMsg()
         {
             int buttonType = SingletonBase<Player>.Instance.PlayerPayment.GetButtonType();
-            if (buttonType != (int)PlayerPayment.LuckyHorseButtonType.GetAward)
+            if (buttonType != PlayerPaymentDefine.PLH_BUTTON_TYPE_GET_REWARD)
             {
                 return;
             }

@@ -3,7 +3,6 @@ using System.Collections;
 using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Play;
-using Game.Core.Security;
 using Game.Option;
 using Game.Core.Common;
 using Game.Common;
@@ -15,7 +14,6 @@ using Game.Core.Event;
 using TcpNet;
 
 //Facebook
-using Game.Net.Facebook;
 using Game.Play.Rank;
 
 namespace Game.Gui.Panel
@@ -89,7 +87,7 @@ namespace Game.Gui.Panel
 		{
 			if(!EventDelegate.IsValid(_btnFBBind.onClick))
 			{
-				EventDelegate.Add(_btnFBBind.onClick, ()=> Event.Dispatch((int)PlayerInfoEventDefine.FacebookBindTokenReq), true);
+				EventDelegate.Add(_btnFBBind.onClick, ()=> Event.Dispatch(PanelPlayerInfoEventType.CLICK_FB_BIND), true);
 			}
 		}
 
@@ -121,7 +119,7 @@ namespace Game.Gui.Panel
 			
 			if(Event != null)
 			{
-				Event.RemoveListener((int)PlayerInfoEventDefine.FacebookBindTokenReq, FacebookBindTokenReq);
+				Event.RemoveListener(PanelPlayerInfoEventType.CLICK_FB_BIND, FacebookBindTokenReq);
 				Event = null;
 			}
 		}
@@ -166,7 +164,7 @@ namespace Game.Gui.Panel
 		{
 			Event = new EventDispatcher<PanelPlayerInfoEvent>();
 			RegisterEventListener();
-            Event.AddListener((int)PlayerInfoEventDefine.FacebookBindTokenReq, FacebookBindTokenReq);
+            Event.AddListener(PanelPlayerInfoEventType.CLICK_FB_BIND, FacebookBindTokenReq);
 			
 			UIEventListener.Get(_btnOpenVipPanel).onClick = OpenVipPanel;
 			UIEventListener.Get(_btnOpenPhotoPanel).onClick = OpenPhotoPanel;
@@ -200,7 +198,7 @@ namespace Game.Gui.Panel
 		public void FacebookBindTokenReq(PanelPlayerInfoEvent e)
 		{
 			SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, true);
-			FlashRequestWithStr packet = new FlashRequestWithStr((uint)LobbyMessageType.id_c_reqFbLogin);
+			FlashRequestWithStr packet = new FlashRequestWithStr((uint)Net.NetCmd.NetSendCmd.CMD_GET_BIND_TOKEN);
 			packet.writeByte((byte)(FBLoginType.eReqToken));
 			SingletonBase<NetAgent>.Instance.Send(packet);
 		}
@@ -234,7 +232,7 @@ namespace Game.Gui.Panel
 			// leaves the local value changed.
 			SingletonBase<Player>.Instance.PlayerInfo.PhotoNum = convert2Int;
 			
-			if(convert2Int == (int)PhotoChoosedType.Fb)
+			if(convert2Int == (int)PhotoType.FBPic)
 			{
 				ShowFBPhoto();
 			}else
@@ -383,7 +381,7 @@ namespace Game.Gui.Panel
 		{
 			// For guest accounts the bind button is greyed out, and only the preview texture is
 			// loaded.
-			if(SingletonBase<Player>.Instance.PlayerWeb.WebType == (int)WebType.GUEST)
+			if(SingletonBase<Player>.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_CONSOLE)
 			{
 				DisabledFBBindBtn();
 				Facebook.instance.fetchProfileImageForUserId (

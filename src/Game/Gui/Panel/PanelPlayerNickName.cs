@@ -5,10 +5,8 @@ using Game.Core.Scene;
 using Game.Common;
 using Game.Core.Common;
 using Game.Play;
-using Game.Core.GameSystem;
 using Game.Design.Table;
 using Game.Core.Design;
-using Game.Core.MessageProcessing;
 using Game.Core.TcpNet;
 using System.Text;
 
@@ -112,15 +110,15 @@ public class PanelPlayerNickName : PanelBase
         }
 
 		// Length is counted in bytes of the platform default encoding, so multi-byte characters
-		// count more than once toward MaxByteLength.
+		// count more than once toward MAX_NICKNAME_LENGTH.
 		int strLength = System.Text.Encoding.Default.GetByteCount(_inputNickNameString);
         bool useable = _nameFilterTable.CheckNameCanUse(_inputNickNameString);
 
         if(strLength == 0) return;
 
-		if(strLength > (int)NickNameDefine.MaxByteLength)
+		if(strLength > Play.Info.PlayerNickNameDefine.MAX_NICKNAME_LENGTH)
 		{
-            string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgDefine.NameTooLong);
+            string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.Nickname2Long);
             ShowCanNotUseNickNameMsg(reason, _inputNickNameString);
 
 			return;
@@ -135,7 +133,7 @@ public class PanelPlayerNickName : PanelBase
         }
 		else
         {
-            string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgDefine.KeywordReplace);
+            string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.IllegalNickname);
             ShowCanNotUseNickNameMsg(reason, _inputNickNameString);
         }
 	}
@@ -145,7 +143,7 @@ public class PanelPlayerNickName : PanelBase
     /// </summary>
     public void ShowNickNameCanNotUse()
     {
-        string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgDefine.KeywordReplace);
+        string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.IllegalNickname);
         ShowCanNotUseNickNameMsg(reason, _inputNickNameString);
     }
 	
@@ -166,7 +164,7 @@ public class PanelPlayerNickName : PanelBase
 
     private void ShowCanNotUseNickNameMsg(string reason, string name)
     {
-        string msg = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgDefine.NickNameCanNotUse);
+        string msg = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.ReNickname);
         _labelMsg.text = string.Format(msg, reason);
 
         // Each failure starts a new coroutine, so an earlier one can clear a newer message before

@@ -15,13 +15,11 @@ using Game.Core.Design;
 using Game.Core.Event;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
-using Game.Core.Facebook;
 using Game.Core.Gui.Panel;
 using Game.Play;
 using Game.Play.Rank;
 
 using Game.Gamble;
-using Game.Option.Replay;
 
 namespace Game.Gui.Panel
 {
@@ -125,16 +123,16 @@ namespace Game.Gui.Panel
 			{
 				Event = new EventDispatcher<PanelRacingEvent>();
 
-				if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == ConfigManager.DEV_MODE.DEV)
+				if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == Conf.APK_DEV_MODE.Develop)
 				{
 					if (_reconnectBtn)
 					{
 						_reconnectBtn.SetActive(true);
 						EventDelegate.Add(_reconnectBtn.GetComponent<UIButton>().onClick, ()=>{
-							Event.Dispatch((int)PanelRacingEventCode.TEST_AUTO_RECONNECT);
+							Event.Dispatch(PanelRacingEventType.CLICK_RECONNECT_BUTTON);
 						});
 
-						Event.AddListener((int)PanelRacingEventCode.TEST_AUTO_RECONNECT, TestAutoReconnect);
+						Event.AddListener(PanelRacingEventType.CLICK_RECONNECT_BUTTON, TestAutoReconnect);
 					}
 				}
 				else

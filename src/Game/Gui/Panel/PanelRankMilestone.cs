@@ -5,7 +5,6 @@ using UnityEngine;
 
 using Game.Core.Common;
 using Game.Core.Design;
-using Game.Core.Facebook;
 using Game.Core.Gui.Panel;
 
 
@@ -17,7 +16,6 @@ using Game.Play;
 using Game.Play.Rank;
 
 using SceneMgr = Game.Core.Scene.SceneManager;
-using SC = Game.Core.TcpNet.ProtobufRt.SC_FinalRank;
 
 namespace Game.Gui.Panel
 {

@@ -1,10 +1,7 @@
 using UnityEngine;
 
 using Game.Core.Common;
-using Game.Core.Common.Table;
 using Game.Core.Design;
-using Game.Core.Facebook;
-using Game.Core.Facebook.User;
 using Game.Core.Gui.Panel;
 
 using Game.Common;
@@ -14,7 +11,6 @@ using Game.Play.Rank;
 using Game.Option.Rank;
 
 using SceneMgr = Game.Core.Scene.SceneManager;
-using SC = Game.Core.TcpNet.ProtobufRt.SC_FinalRank;
 
 namespace Game.Gui.Panel
 {

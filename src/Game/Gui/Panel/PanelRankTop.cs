@@ -2,19 +2,13 @@ using UnityEngine;
 using System.Collections;
 using Game.Core.Common;
 using Game.Play;
-using Game.Play.Status;
 using Game.Play.Gamble;
 using Game.Play.Friend;
 using Game.Play.Rank;
 using Game.Core.Gui.Panel;
-using Game.Panel;
-using Game.Core.Element;
 using Game.Core.Extension;
 using Game.Core.Scene;
-using Game.Core.Sound;
 using Game.Core.Util;
-using Game.Core.Server;
-using Game.Core.Gui.Effect;
 using System.IO;
 using Game.Option.Rank;
 
@@ -46,7 +40,7 @@ namespace Game.Gui.Panel
             UIEventListener.Get(_btnClose).onClick = OnBtnCloseClick;
             // The post button is shown and wired only for Facebook players; others never get a
             // click handler on it.
-            if (Player.Instance.PlayerWeb.WebType == (int)WebType.Facebook)
+            if (Player.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
 				_btnPost.SetActive(true);
                 UIEventListener.Get(_btnPost).onClick = OnBtnPostClick;
@@ -130,7 +124,7 @@ namespace Game.Gui.Panel
 
         private void OnBtnPostClick(GameObject btn)
         {
-            if (Player.Instance.PlayerWeb.WebType != (int)WebType.Facebook) return;
+            if (Player.Instance.PlayerWeb.WebType != DefLoginType.LOGIN_WEB_TYPE_FACEBOOK) return;
             FacebookCombo.reauthorizeWithPublishPermissions(new string[] { "publish_actions" }, FacebookSessionDefaultAudience.onlyMe);
             // Started by name so it can be passed a delay; 0 captures on the next frame.
             StartCoroutine("WaitSecondsThenScreenShot", 0);
@@ -139,7 +133,7 @@ namespace Game.Gui.Panel
         private IEnumerator WaitSecondsThenScreenShot(float second)
         {
             yield return new WaitForSeconds(second);
-            if (Player.Instance.PlayerWeb.WebType == (int)WebType.Facebook)
+            if (Player.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
                 // The relative file name is written under persistentDataPath, which is the path
                 // read back later.

@@ -2,19 +2,13 @@ using UnityEngine;
 using System.Collections;
 using Game.Core.Common;
 using Game.Play;
-using Game.Play.Status;
 using Game.Play.Gamble;
 using Game.Play.Friend;
 using Game.Play.Rank;
 using Game.Core.Gui.Panel;
-using Game.Panel;
-using Game.Core.Element;
 using Game.Core.Extension;
 using Game.Core.Scene;
-using Game.Core.Sound;
 using Game.Core.Util;
-using Game.Core.Server;
-using Game.Core.Gui.Effect;
 using Game.Option.Rank;
 using System.IO;
 
@@ -45,7 +39,7 @@ namespace Game.Gui.Panel
         protected override void OnPanelAwake()
         {
             UIEventListener.Get(_btnClose).onClick = OnBtnCloseClick;
-            if (Player.Instance.PlayerWeb.WebType == (int)WebType.Facebook)
+            if (Player.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
                 _btnFbPost.SetActive(true);
                 UIEventListener.Get(_btnFbPost).onClick = OnBtnFbPostClick;
@@ -157,7 +151,7 @@ namespace Game.Gui.Panel
 
         private void OnBtnFbPostClick(GameObject btn)
         {
-            if (Player.Instance.PlayerWeb.WebType != (int)WebType.Facebook || !_isFinish)return;
+            if (Player.Instance.PlayerWeb.WebType != DefLoginType.LOGIN_WEB_TYPE_FACEBOOK || !_isFinish)return;
             FacebookCombo.reauthorizeWithPublishPermissions(new string[] { "publish_actions" }, FacebookSessionDefaultAudience.onlyMe);
             // Posts the screenshot taken when the animation ended; no new capture is made here.
             StartCoroutine("WaitScreenShotAndPost");
@@ -166,7 +160,7 @@ namespace Game.Gui.Panel
         private IEnumerator WaitSecondsThenScreenShot(float second)
         {
             yield return new WaitForSeconds(second);
-            if (Player.Instance.PlayerWeb.WebType == (int)WebType.Facebook)
+            if (Player.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
                 Application.CaptureScreenshot("RankUp.png");
             }

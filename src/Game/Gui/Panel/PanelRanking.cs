@@ -1,19 +1,13 @@
 using UnityEngine;
 using Game.Core.Common;
 using Game.Play;
-using Game.Play.Status;
 using Game.Play.Gamble;
 using Game.Play.Friend;
 using Game.Play.Rank;
 using Game.Core.Gui.Panel;
-using Game.Panel;
-using Game.Core.Element;
 using Game.Core.Extension;
 using Game.Core.Scene;
-using Game.Core.Sound;
 using Game.Core.Util;
-using Game.Core.Server;
-using Game.Core.Gui.Effect;
 
 namespace Game.Gui.Panel
 {

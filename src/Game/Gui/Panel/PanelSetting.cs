@@ -1,14 +1,9 @@
 using UnityEngine;
 using Game.Core.Common;
 using Game.Play;
-using Game.Play.Status;
-using Game.Play.User;
 using Game.Core.Gui.Panel;
-using Game.Panel;
-using Game.Core.Element;
 using Game.Core.Extension;
 using Game.Core.Scene;
-using Game.Core.Sound;
 using Game.Core.Util;
 using Game.Option.Setting;
 

@@ -5,7 +5,6 @@ using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
 using Game.Gamble;
-using Game.Modules.LitJson;
 using Game.Play;
 using Game.Play.Quest;
 using Game.Scene;
@@ -19,6 +18,8 @@ using UnityEngine;
 
 namespace Game.Gui.Panel
 {
+    using Component = UnityEngine.Component;
+
     public class PanelSettle : PanelBase
     {
         private const float SCREENSHOT_WAIT_SECOND = 1.50f;
@@ -173,7 +174,7 @@ namespace Game.Gui.Panel
             {
                 _bigWin = value;
 
-                if (Player.Instance.PlayerWeb.WebType == SDKCore.Facebook
+                if (Player.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK
                     && Player.Instance.PlayerTeaching.isTeachingDone)
                 {
                     _btnPostFB.SetActive(_bigWin);
@@ -381,13 +382,13 @@ namespace Game.Gui.Panel
 
         private void PostImage2Facebook()
         {
-            if (Player.Instance.PlayerWeb.WebType != SDKCore.Facebook)
+            if (Player.Instance.PlayerWeb.WebType != DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
                 return;
 
             // Publishing needs the publish permission. It is requested before the screenshot is
             // read and posted.
             string[] PERMS = { "publish_actions" };
-            FacebookCombo.reauthorizeWithPublishPermissions(PERMS, FacebookSessionDefaultAudience.OnlyMe);
+            FacebookCombo.reauthorizeWithPublishPermissions(PERMS, FacebookSessionDefaultAudience.onlyMe);
 
             StartCoroutine(WaitScreenShotAndPost());
         }
@@ -397,7 +398,7 @@ namespace Game.Gui.Panel
         {
             // The wait lets the score roll and coin effects show before the screen is captured.
             yield return new WaitForSeconds(second);
-            if (Player.Instance.PlayerWeb.WebType == SDKCore.Facebook)
+            if (Player.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
             {
                 Application.CaptureScreenshot("ScreenShotFileName.png");
             }
@@ -432,7 +433,7 @@ namespace Game.Gui.Panel
             // this screen.
             Facebook.instance.postImage(bytes, string.Empty, completionHandler);
 
-            Player.Instance.PlayerQuest.SendQuestAction(PlayerQuest.ACT_TYPE_ADDPROGRESS, PlayerQuest.ActValue.FB_SHARING);
+            Player.Instance.PlayerQuest.SendQuestAction(PlayerQuest.ACT_TYPE_ADDPROGRESS, QuestDef.QUEST_D_POST_FB_2);
 
             if (!Player.Instance.PlayerTeaching.isTeachingDone)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Login;
 using TitanUtil;
 using Game.Core;
 using Game.Core.Common;
@@ -8,17 +7,13 @@ using Game.Core.PushNotification;
 using Game.Core.Data;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
-using Game.Core.VoiceNet;
 using Game.Play;
 using Game.Play.Rank;
 using Game.Device;
 using Game.Net;
-using Game.UI;
-using Game.UI.NGUI;
 using Game.Scene;
+using Game.Table.Define;
 using TcpNet;
-using Game.Play.OTedPlay;
-using Game.Hostess;
 
 namespace Game.Net.AutoReconnect
 {
@@ -35,7 +30,7 @@ namespace Game.Net.AutoReconnect
         private bool _isReconnecting = false;
         private int _retryReconnectTimes = DEFAULT_RECONNECT_TIMES;
         private float _retryReconnectSec = DEFAULT_RECONNECT_PERIOD;
-        private int _lastLoginMode = (int)EnumWebType.WEBTYPE_NONE;
+        private int _lastLoginMode = DefLoginType.LOGIN_WEB_TYPE_NONE;
         private bool _useFirstPktReconnect = true;
 
         private int _lastEnterGameType = 0;
@@ -120,7 +115,7 @@ namespace Game.Net.AutoReconnect
         public void ReconnectDisable()
         {
             IsReconnectEnable = false;
-            LastEnterGameType = (int)EnumEnterGameType.leave;
+            LastEnterGameType = TableTypeDefine.LOBBY;
         }
 
         public FlashRequestWithStr FirstPkt
@@ -202,7 +197,7 @@ namespace Game.Net.AutoReconnect
         /// </summary>
         public void ClearData()
         {
-            LastEnterGameType = (int)EnumEnterGameType.leave;
+            LastEnterGameType = TableTypeDefine.LOBBY;
             RecordHostIP = string.Empty;
             RecordHostPort = 0;
         }

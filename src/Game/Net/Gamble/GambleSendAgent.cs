@@ -1,23 +1,17 @@
 using UnityEngine;
 
-using Login;
-using Gamble;
-using BgMusic;
 using Game.Core;
 using Game.Core.Common;
 using Game.Core.PushNotification;
 using Game.Core.Data;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
-using Game.Core.VoiceNet;
 using Game.Core.Web;
 using Game.Play;
 using Game.Play.Rank;
 using Game.Device;
 using Game.Net;
-using Game.Net.Translate;
-using Game.UI;
-using Game.UI.NGUI;
+using Game.Net.NetCmd;
 using Game.Scene;
 using TcpNet;
 
@@ -33,7 +27,7 @@ namespace Game.Net.Gamble
 
         public void SendBRALENOBetData(int betNumber)
         {
-            FlashRequestWithStr packetZone = new FlashRequestWithStr((ushort)ProtoGS.CS_PAI_GOW_OPERATION);
+            FlashRequestWithStr packetZone = new FlashRequestWithStr(NetSendCmd.CMD_PLAYER_BRALENO_ADD_BET);
             // betNumber is written as a single byte, so its value must fit that width.
             packetZone.writeByte(betNumber);
             SingletonBase<NetAgent>.Instance.Send(packetZone);
@@ -42,12 +36,12 @@ namespace Game.Net.Gamble
         public void GetRewardTimeAndMoneyFormSvr()
         {
             // Reward requests carry no values, so both are zero.
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.GetRewardTimeAndMoney, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLAYER_GET_TIMEREWARD_TIME, 0, 0);
         }
 
         public void TryToGetRewardMoney()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.GetRewardMoney, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLAYER_GET_TIMEREWARD_MONEY, 0, 0);
         }
 
         public void StrartGambleToSvr()
@@ -59,7 +53,7 @@ namespace Game.Net.Gamble
         {
             // The rank open action is sent before the panel request.
             SingletonBase<Player>.Instance.PlayerRank.SendRankAct(PlayerRank.RANK_ACT_TYPE_OPEN, 0);
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.AskShowPlayerInfoPanel, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLAYER_INFO_ASKSHOWPANEL, 0, 0);
         }
 
         public void ChangeStakeValue(int bitValue)
@@ -75,7 +69,7 @@ namespace Game.Net.Gamble
         /// <param name="photonum"></param>
         public void SendPhotoNumber(int photonum)
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.Photo, photonum, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLAYER_INFO_CHANGEPHOTO, photonum, 0);
         }
 
         public void GambleSend(int packetType, int betNumber, int betMoney, float updateMoney)
@@ -83,7 +77,7 @@ namespace Game.Net.Gamble
             // The float is widened to double, so only float precision reaches the wire. For
             // example, 0.1f is sent as 0.100000001490116.
             double UpdateMoney = updateMoney;
-            FlashRequestWithStr packetZone = new FlashRequestWithStr((ushort)ProtoGS.CS_BET_OPERATION);
+            FlashRequestWithStr packetZone = new FlashRequestWithStr(NetSendCmd.CMD_PLAYER_GAMBLE_EX);
             // Layout: byte type, byte bet number, int money, double update money.
             packetZone.writeByte(packetType);
             packetZone.writeByte(betNumber);
@@ -95,7 +89,7 @@ namespace Game.Net.Gamble
         private void GambleSendEx(int packetType)
         {
             // This packet carries only the type byte.
-            FlashRequestWithStr packetZone = new FlashRequestWithStr((ushort)ProtoGS.CS_BET_OPEN);
+            FlashRequestWithStr packetZone = new FlashRequestWithStr(NetSendCmd.CMD_PLAYER_GAMBLE);
             packetZone.writeByte(packetType);
             SingletonBase<NetAgent>.Instance.Send(packetZone);
         }
@@ -105,7 +99,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void SendAutoEnableState(int enableState)
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.GetAutoEnableState, enableState, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_AUTO_BET_ENABLE_CHANGE, enableState, 0);
         }
 
         /// <summary>
@@ -113,7 +107,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void SendPlatformNum(int platformNum)
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.GoToPlatform, platformNum, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLAT_FORM_NUM, platformNum, 0);
         }
 
         ////////  可樂豬 ////////////
@@ -123,7 +117,7 @@ namespace Game.Net.Gamble
         /// <param name="_gameType">遊戲類型</param>
         public void StartWHRGambleTOSvr(int _gameType)
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.RichShark, _gameType, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TYR_TO_START_WHR_GAMBLE, _gameType, 0);
         }
 
         /// <summary>
@@ -133,7 +127,7 @@ namespace Game.Net.Gamble
         /// <param name="betNumber">玩家下注號碼</param>
         public void SendWHRBetData(int gameTableID, int betNumber)
         {
-            // This bet uses a local protocol id of 51 rather than a ProtoGS value. The table id
+            // This bet uses a local protocol id of 51. The table id
             // and bet number are each written as one byte.
             const ushort WHR_BET_C2S = 51;
             FlashRequestWithStr packetZone = new FlashRequestWithStr(WHR_BET_C2S);
@@ -147,12 +141,12 @@ namespace Game.Net.Gamble
         ////////////////////////////////
         public void StartHHRGambleTOSvr()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.HbN, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TYR_TO_START_HHR_GAMBLE, 0, 0);
         }
 
         public void SendHHRBetData(int betNumber)
         {
-            FlashRequestWithStr packetZone = new FlashRequestWithStr((ushort)ProtoGS.CS_HBN_OPERATION);
+            FlashRequestWithStr packetZone = new FlashRequestWithStr(NetSendCmd.CMD_PLAYER_HHR_ADD_BET);
             packetZone.writeByte(betNumber);
             SingletonBase<NetAgent>.Instance.Send(packetZone);
         }
@@ -162,7 +156,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void SendTryToStartHHRRacing()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.WHEEL, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TYR_TO_START_HHR_RACING, 0, 0);
         }
 
         /// <summary>
@@ -170,7 +164,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void SendChangeHHRRacingMode(int racingMode)
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.ChangeHHRGameMode, racingMode, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_HHR_CHANGE_RACING_MODE, racingMode, 0);
         }
 
         ////////////////////////////////
@@ -182,7 +176,7 @@ namespace Game.Net.Gamble
         /// <param name="WebType"></param>
         public void SendHasBeenGoToWebMsg(int WebType)
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.HasGoToWeb, WebType, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_APPRAISE_HAS_BEEN_GOTO_WEB, WebType, 0);
         }
 
         ////////////////////////////////
@@ -193,7 +187,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void SendOpenPLHMsg()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.OPEN_BAGUA, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLH_SHOW_PANEL, 0, 0);
         }
 
         /// <summary>
@@ -201,7 +195,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void SendLoadPLHMsg()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.INIT_BAGUA, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLH_LOAD_PANEL, 0, 0);
         }
 
         /// <summary>
@@ -209,7 +203,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void TryToTrunTable()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.GAME_START_BAGUA, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLH_ASK_REWARD_RATE, 0, 0);
         }
 
         /// <summary>
@@ -217,7 +211,7 @@ namespace Game.Net.Gamble
         /// </summary>
         public void TryToGetReward()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction((ushort)CommonRequest_Act.REWARD_BAGUA, 0, 0);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLH_TRY_TO_GET_REWARD, 0, 0);
         }
 
         #endregion network interface

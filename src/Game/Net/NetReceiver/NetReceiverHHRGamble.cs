@@ -11,9 +11,10 @@ using TcpNet;
 using System.Collections.Generic;
 using Game.Core.Data;
 using Game.Core.Web;
-using Game.Core.Process;
 using Game.Core.Audio;
-using Game.Product;
+using Game.Net.NetCmd;
+using Game.Scene;
+using Game.Table.Define;
 
 namespace Game.Net.NetReceiver
 {
@@ -92,75 +93,75 @@ namespace Game.Net.NetReceiver
         protected override void OnInit()
         {
             _isShowReConnectMessage = true;
-            SetReqType((ushort)REQTYPE_OPERATION.GAMBLE);
+            SetReqType(NetRecvdMainCmd.PRT_REQUIRE);
 
-            SetNetCbFun((int)TQD_ServerCmd.TQD_LIFE_PACKET, new ResponseFun(HandlerLifePacket));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_HEART_BEAT, new ResponseFun(OnHeartBeatReply));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GS2C_COMMON_REP, new ResponseFun(DismantlingPacketByType));
+            SetNetCbFun(NetRecvdMainCmd.PRT_NOT_DO_ANY_THING, new ResponseFun(HandlerLifePacket));
+            SetNetCbFun(NetRecvdMainCmd.PRT_HEARTBEAT_REP, new ResponseFun(OnHeartBeatReply));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE, new ResponseFun(DismantlingPacketByType));
 
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GS2C_GET_REWARD_ASK, new ResponseFun(DismantlingPacketByType));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GS2C_FILL_SPECIAL_REWARD_ASK, new ResponseFun(DismantlingPacketByType));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GS2C_SHOW_PAYMENT_RESULT_ACK, new ResponseFun(DismantlingPacketByType));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GS2C_COMMON_GET_REP, new ResponseFun(DismantlingPacketByType));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_EX, new ResponseFun(DismantlingPacketByType));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK, new ResponseFun(DismantlingPacketByType));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY, new ResponseFun(DismantlingPacketByType));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_INFO_PANEL, new ResponseFun(DismantlingPacketByType));
 
-            SetNetCbFun((int)TQD_ServerCmd.TQD_ODDS, new ResponseFun(OnGambleOdds));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_PLAYER_MONEY, new ResponseFun(OnPlayerMoney));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_SET_RACING_DATA, new ResponseFun(OnSetRacingData));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_SET_RACING_Final_DATA, new ResponseFun(OnSetRacingFinalData));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_WILLWINMONEY, new ResponseFun(OnWillWinMoney));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_CHANGE_GAMETABLE, new ResponseFun(OnChangeGameTableCmd));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_ENTER_GAME_TABLETYPE, new ResponseFun(OnEnterGameTableTypeCmd));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_PAYMENT, new ResponseFun(OnPayment));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_VIP_DATA, new ResponseFun(OnVipInfo));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_AWARD_MSG, new ResponseFun(OnAwardShowMsg));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_QUEST, new ResponseFun(OnPlayerQuest));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_RANK_OVERTAKE, new ResponseFun(OnRankOvertake));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_MYRANK_OVERTAKE, new ResponseFun(OnMyRankOvertake));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_FRIEND_SHARE, new ResponseFun(OnFriendShare));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_RANKEX_DATA, new ResponseFun(OnRankExData));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_BINDTOKEN_REP, new ResponseFun(OnBindTokenRep));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_SHOW_DUMMY_AWARD_MSG, new ResponseFun(OnShowDummyAwradMsg));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GET_PLAYER_SETTING, new ResponseFun(HandlerOnGetPlayerSetting));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_GET_PLAYERDATA, new ResponseFun(HanderPlayerSelfDataCmd));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_PLAYERLANG, new ResponseFun(HandlerLocaleCmd));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_ADJUST_SVRTIME, new ResponseFun(HandlerAjustSvrTimeCmd));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_SIGNINFO, new ResponseFun(OnSignInfo));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_REFRESH_GET_RECMD_FRIEND, new ResponseFun(HandlerOnGetRecmdFriend));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_UPDATE_PLAYERDATA, new ResponseFun(HandlerUpdatePlayerDataCmd));
-            SetNetCbFun((int)TQD_ServerCmd.TQD_WHR_START_END_DELAY, new ResponseFun(OnWHRStartEndDelayTime));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_ODDS, new ResponseFun(OnGambleOdds));
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY, new ResponseFun(OnPlayerMoney));
+            SetNetCbFun(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS, new ResponseFun(OnSetRacingData));
+            SetNetCbFun(NetRecvdMainCmd.PRT_RACING_END_DATAS, new ResponseFun(OnSetRacingFinalData));
+            SetNetCbFun(NetRecvdMainCmd.PRT_WILL_WIN_MONEY, new ResponseFun(OnWillWinMoney));
+            SetNetCbFun(NetRecvdMainCmd.PRT_CHANGEGAMETABLE, new ResponseFun(OnChangeGameTableCmd));
+            SetNetCbFun(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE, new ResponseFun(OnEnterGameTableTypeCmd));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PAYMENT, new ResponseFun(OnPayment));
+            SetNetCbFun(NetRecvdMainCmd.PRT_VIP_INFO, new ResponseFun(OnVipInfo));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_AWARD_SHOW_MSG, new ResponseFun(OnAwardShowMsg));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_QUEST, new ResponseFun(OnPlayerQuest));
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANK_OVERTAKE, new ResponseFun(OnRankOvertake));
+            SetNetCbFun(NetRecvdMainCmd.PRT_MYRANK_OVERTAKE, new ResponseFun(OnMyRankOvertake));
+            SetNetCbFun(NetRecvdMainCmd.PRT_FRIEND_SHARE, new ResponseFun(OnFriendShare));
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANK_INFO, new ResponseFun(OnRankExData));
+            SetNetCbFun(NetRecvdMainCmd.PRT_GET_BIND_TOKEN, new ResponseFun(OnBindTokenRep));
+            SetNetCbFun(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG, new ResponseFun(OnShowDummyAwradMsg));
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_SETTING, new ResponseFun(HandlerOnGetPlayerSetting));
+            SetNetCbFun(NetRecvdMainCmd.PRT_SELF, new ResponseFun(HanderPlayerSelfDataCmd));
+            SetNetCbFun(NetRecvdMainCmd.PRT_LOGIN_EXTRA_INFO, new ResponseFun(HandlerLocaleCmd));
+            SetNetCbFun(NetRecvdMainCmd.PRT_SERVER_TIME, new ResponseFun(HandlerAjustSvrTimeCmd));
+            SetNetCbFun(NetRecvdMainCmd.PRT_SIGN_INFO, new ResponseFun(OnSignInfo));
+            SetNetCbFun(NetRecvdMainCmd.PRT_RECMD_FRIEND, new ResponseFun(HandlerOnGetRecmdFriend));
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_DATA, new ResponseFun(HandlerUpdatePlayerDataCmd));
+            SetNetCbFun(NetRecvdMainCmd.PRT_WHR_OPEN_TIME, new ResponseFun(OnWHRStartEndDelayTime));
 
             // ask, request
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_TIME_REWARD, new OnReqFunc(OnTimeReward));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_START_GAMBLE, new OnReqFunc(OnRacingRemain));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SMALL_PHOTO, new OnReqFunc(OnSmallPhotoShow));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CHANGE_STAKEVALUE, new OnReqFunc(OnChangeStakeValue));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CHANGE_PLAYER_STATE, new OnReqFunc(OnPlayerState));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_ADD_BET, new OnReqFunc(OnAddBet));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SHOW_LASTBET_QUANTITY, new OnReqFunc(OnShowBetQuantity));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_START_HHR_RACING, new OnReqFunc(OnStartHHRRacing));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SHOW_CAN_NOT_START_MSG, new OnReqFunc(OnShowCanNotStartMsg));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CONSOLATION_PRIZE, new OnReqFunc(OnConsolationPrize));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SHOW_PAYMENT_LUCK_HORSE_PANEL, new OnReqFunc(OnShowPLHPanel));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CHANGE_PAYMENT_LUCK_HORSE_STATE, new OnReqFunc(OnChangePLHState));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_PAYMENT_LUCK_HORSE_LAST_TIME, new OnReqFunc(OnPLHLastTime));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CALLBACK_READY_REWARD_RATE, new OnReqFunc(OnCallBackShowRewardRate));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SHOW_PAYMENT_DONE_MSG, new OnReqFunc(OnPaymentDoneShowMsg));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CALLBACK_PLH_GET_REWARD_DONE, new OnReqFunc(OnPLHCallBackGetRewardDone));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SHOW_EXPLANATION, new OnReqFunc(OnShowExplan));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_IS_SHOW_HHR_RED_POINT, new OnReqFunc(OnIsShowHHRRedPoint));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_LOGIN_ACK, new OnReqFunc(OnLoginAck));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_QUEST_ACK, new OnReqFunc(OnQuestAck));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_CLOSE_TIME_REWARD, new OnReqFunc(OnCloseTimeReward));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SHOW_SYSTEM_MESSAGE, new OnReqFunc(OnShowSysMsg));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SER_WILL_CLOSE_CANNOT_BET_MSG, new OnReqFunc(OnServerWillCloseCanNotBetMsg));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_ACTIVITY_NOTIFY, new OnReqFunc(OnActivityNotify));
-            SetReqFunc((int)RACE_2SCENE.RACE_2SCENE_SET_MONTH_DATA, new OnReqFunc(OnMonthInfo));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIMEREWARD, new OnReqFunc(OnTimeReward));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_RACING_REMAIN, new OnReqFunc(OnRacingRemain));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PHOTO_NUMBER, new OnReqFunc(OnSmallPhotoShow));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BET_STATE, new OnReqFunc(OnChangeStakeValue));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, new OnReqFunc(OnPlayerState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BET_DATA, new OnReqFunc(OnAddBet));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_LAST_BET_QUANTITY, new OnReqFunc(OnShowBetQuantity));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_START_RACING, new OnReqFunc(OnStartHHRRacing));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_SHOW_CAN_NOT_START_MSG, new OnReqFunc(OnShowCanNotStartMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_CONSOLATION_PRIZE, new OnReqFunc(OnConsolationPrize));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_SHOW_PANEL, new OnReqFunc(OnShowPLHPanel));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_STATE, new OnReqFunc(OnChangePLHState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_LAST_TIME, new OnReqFunc(OnPLHLastTime));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_SHOW_REWARD_RATE, new OnReqFunc(OnCallBackShowRewardRate));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_PAYMENT_VALUE, new OnReqFunc(OnPaymentDoneShowMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_CAN_GET_REWARD, new OnReqFunc(OnPLHCallBackGetRewardDone));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_SHOW_EXPLAN, new OnReqFunc(OnShowExplan));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_IS_SHOW_RED_PROMET, new OnReqFunc(OnIsShowHHRRedPoint));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, new OnReqFunc(OnLoginAck));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_QUEST_REWARD_RESPONSE, new OnReqFunc(OnQuestAck));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIME_REWARD_CLOSE, new OnReqFunc(OnCloseTimeReward));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_CLIENT_SYS_MSG, new OnReqFunc(OnShowSysMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_WILL_CLOSE_CAN_NOT_BET, new OnReqFunc(OnServerWillCloseCanNotBetMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ACTIVITY_NOTIFY, new OnReqFunc(OnActivityNotify));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, new OnReqFunc(OnMonthInfo));
 
-            SetReqFunc(((int)RACE_2SCENE.RACE_2SCENE_KICK), new OnReqFunc(OnServerCloseKick));
-            SetReqFunc(((int)RACE_2SCENE.RACE_2SCENE_GM_KICKTOLOGIN), new OnReqFunc(OnGMKickToLogin));
-            SetReqFunc(((int)RACE_2SCENE.RACE_2SCENE_ENTERPROC), new OnReqFunc(HandlerEnterProc));
-            SetReqFunc(((int)RACE_2SCENE.RACE_SCENE_OPTION_NEWS), new OnReqFunc(OnOptionNews));
-            SetReqFunc(((int)RACE_2SCENE.RACE_SCENE_BULLETIN), new OnReqFunc(OnBulletin));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_CLOSE_KICK, new OnReqFunc(OnServerCloseKick));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_KICK_TO_LOGIN, new OnReqFunc(OnGMKickToLogin));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, new OnReqFunc(HandlerEnterProc));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_OPTION_NEWS, new OnReqFunc(OnOptionNews));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BULLETIN, new OnReqFunc(OnBulletin));
         }
 
         #region NetCb functions
@@ -174,7 +175,7 @@ namespace Game.Net.NetReceiver
             // The server time is present only when the packet is longer than the base size, so
             // shorter heartbeats leave the stored server time as it was.
             int numOfBytes = prt.readC_int();
-            if (numOfBytes > (int)Net_Res_Size.Res_LittleEndian_Size)
+            if (numOfBytes > 4)
             {
                 uint svrTime = prt.readUint();
                 Player.Instance.PlayerSession.ServerTime = svrTime;
@@ -213,7 +214,7 @@ namespace Game.Net.NetReceiver
 
         private void CanStartGamble(TcpNet.FlashResponseBase prt)
         {
-            Player.Instance.PlayerInfo.playerState = (int)RACE_PLAYER_STATE.RACE_PLAYER_BET;
+            Player.Instance.PlayerInfo.playerState = PlayerInfo.PlayerState.bet;
 
             GetPanelHHRBet().NewGameInit();
         }
@@ -255,7 +256,7 @@ namespace Game.Net.NetReceiver
             playerInfo.friendRank = (int)prt.readC_DWORD();
             playerInfo.worldRank = (int)prt.readC_DWORD();
             playerInfo.PhotoNum = (int)prt.readByte();
-            SceneManager.Instance.CurScene.SubSceneIsDone(Core.Product.DefaultSubSceneName.player_info.ToString());
+            SceneManager.Instance.CurScene.SubSceneIsDone(SceneNameDefine.SUB_SCENE_PLAYERINFO);
         }
 
         private void OnGambleOdds(TcpNet.FlashResponseBase prt)
@@ -361,7 +362,7 @@ namespace Game.Net.NetReceiver
             valueA++;  //Server傳回來是0-5, 轉為1-6
             // The state goes to waiting before the panel is asked, and a waiting-style loading
             // screen is then shown over it.
-            Player.Instance.PlayerInfo.playerState = (int)RACE_PLAYER_STATE.RACE_PLAYER_WAITING;
+            Player.Instance.PlayerInfo.playerState = PlayerInfo.PlayerState.Normal;
             GetPanelHHRBet().AskStartHHRGamble(valueA);
             SceneManager.Instance.ShowHorseLoading(LoadingType.waiting, true);
         }
@@ -412,7 +413,7 @@ namespace Game.Net.NetReceiver
         {
             Player.Instance.PlayerPayment.ShowPanel(valueA, valueB);
 
-            SceneManager.Instance.CurScene.SubSceneIsDone(Core.Product.DefaultSubSceneName.payment_luck_horse.ToString());
+            SceneManager.Instance.CurScene.SubSceneIsDone(SceneNameDefine.SUB_SCENE_PAYMENT_LUCKY_HORSE);
         }
         private void OnChangePLHState(int valueA, int valueB)
         {
@@ -457,7 +458,7 @@ namespace Game.Net.NetReceiver
         /// </summary>
         private PanelHHRBet GetPanelHHRBet()
         {
-            PanelHHRBet panelHHRBet = PanelManager.Instance.GetPanel(DefaultPanelName.panel_hhr_bet.ToString()) as PanelHHRBet;
+            PanelHHRBet panelHHRBet = PanelManager.Instance.GetPanel(Gui.Panel.PanelNameDefine.PANEL_HHRBET) as PanelHHRBet;
             return panelHHRBet;
         }
 
@@ -495,7 +496,7 @@ namespace Game.Net.NetReceiver
                 switch (Player.Instance.PlayerWeb.WebType)
                 {
                     case 2:
-                        flashRequestWithStr = new FlashRequestWithStr(((int)TQD_ClientCmd.TQD_HACO_LOGIN));
+                        flashRequestWithStr = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR_BY_EXTERNAL_ACC);
                         //不填uid的，由server判断
                         flashRequestWithStr.writeString(Player.Instance.PlayerAcc.InGameAccount.ToString());
                         flashRequestWithStr.writeString("1.0.0.0");
@@ -506,9 +507,9 @@ namespace Game.Net.NetReceiver
                         flashRequestWithStr.writeByte(0);
                         flashRequestWithStr.writeByte(0);
 
-                        int deviceMcc = (int)Game.Product.GameDevice.GameDeviceMCC.mcc_unknow;                        
-                        int deviceMnc = (int)Game.Product.GameDevice.GameDeviceMNC.mnc_unknow;
-                        int integ = (int)Game.Product.GameDevice.GameDeviceInteg.integ_unknow;
+                        int deviceMcc = (int)Game.Device.GameDevice.GameDeviceMCC.mcc_unknow;                        
+                        int deviceMnc = (int)Game.Device.GameDevice.GameDeviceMNC.mnc_unknow;
+                        int integ = (int)Game.Device.GameDevice.GameDeviceInteg.integ_unknow;
                         int devicetype = (int)Game.Device.GameDevice.GetLoginDeviceType();
 
                         flashRequestWithStr.writeInt(deviceMcc);
@@ -517,7 +518,7 @@ namespace Game.Net.NetReceiver
                         flashRequestWithStr.writeShort(devicetype);
                         break;
                     default://FB
-                        flashRequestWithStr = new FlashRequestWithStr(((int)TQD_ClientCmd.TQD_NORMAL_LOGIN));
+                        flashRequestWithStr = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR);
                         flashRequestWithStr.writeShort(Player.Instance.PlayerWeb.WebType);
                         flashRequestWithStr.writeString(Player.Instance.PlayerInfo.uid);
                         flashRequestWithStr.writeString("1.0.0.0");
@@ -526,9 +527,9 @@ namespace Game.Net.NetReceiver
                         flashRequestWithStr.writeByte(0);
                         flashRequestWithStr.writeByte(0);
 
-                        int mcc = (int)Game.Product.GameDevice.GameDeviceMCC.mcc_unknow;
-                        int mnc = (int)Game.Product.GameDevice.GameDeviceMNC.mnc_unknow;
-                        int inte = (int)Game.Product.GameDevice.GameDeviceInteg.integ_unknow;
+                        int mcc = (int)Game.Device.GameDevice.GameDeviceMCC.mcc_unknow;
+                        int mnc = (int)Game.Device.GameDevice.GameDeviceMNC.mnc_unknow;
+                        int inte = (int)Game.Device.GameDevice.GameDeviceInteg.integ_unknow;
                         int deviceType = (int)Game.Device.GameDevice.GetLoginDeviceType();
 
                         flashRequestWithStr.writeInt(mcc);
@@ -553,10 +554,10 @@ namespace Game.Net.NetReceiver
             int gameType = prt.readC_BYTE();
             switch (gameType)
             {
-                case (int)TQD_GAME_TABLE_TYPE.TQD_GAME_TABLE_TYPE_LOBBY:
+                case TableTypeDefine.LOBBY:
                     {
                         Player.Instance.PlayerInfo.gameType = gameType;
-                        SceneManager.Instance.SwitchScene(SceneName.lobby.ToString(), true);
+                        SceneManager.Instance.SwitchScene(SceneNameDefine.MAIN_SCENE_LOBBY, true);
                     }
                     break;
                 default:
@@ -751,7 +752,7 @@ namespace Game.Net.NetReceiver
             NetAgent.Instance.kickToLogin = true;
             // The login scene is switched to before the message is shown, so the message appears
             // over the login screen.
-            SceneManager.Instance.SwitchScene(Product.SceneName.login.ToString(), true);
+            SceneManager.Instance.SwitchScene(SceneNameDefine.MAIN_SCENE_LOGIN, true);
             SceneManager.Instance.ShowInfoMsg(SysMsgID.ConnectionStop);
         }
 
@@ -803,7 +804,7 @@ namespace Game.Net.NetReceiver
 
         private void SwitchSceneLogin()
         {
-            SceneManager.Instance.SwitchScene(Product.SceneName.login.ToString(), true);
+            SceneManager.Instance.SwitchScene(SceneNameDefine.MAIN_SCENE_LOGIN, true);
         }
 
         private void OnBindTokenRep(TcpNet.FlashResponseBase prt)

@@ -3,7 +3,6 @@ namespace Game.Net.NetReceiver
 	using UnityEngine;
 	using System;
 	using System.Security.Cryptography;
-	using SimpleJson;
 	using TcpNet;
 	using Scene;
 	using Play;
@@ -13,26 +12,14 @@ namespace Game.Net.NetReceiver
 	using Core.Gui.Panel;
 	using Core.Scene;
 	using Core.Net;
-	using Core.Security;
-	using Core.Net.SecurityPacket;
 	using Core.Web;
-	using Core.Schedule;
-	using Core.Encoding;
 	using Core.Data;
 	using TitanUtil;
-	using Data.Component;
 	using Device;
-	using Gamble;
-	using Game.Option.Store;
-	using Game.Localization;
-	using Data.UserData;
-	using Gamble.MouseLamp;
-	using LuckyCoin;
-	using Gamble.OfflineBet;
+	using Game.Gamble;
 	using Core.Gui;
 	using Gui.Panel;
 	using Game.Option.Sign;
-	using Gamble.HappyHorseRacing;
 	using Payment;
 
 	public class NetReceiverLobby : NetReceiverBase

@@ -1,6 +1,5 @@
 using System;
 using Game.Login;
-using Game.Core.Data.InfoHandler;
 using Game.Core.Common;
 using TitanUtil;
 using Game.Core.TcpNet;
@@ -10,8 +9,9 @@ using Game.Core.Scene;
 using Game.Core.Data;
 using Game.Common;
 using Game.Option.Sign;
-using Game.Pay.Payment;
 using Game.Scene;
+using Game.Net.NetCmd;
+using Game.Play.Session;
 
 namespace Game.Net.NetReceiver
 {
@@ -152,51 +152,51 @@ namespace Game.Net.NetReceiver
             _isShowReConnectMessage = true;
 
             // The request type is set before the handlers are registered below.
-            SetReqType(ListenReqType.LoginReqType);
+            SetReqType(NetRecvdMainCmd.PRT_REQUIRE);
             //-------------------------------------
 
-            SetNetCbFun((int)CMD.CMD.REQ_LIFE_PACKET, HandlerLifePacket);
-            SetNetCbFun((int)CMD.CMD.REV_PLAYER_DATA, HanderPlayerSelfDataCmd);
-            SetNetCbFun((int)CMD.CMD.REV_MENUS, HanderS2CCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_NOT_DO_ANY_THING, HandlerLifePacket);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SELF, HanderPlayerSelfDataCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_GAMETABLELIST, HanderS2CCmd);
             //-------------------------------------
 
-            SetNetCbFun((int)CMD.CMD.REV_LOCALE, HandlerLocaleCmd);
-            SetNetCbFun((int)CMD.CMD.REV_FIX_TIME, HandlerAjustSvrTimeCmd);
-            SetNetCbFun((int)CMD.CMD.UPDATE_PLAYER_DATA, HandlerUpdatePlayerDataCmd);//20 玩家資料更新回應
-            SetNetCbFun((int)CMD.CMD.REV_TIMEREWARD, HandlerTimeRewardCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_LOGIN_EXTRA_INFO, HandlerLocaleCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SERVER_TIME, HandlerAjustSvrTimeCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_DATA, HandlerUpdatePlayerDataCmd);//20 玩家資料更新回應
+            SetNetCbFun(NetRecvdMainCmd.PRT_TIME_REWARD_REMAIN_TIME, HandlerTimeRewardCmd);
 
-            SetNetCbFun((int)CMD.CMD.Heartbeat, HandlerHeartbeatCmd);
-            SetNetCbFun((int)CMD.CMD.REV_SIGN_INFO, HandlerOnGetSignInfo);
-            SetNetCbFun((int)CMD.CMD.REV_GET_RECMD_FRIEND, HandlerOnGetRecmdFriend);
-            SetNetCbFun((int)CMD.CMD.REV_GET_PLAYER_SETTING, HandlerOnGetPlayerSetting);
+            SetNetCbFun(NetRecvdMainCmd.PRT_HEARTBEAT_REP, HandlerHeartbeatCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SIGN_INFO, HandlerOnGetSignInfo);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RECMD_FRIEND, HandlerOnGetRecmdFriend);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_SETTING, HandlerOnGetPlayerSetting);
             
-            SetNetCbFun((int)CMD.CMD.FriendShare, OnFriendShare);
-            SetNetCbFun((int)CMD.CMD.PlayerMoney, OnPlayerMoney);
-            SetNetCbFun((int)CMD.CMD.PlayerQuest, OnPlayerQuest);
-            SetNetCbFun((int)CMD.CMD.TeacherGID, OnTeacherGID);
-            SetNetCbFun((int)CMD.CMD.MyRankOvertake, OnMyRankOvertake);
-            SetNetCbFun((int)CMD.CMD.RankOvertake, OnRankOvertake);
-            SetNetCbFun((int)CMD.CMD.RankExData, OnRankExData);
-            SetNetCbFun((int)CMD.CMD.REV_GET_PAYMENT, OnPayment);
-            SetNetCbFun((int)CMD.CMD.REV_GET_RANKSTDATA, OnRankStData);
-            SetNetCbFun((int)CMD.CMD.REV_GET_TDELAY, OnWHRStartEndDelayTime);
+            SetNetCbFun(NetRecvdMainCmd.PRT_FRIEND_SHARE, OnFriendShare);
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY, OnPlayerMoney);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_QUEST, OnPlayerQuest);
+            SetNetCbFun(NetRecvdMainCmd.PRT_TEACHER_GID, OnTeacherGID);
+            SetNetCbFun(NetRecvdMainCmd.PRT_MYRANK_OVERTAKE, OnMyRankOvertake);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANK_OVERTAKE, OnRankOvertake);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANK_INFO, OnRankExData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PAYMENT, OnPayment);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANKST_DATA, OnRankStData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_WHR_OPEN_TIME, OnWHRStartEndDelayTime);
 
-            SetReqFunc((int)CMD.MRequest.REQUEST_MAIL, OnBulletin);
-            SetReqFunc((int)CMD.MRequest.REQUSET_LOGIN_ACKNOLEDGE, OnLoginAck);
-            SetReqFunc((int)CMD.MRequest.REQUEST_OPTION_NEWS, OnOptionNews);
-            SetReqFunc((int)CMD.MRequest.REQUEST_ENTERGAME, HandlerNicknameProc);
-            SetReqFunc((int)CMD.MRequest.REQUSET_BILLING, HandlerEnterProc);
-            SetReqFunc((int)CMD.MRequest.REQUEST_SET_PLH_STATE, OnChangePLHState);
-            SetReqFunc((int)CMD.MRequest.REQUEST_BILLING_LINE_TIME, OnPLHLastTime);
-            SetReqFunc((int)CMD.MRequest.REQUEST_IS_SHOW_RED_POINT, OnIsShowHHRRedPoint);
-            SetReqFunc((int)CMD.MRequest.REQUEST_TEACHING_IS_DONE, OnTeachingIsDone);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BULLETIN, OnBulletin);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, OnLoginAck);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_OPTION_NEWS, OnOptionNews);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_NEED_NICKNAME, HandlerNicknameProc);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, HandlerEnterProc);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_STATE, OnChangePLHState);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_LAST_TIME, OnPLHLastTime);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_IS_SHOW_RED_PROMET, OnIsShowHHRRedPoint);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TEACHING_IS_DONE, OnTeachingIsDone);
 
-            SetReqFunc((int)CMD.MRequest.REQUEST_PLAYER_STATE, OnPlayerState);
-            SetReqFunc((int)CMD.MRequest.REQUEST_APPRENTICE_QUANTITY, OnApprenticeQuantity);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, OnPlayerState);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_APPRENTICE_QUANTITY, OnApprenticeQuantity);
 
-            SetReqFunc((int)CMD.MRequest.REQUEST_ACITIVITY_NOTIFY, OnActivityNotify);
-            SetReqFunc((int)CMD.MRequest.REQUEST_MONTH_INFO, OnMonthInfo);
-            SetReqFunc((int)CMD.MRequest.REQUEST_AUTO_BET_STATE, OnAutoBetState);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ACTIVITY_NOTIFY, OnActivityNotify);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, OnMonthInfo);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_AUTOBET_STATE, OnAutoBetState);
             
         }
 
@@ -292,7 +292,7 @@ namespace Game.Net.NetReceiver
                     #region 20160205 登入Record
                     // The login record event is dispatched before the scene switch, so it runs
                     // even when the current scene is not the login scene and no switch happens.
-                    Player.Instance.PlayerSession.Event.Dispatch(PlayerSessionEvent.RecordLoginInfo);
+                    Player.Instance.PlayerSession.Event.Dispatch(SessionEventType.SESSION_LOGGED_IN);
                     #endregion 20160205 登入Record
 
                     SceneLogin sceneLogin = SingletonBase<SceneManager>.Instance.CurScene as SceneLogin;
@@ -304,7 +304,7 @@ namespace Game.Net.NetReceiver
                     }
                     break;
                 default:
-                    LoginException e = new LoginException(LoginException.Type.FailedEnterGame, valueA);
+                    LoginException e = new LoginException(LoginExceptionNo.ENTER_PROC_FAIL, valueA);
                     Log.Error(e.Message);
                     break;
             }

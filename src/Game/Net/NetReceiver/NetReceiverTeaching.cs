@@ -8,28 +8,21 @@
 #endregion Header
 
 using System.Collections.Generic;
-using Core.Data;
 using UnityEngine;
 using Game.Core;
 using Game.Core.TcpNet;
 using Game.Core.Common;
 using Game.Core.Data;
-using Game.Core.Data.Config;
 using Game.Core.Gui.Panel;
-using Game.Core.Gui.Window;
 using Game.Core.Net;
 using Game.Core.Scene;
-using Game.Core.SimpleAudioEngine;
 using Game.Common;
-using Game.Common.Data;
-using Game.Common.LanguageMgr;
 using Game.Gamble;
 using Game.Gui;
 using Game.Gui.Panel;
-using Game.Gui.Window;
-using Game.Net.TcpNet;
 using Game.Play;
 using Game.Racing;
+using TcpNet;
 using TitanUtil;
 
 

@@ -12,8 +12,6 @@ using Game.Core.Design;
 using Game.Design.Table;
 using Game.Design;
 using Game.Core.Common;
-using Game.Core.Database;
-using Game.Design.Table.Base;
 using Game.Core.Scene;
 using Game.Play;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Game.Utility;
 using Game.Common;
 using Game.Core.Common;
 using Game.Core.Design;

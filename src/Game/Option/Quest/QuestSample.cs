@@ -2,7 +2,6 @@ using UnityEngine;
 using Game.Core.TcpNet;
 using TcpNet;
 using Game.Core.Scene;
-using Game.Core.Resource;
 using Game.Core.Common;
 using Game.Core.Design;
 using Game.Play;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Game.Gamble;
-using Game.Design.Model;
 
 using Game.Core.Scene;
 using Game.Core.Gui.Panel;
@@ -13,6 +12,7 @@ using Game.Common;
 
 using Game.Net;
 using Game.Net.Gamble;
+using Game.Net.NetCmd;
 
 namespace Game.Play.AutoBet
 {
@@ -162,7 +162,7 @@ namespace Game.Play.AutoBet
 			// The enum value is sent as the request parameter, so the enum order must match the
 			// server.
 			int openPanel = (int)autoBetState;
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)CommonAction.Server_AUTO_BET, openPanel, 0);
+			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_CHANGE_AUTO_BET_STATE, openPanel, 0);
 		}
 
 		//For other players who see this player on scene

@@ -1,4 +1,3 @@
-using Game.Utility;
 
 namespace Game.Play.Award
 {

@@ -4,7 +4,6 @@ using Game.Common;
 using Game.Core.TcpNet;
 using Game.Core.Common;
 using TcpNet;
-using LitJson;
 
 namespace Game.Play.Friend {
 
@@ -19,6 +18,15 @@ namespace Game.Play.Friend {
         /// arrived.
         /// </summary>
         public delegate void onDirty();
+
+        /// <summary>
+        /// The daily gift sub-actions of packet 46 that SendDoDaily sends.
+        /// </summary>
+        public enum GiftActType
+        {
+            DailySend = Option.Friend.friendAction.FRIEND_ACTION_DAILYSEND,
+            DailyAsk = Option.Friend.friendAction.FRIEND_ACTION_DAILYASK
+        }
 		
 		private uint _FriendNum;
 		private List<string> _FriendGIDs;

@@ -17,5 +17,6 @@ namespace Game.Play.Gamble
     /// 開門 可以下注
     /// </summary>
     Open = 2,
+    Prepare = 3,
   }
 }

@@ -249,6 +249,16 @@ namespace Game.Play.Info
 
 		public int playerState;
 
+		/// <summary>
+		/// Values of playerState, as the server's request 29 sets them.
+		/// </summary>
+		public static class PlayerState
+		{
+			public const int Normal = 0;
+			public const int bet = 1;
+			public const int racing = 3;
+		}
+
         #endregion
     }
     #region 传递用数据类

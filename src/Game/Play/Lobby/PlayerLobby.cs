@@ -3,6 +3,7 @@ using Game.Core;
 using Game.Core.Common;
 using Game.Core.TcpNet;
 using Game.Net;
+using Game.Net.NetCmd;
 using System.Collections.Generic;
 using TcpNet;
 
@@ -75,7 +76,7 @@ namespace Game.Play.Lobby
             if (!NetAgent.Instance.IsConnected())
                 return;
 
-            FlashRequestWithStr packet = new FlashRequestWithStr((ushort)eSID.SID_ROOM_ACTION_REQ); // 12
+            FlashRequestWithStr packet = new FlashRequestWithStr((ushort)NetSendCmd.CMD_REQUEST_GAMETABLELIST); // 12
             // The byte order is sub-action, info request, then three parameter bytes. The server
             // reads them by position.
             packet.writeByte((short)eROOMHALL_ACTION.SID_ROOM_HALL_INFO_REQ); // 1

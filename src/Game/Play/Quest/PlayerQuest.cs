@@ -9,6 +9,9 @@ using Game.Core.Design;
 using Game.Core.Scene;
 using Game.Core.TcpNet;
 using Game.Design.Row;
+using Game.Net.NetCmd;
+using Game.Play.Info;
+using Game.Table.Define;
 
 namespace Game.Play.Quest
 {
@@ -178,12 +181,12 @@ namespace Game.Play.Quest
 
         public void TryShowQuestBanner(int id)
         {
-            // In the Idle game type the banner is dropped and not queued.
-            if (SingletonBase<Player>.Instance.PlayerInfo.gameType != GameType.Idle && SingletonBase<Player>.Instance.PlayerInfo.playerState ==PlayerState.Normal)
+            // In the lobby (game type 0) the banner is dropped and not queued.
+            if (SingletonBase<Player>.Instance.PlayerInfo.gameType != TableTypeDefine.LOBBY && SingletonBase<Player>.Instance.PlayerInfo.playerState ==PlayerInfo.PlayerState.Normal)
             {
                 DoShowQuestBanner(id);
             }
-            else if (SingletonBase<Player>.Instance.PlayerInfo.gameType != GameType.Idle && SingletonBase<Player>.Instance.PlayerInfo.playerState != PlayerState.Normal)
+            else if (SingletonBase<Player>.Instance.PlayerInfo.gameType != TableTypeDefine.LOBBY && SingletonBase<Player>.Instance.PlayerInfo.playerState != PlayerInfo.PlayerState.Normal)
             {
                 _reachQuestQueue.Enqueue(id);
                 Debug.Log("Enqueue:" + id);
@@ -259,8 +262,8 @@ namespace Game.Play.Quest
         
         public void SendQuestAction(int nActType, int questID)
 		{
-			FlashRequestWithStr frws = new FlashRequestWithStr((UInt32)PACKET_TYPE.QUEST);
-			frws.writeShort((UInt16)QuestContans.quest_C_A_ACTION);
+			FlashRequestWithStr frws = new FlashRequestWithStr((UInt32)NetSendCmd.CMD_ACTION);
+			frws.writeShort((UInt16)NetSendSubCmd.ACT_TYPE_PLAYER_QUEST);
 			frws.writeInt(nActType);
 			frws.writeInt(questID);
 			

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Game.Core.Common;
 using Game.Core.Design;
 using Game.Core.TcpNet;
+using Game.Net.NetCmd;
 using TcpNet;
 using UnityEngine;
 
@@ -226,8 +227,8 @@ namespace Game.Play.Rank
         /// </summary>
         public void SendRankAct(int actType, int rankType)
         {
-            FlashRequestWithStr frws = new FlashRequestWithStr((uint)PACKET_TYPE.RANK);
-            frws.writeShort((ushort)Game.Common.RankContant.C_A_RANK_ACT);
+            FlashRequestWithStr frws = new FlashRequestWithStr((uint)NetSendCmd.CMD_ACTION);
+            frws.writeShort((ushort)NetSendSubCmd.ACT_TYPE_RANKING_ACT_TYPE);
 
             frws.writeInt(actType);
             frws.writeInt(rankType);

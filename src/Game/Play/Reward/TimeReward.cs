@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Game.Common;
-using Game.Design.Gamble;
 using Game.Core.Common;
 using Game.Core.Scene;
 using Game.Core.Design;

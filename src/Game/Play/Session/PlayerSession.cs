@@ -3,6 +3,7 @@ using Game.Common;
 using Game.Core.Common;
 using Game.Core.Event;
 using Game.Core.TcpNet;
+using Game.Net.NetCmd;
 using TcpNet;
 using UnityEngine;
 
@@ -22,7 +23,7 @@ namespace Game.Play.Session
             _heartbeatCoroutine = null;
 
             Event = new EventDispatcher<SessionEvent>();
-            Event.AddListener(SessionEventType.HeartbeatProc, HandlerSessionHeartbeatProc);
+            Event.AddListener(SessionEventType.SESSION_HEARTBEART, HandlerSessionHeartbeatProc);
         }
 
         /// <summary>
@@ -40,13 +41,13 @@ namespace Game.Play.Session
         
         private void SendHeartbeatReq()
         {
-            FlashRequestWithStr frws = new FlashRequestWithStr((uint)PACKET_TYPE.SESSION);
+            FlashRequestWithStr frws = new FlashRequestWithStr((uint)NetSendCmd.CMD_HEARTBEAT_REQ);
             SingletonBase<NetAgent>.Instance.Send(frws);
         }
         
         private void StartHeartbeatCoroutine()
         {
-            // The enumerator is reused if one exists. A second HeartbeatProc event calls
+            // The enumerator is reused if one exists. A second SESSION_HEARTBEART event calls
             // StartCoroutine on it again.
             if (null == _heartbeatCoroutine)
             {
@@ -67,7 +68,7 @@ namespace Game.Play.Session
             // the heartbeat afterwards.
             if (null != Event)
             {
-                Event.RemoveListener(SessionEventType.HeartbeatProc, HandlerSessionHeartbeatProc);
+                Event.RemoveListener(SessionEventType.SESSION_HEARTBEART, HandlerSessionHeartbeatProc);
                 Event = null;
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using Game.Common;
 using System.Collections.Generic;
+using Game.Net.NetCmd;
 using TcpNet;
 using UnityEngine;
 
@@ -76,7 +77,7 @@ namespace Game.Play.Setting
 
 		public void SaveSetting2Server()
 		{
-			FlashRequestWithStr frws = new FlashRequestWithStr((uint)PACKET_TYPE.SETTING);
+			FlashRequestWithStr frws = new FlashRequestWithStr((uint)NetSendCmd.CMD_PLAYER_SETTING);
 			// Volumes go out as percentages. For example, 0.75 is sent as 75. Convert.ToUInt16
 			// rounds and throws on a negative volume.
 			frws.writeShort((UInt16)System.Convert.ToUInt16(musicVolume*100));

@@ -1,6 +1,7 @@
 using Game.Common;
 using Game.Core.Common;
 using Game.Net;
+using Game.Net.NetCmd;
 using TcpNet;
 using UnityEngine;
 
@@ -61,13 +62,13 @@ namespace Game.Play.Teaching
 
         public void SendStartTeaching()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(ServerPacketTypeDefine.START_TEACHING);            
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_START_TEACHING, 0, 0);            
         }
             
         
         public void SendTeachingDone()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(ServerPacketTypeDefine.TEACHING_DONE);   
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TEACHING_DONE, 0, 0);   
         }
         #endregion
     }

@@ -4,9 +4,8 @@ using System.Collections.Generic;
 using Prime31;
 
 using Game.Core.Common;
-using Game.Core.TcpNets.TcpInterface;
 using Game.Core.TcpNet;
-using Game.Core.TcpNets.TcpProtocols;
+using TcpNet;
 
 namespace Game.Play.Web
 {

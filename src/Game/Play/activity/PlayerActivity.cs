@@ -1,14 +1,13 @@
 using Game.Core.Common;
 using Game.Core.Design;
-using Game.Core.Languages;
 using Game.Common;
 using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Design.Table;
-using Game.Design.Model;
 using Game.Gui.Panel;
 using Game.Play;
 using Game.Net;
+using Game.Net.NetCmd;
 
 namespace Game.Play.activity
 {
@@ -41,17 +40,17 @@ namespace Game.Play.activity
 		public void TryToOpenActivity ()
 		{
 			// All requests use one action; the third argument selects open, switch or claim.
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)CommonAction.GET_PLAYER_ACTIVITY, 0, PlayerActivityDefine.ACTIVITY_ACTTYPE_OPEN);		
+			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, 0, PlayerActivityDefine.ACTIVITY_ACTTYPE_OPEN);		
 		}
 
 		public void TryToAskActivityRewards (int activityId)
 		{
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)CommonAction.GET_PLAYER_ACTIVITY, activityId, PlayerActivityDefine.ACTIVITY_ACTTYPE_SWITCH);		
+			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, activityId, PlayerActivityDefine.ACTIVITY_ACTTYPE_SWITCH);		
 		}
 
 		public void TryToGetActivityRewards (int rewardId)
 		{
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)CommonAction.GET_PLAYER_ACTIVITY, rewardId, PlayerActivityDefine.ACTIVITY_ACTTYPE_TRY_GET_SINGLE);		
+			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, rewardId, PlayerActivityDefine.ACTIVITY_ACTTYPE_TRY_GET_SINGLE);		
 		}
 
 		/// <summary>

@@ -12,6 +12,7 @@ using Game.Core.Util;
 using Game.Core.Web;
 using Game.Device;
 using Game.Gui.Panel;
+using Game.Login;
 using TitanUtil;
 using LitJson;
 
@@ -183,11 +184,11 @@ namespace Game.Scene.SubScene
                     string jdStr = jd.ToJson();
 
 
-                    string urlString = string.Format(Game.Core.Common.SingletonBase<WebManager>.Instance.WebPath,(int)WebLogin.Normal_Register, jdStr);
+                    string urlString = string.Format(Game.Core.Common.SingletonBase<WebManager>.Instance.WebPath,LoginDefineSend.LOGIN_TYPE_GID, jdStr);
 
                     ArrayList arrayList = new ArrayList();
                     arrayList.Add(urlString);
-                    arrayList.Add((Int32)WebLogin.Normal_Register);
+                    arrayList.Add(LoginDefineSend.LOGIN_TYPE_GID);
 
                     //自主注册，发送url。
                     SingletonBase<WebManager>.Instance.LoginFromGID(arrayList);
@@ -199,10 +200,10 @@ namespace Game.Scene.SubScene
         {
             switch (e.EventType)
             {
-                case PanelAccountNamingEvent.BtnEventType.BtnEventType_GameStart:
+                case PanelAccountNamingEventType.CLICK_GAME_START:
                     HandledGameStartProc();
                     break;
-                case PanelAccountNamingEvent.BtnEventType.BtnEventType_ReturnMajorLogin:
+                case PanelAccountNamingEventType.CLICK_RETURN_MAJOR_LOGIN:
                     HandledReturnMajorLoginProc();
                     break;
                 default:
@@ -227,8 +228,8 @@ namespace Game.Scene.SubScene
                     action = _panelAccountNaming.Event.AddListener;
                 }
 
-                action((int)PanelAccountNamingEvent.BtnEventType.BtnEventType_GameStart, OnPanelAccountNamingBtnOnClick);
-                action((int)PanelAccountNamingEvent.BtnEventType.BtnEventType_ReturnMajorLogin, OnPanelAccountNamingBtnOnClick);
+                action(PanelAccountNamingEventType.CLICK_GAME_START, OnPanelAccountNamingBtnOnClick);
+                action(PanelAccountNamingEventType.CLICK_RETURN_MAJOR_LOGIN, OnPanelAccountNamingBtnOnClick);
             }
         }
         #endregion

@@ -11,6 +11,7 @@ using Game.Core.Scene;
 using Game.Core.Util;
 using Game.Device;
 using Game.Gui.Panel;
+using Game.Login;
 using Game.Core.Web;
 using TitanUtil;
 using LitJson;
@@ -142,11 +143,11 @@ namespace Game.Scene.SubScene
             string jdStr = jd.ToJson();
 
 
-            string urlString = string.Format(Game.Core.Common.SingletonBase<WebManager>.Instance.WebPath, (int)WebLogin.Normal_Register, jdStr);
+            string urlString = string.Format(Game.Core.Common.SingletonBase<WebManager>.Instance.WebPath, LoginDefineSend.LOGIN_TYPE_GID, jdStr);
 
             ArrayList arrayList = new ArrayList();
             arrayList.Add(urlString);
-            arrayList.Add((Int32)WebLogin.Normal_Register);
+            arrayList.Add(LoginDefineSend.LOGIN_TYPE_GID);
 
             //显示转圈界面
             SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, true);
@@ -171,16 +172,16 @@ namespace Game.Scene.SubScene
         {
             switch (e.EventType)
             {
-                case PanelAccountRecordEvent.BtnEventType.BtnEventType_GameStart:
+                case PanelAccountRecordEventType.CLICK_GAME_START:
                     if (_panelAccountRecord != null)
                     {
                         _panelAccountRecord.OnScreenshotBtnOnClick(new Action<string>(HandledGameStartProc)); 
                     }
                     break;
-                case PanelAccountRecordEvent.BtnEventType.BtnEventType_ReturnMajorLogin:
+                case PanelAccountRecordEventType.CLICK_RETURN_MAJOR_LOGIN:
                     HandledReturnMajorLoginProc();
                     break;
-                case PanelAccountRecordEvent.BtnEventType.BtnEventType_ChangeAccount:
+                case PanelAccountRecordEventType.CLICK_TAKE_PHOTO:
                     if (_panelAccountRecord != null)
                     {
                         _panelAccountRecord.OnScreenshotBtnOnClick(new Action<string>(RegisterScreenshotBtnEventListener));
@@ -223,9 +224,9 @@ namespace Game.Scene.SubScene
                     action = _panelAccountRecord.Event.AddListener;
                 }
 
-                action((int)PanelAccountRecordEvent.BtnEventType.BtnEventType_GameStart, OnPanelAccountRecordBtnOnClick);
-                action((int)PanelAccountRecordEvent.BtnEventType.BtnEventType_ReturnMajorLogin, OnPanelAccountRecordBtnOnClick);
-                action((int)PanelAccountRecordEvent.BtnEventType.BtnEventType_ChangeAccount, OnPanelAccountRecordBtnOnClick);
+                action(PanelAccountRecordEventType.CLICK_GAME_START, OnPanelAccountRecordBtnOnClick);
+                action(PanelAccountRecordEventType.CLICK_RETURN_MAJOR_LOGIN, OnPanelAccountRecordBtnOnClick);
+                action(PanelAccountRecordEventType.CLICK_TAKE_PHOTO, OnPanelAccountRecordBtnOnClick);
             }
         }
         #endregion

@@ -9,8 +9,6 @@ using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Core.Web;
 using Game.Core.Common;
-using LitJson;
-using TitanUtil;
 using Game.Play;
 
 

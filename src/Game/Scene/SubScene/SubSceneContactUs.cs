@@ -7,7 +7,6 @@ using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Core.Common;
 using Game.Core.Conf;
-using Game.Core.IO;
 using Game.Core.Web;
 using Game.Core.Util;
 using Game.Scene;
@@ -15,7 +14,6 @@ using Game.Conf;
 using Game.Device;
 using Game.Gui.Panel;
 using TitanUtil;
-using LitJson;
 using Game.Play;
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using TcpNet;
 using Game.Core.Gui.Panel;
-using Game.Net.Mail;
 
 namespace Game.Scene.SubScene{
 	/// <summary>

@@ -2,13 +2,10 @@ using UnityEngine;
 using System.Collections;
 using TcpNet;
 using Game.Core.Common;
-using Util.Network;
-using Util;
 using Game.Conf;
 using Game.Core.Conf;
 using Game.Payment;
 using System.Collections.Generic;
-using Game.Core.DataModel;
 
 namespace Game.Scene.SubScene{
 	/// <summary>

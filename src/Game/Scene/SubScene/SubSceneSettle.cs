@@ -3,10 +3,8 @@ using System.Collections;
 using Game.Core;
 using Game.Core.Common;
 using Game.Core.TcpNet;
-using Game.Center.SceneSwitch;
 using Game.Core.Scene;
 using Game.Core.Conf;
-using Game.Tournament.TableList;
 using Game.Play;
 using Game.Core.Gui.Panel;
 

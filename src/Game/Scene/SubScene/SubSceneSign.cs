@@ -4,7 +4,6 @@ using UnityEngine;
 using Game.Core.Common;
 using System.Collections;
 using Game.Play;
-using Game.TableMain.Villa;
 
 namespace Game.Scene.SubScene
 {

@@ -2,10 +2,8 @@ using UnityEngine;
 using Game.Core;
 using Game.Core.Common;
 using Game.Core.TcpNet;
-using Game.Center.SceneSwitch;
 using Game.Core.Scene;
 using Game.Core.Conf;
-using Game.Core.Local;
 using Game.Core.Gui.Panel;
 
 namespace Game.Scene.SubScene

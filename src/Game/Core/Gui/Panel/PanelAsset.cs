@@ -2,22 +2,12 @@ using System.Xml.Serialization;
 using Game.Core.Design;
 using Game.Core.Asset;
 using System;
-using Game.Core.Gui.Dialog;
-using Game.Core.AssetsBundle;
 using Game.Core.Extension;
-using LuaInterface;
-using TitanUtil.ExtendLua;
-using Game.Lang;
 using Game.Core.Scene;
-using TitanUtil.ExtendCSharp;
-using Game.Core.ThDLL;
-using Game.Proto;
-using Game.Core.Network;
 using TitanUtil;
 using UnityEngine;
 using Game.Core.Common;
 using Game.Core.Gui;
-using Game.CS_Lua;
 
 #region 主機遊戲子母shader混合材質使用為主
 using System.Diagnostics;
@@ -26,40 +16,30 @@ using Game.Core.Audio;
 
 #region hud & damage
 using Game.Gui.Component;
-using Game.Gui.Hud;
 using Debug = UnityEngine.Debug;
-using Game.Math;
 #endregion //主機遊戲 hud & damage 部分
 
 #region ludo
-using Game.Theme.Ludo;
 #endregion
 
 #region 飛機
-using Game.Theme.Airplane;
 using Object = UnityEngine.Object;
 #endregion
 
 #region 滑鼠事件
-using Game.Core.Gui.Event;
-using Game.Core.Gui.Event.Arguments;
 #endregion //滑鼠事件
 
 #region BingoHouse Room
-using Game.Core.Socket;
 using Component = UnityEngine.Component;
 #endregion //BingoHouse Room
 
 #region Bingo_Game
-using Game.Gui.Utility;
 #endregion
 
 #region Bingo EffectStateMachine
-using Game.Gui.Machine;
 #endregion
 
 #region Bingo Mask
-using Game.Gui.Mask;
 #endregion
 
 namespace Game.Core.Gui.Panel

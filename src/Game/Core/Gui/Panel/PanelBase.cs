@@ -5,46 +5,24 @@ using Game.Core.Audio;
 using Game.Core.Common;
 using Game.Core.Asset;
 using Game.Core.Conf;
-using Rotorz.Games;
-using Game.CS_Lua;
 using Game.Core.Scene;
-using TitanUtil.ExtendCSharp;
-using Game.Core.ThDLL;
-using Game.Proto;
-using Game.Core.Network;
-using TitanUtil.ExtendLua;
-using LuaInterface;
 using System;
 using Game.Gui.Component;
 #region hud & damage
-using Game.Gui.Hud;
 using Debug = UnityEngine.Debug;
-using Game.Math;
 using UILabelString = Game.Gui.Component.UILabelString;
-using Game.FSM;
-using Game.Core.Resource;
 #endregion //主機遊戲 hud & damage 部分
 
 #region ludo panel
-using Game.Theme.Ludo;
 #endregion //ludo pabel
 
 #region 飛機
-using Game.Theme.Airplane;
 #endregion //飛機
 
-using Game.Core.Gui.Event;
-using Game.Core.Gui.Event.Arguments;
-using Game.Theme.Bubble;
 using System.Linq;
-using Game.Theme.Bingo;
 
 #region bingo.socket
-using Game.Core.Socket;
-using Game.Math.GenericMethod;
 using System.Collections.Generic;
-using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 using Component = UnityEngine.Component;
 #endregion //bingo.socket
 
@@ -189,7 +167,7 @@ namespace Game.Core.Gui.Panel
             OnPanelStart();
 
             // The missing sprite check runs only in Release dev mode.
-            if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == ApkDevMode.Release)
+            if (SingletonBase<ConfigManager>.Instance.GetConfigPatchInstance().ApkDevMode == Game.Conf.APK_DEV_MODE.Release)
             {
                 StartCoroutine(CheckSpriteIsExist());
             }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Game.Conf
+{
+    public class ConfigGeneral : ScriptableObject
+    {
+        public int TargetFrameRate;
+    }
+}
