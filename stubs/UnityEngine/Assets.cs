@@ -49,7 +49,6 @@ namespace UnityEngine
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 		public byte[] EncodeToPNG() => (byte[])BlankPng.Clone();
-		public bool LoadImage(byte[] data) => true;
 	}
 
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Collider collider => GetComponent<Collider>();
@@ -23,7 +22,6 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(string type) => go.GetComponent(type);
 		public Component[] GetComponents(Type type) => go.GetComponents(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
@@ -35,7 +33,6 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 		public T[] GetComponentsInParent<T>() => go.GetComponentsInParent<T>();
 		public T[] GetComponentsInParent<T>(bool includeInactive) => go.GetComponentsInParent<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
@@ -82,13 +79,9 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
 		public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
 
-		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
+		public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 		public void CancelInvoke() => Engine.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -100,7 +93,7 @@ namespace UnityEngine
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
+		internal Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 		public Vector3 position
 		{
 			get => parentValue == null ? localPosition : parentValue.TransformPoint(localPosition);
@@ -113,8 +106,8 @@ namespace UnityEngine
 		}
 		public Vector3 forward => rotation * Vector3.forward;
 
-		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
-		public Vector3 InverseTransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+		internal Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
@@ -153,7 +146,7 @@ namespace UnityEngine
 		}
 		internal void Detach() { parentValue?.children.Remove(this); parentValue = null; }
 
-		public Transform root => parentValue == null ? this : parentValue.root;
+		internal Transform root => parentValue == null ? this : parentValue.root;
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public int GetSiblingIndex() => parentValue == null ? Engine.Roots().ToList().IndexOf(go) : parentValue.children.IndexOf(this);
@@ -164,8 +157,6 @@ namespace UnityEngine
 			list.Remove(this);
 			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
 		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
 		// "a/b/c" walks down the children by name; inactive children count.
 		public Transform Find(string name)
@@ -179,11 +170,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string name) => Find(name);
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true;
-			return false;
-		}
 
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}

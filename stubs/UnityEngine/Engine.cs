@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-		internal sealed class Invocation { public MonoBehaviour owner; public string name; public float time, repeat; }
+		internal sealed class Invocation { public MonoBehaviour owner; public string name; public float time; }
 
 		internal static void Reset()
 		{
@@ -266,17 +266,16 @@ namespace UnityEngine
 				if (!c.done && Ready(c, endOfFrame)) Run(c);
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string name, float delay, float repeat) =>
-			invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + delay, repeat = repeat });
+		internal static void Invoke(MonoBehaviour owner, string name, float delay) =>
+			invokes.Add(new Invocation { owner = owner, name = name, time = Time.time + delay });
 		internal static void CancelInvoke(MonoBehaviour owner, string name) => invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
-		internal static bool IsInvoking(MonoBehaviour owner, string name) => invokes.Any(i => i.owner == (object)owner && i.name == name);
 
 		static void RunInvokes()
 		{
 			foreach (Invocation i in invokes.ToList())
 			{
 				if (i.time > Time.time || !invokes.Contains(i)) continue;
-				if (i.repeat > 0) i.time += i.repeat; else invokes.Remove(i);
+				invokes.Remove(i);
 				if (FindMethod(i.owner.GetType(), i.name, 0) == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 				else Call(i.owner, i.name);
 			}
@@ -376,7 +375,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly) && Serializable(f.FieldType))
+					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly) && Serializable(f.FieldType))
 						yield return f;
 		}
 

@@ -45,8 +45,6 @@ namespace UnityEngine
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();
 
-		public bool CompareTag(string t) => tag == t;
-
 		public void SetActive(bool value)
 		{
 			if (activeSelfValue == value) return;
@@ -103,7 +101,6 @@ namespace UnityEngine
 				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
 			return list.ToArray();
 		}
-		public T GetComponentInParent<T>() => GetComponentsInParent<T>(false).FirstOrDefault();
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);

@@ -48,7 +48,6 @@ namespace UnityEngine
 			if (t != null) { t.position = position; t.rotation = rotation; }
 			return o;
 		}
-		public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original);
 
 		public static Object[] FindObjectsOfType(Type type) => Engine.SceneObjects(type).ToArray();
 		public static T[] FindObjectsOfType<T>() where T : Object => Engine.SceneObjects(typeof(T)).Cast<T>().ToArray();

@@ -43,7 +43,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed { get; set; } = 1;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 		public void SetBool(string name, bool value) { }
 		public void StartPlayback() { }
 		public void StopPlayback() { }
@@ -99,7 +98,6 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size { get; set; } = Vector3.one;
-		public Vector3 center { get; set; }
 	}
 
 	public class SphereCollider : Collider
@@ -114,13 +112,11 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 		public CollisionDetectionMode collisionDetectionMode { get; set; }
 	}
 
 	public class Camera : Behaviour
 	{
-		public static Camera main => Object.FindObjectOfType<Camera>();
 		public Ray ScreenPointToRay(Vector3 position) => new Ray(transform.position + new Vector3(position.x, position.y, 0), transform.forward);
 	}
 
@@ -156,19 +152,20 @@ namespace UnityEngine
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => selected;
 	}
 
-	// No Java runtime here: every call fails as it does off Android.
+	// No Java runtime and no device here: Java objects are blanks, calls do nothing and return defaults.
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) => throw new Exception("AndroidJavaObject: no Java runtime (" + className + ")");
+		public AndroidJavaObject(string className, params object[] args) { }
 		protected AndroidJavaObject() { }
-		public T Call<T>(string methodName, params object[] args) => throw new Exception("AndroidJavaObject: no Java runtime");
-		public void Call(string methodName, params object[] args) => throw new Exception("AndroidJavaObject: no Java runtime");
-		public T GetStatic<T>(string fieldName) => throw new Exception("AndroidJavaObject: no Java runtime");
+		static T Blank<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject() : default;
+		public T Call<T>(string methodName, params object[] args) => Blank<T>();
+		public void Call(string methodName, params object[] args) { }
+		public T GetStatic<T>(string fieldName) => Blank<T>();
 		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) => throw new Exception("AndroidJavaClass: no Java runtime (" + className + ")");
+		public AndroidJavaClass(string className) { }
 	}
 }
