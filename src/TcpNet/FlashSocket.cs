@@ -106,12 +106,9 @@ namespace TcpNet
 
             // The connect runs asynchronously while this thread blocks on TimeoutObject for up to
             // 2000 ms. connectCallback sets the flag and signals.
-            sock.BeginConnect(ipEndpoint, new AsyncCallback(connectCallback), sock);
-
-            // Reset happens after BeginConnect, so a callback that completes before this line has
-            // its signal cleared. The wait then times out even though the connect finished.
             TimeoutObject.Reset();
             socket_exception = null;
+            sock.BeginConnect(ipEndpoint, new AsyncCallback(connectCallback), sock);
 
             if (TimeoutObject.WaitOne(2000, false))
             {
