@@ -32,6 +32,7 @@ namespace Host
 			// The scene files name the game's classes: its assembly is loaded first.
 			Assembly.Load("Game");
 			EngineHost.Reset();
+			UICamera.inputHasFocus = false;
 			quit = false;
 			EngineHost.ProjectRoot = projectRoot;
 			EngineHost.ResourcesRoot = Path.Combine(projectRoot, "Assets", "Resources");
@@ -85,15 +86,50 @@ namespace Host
 			switch (words[0])
 			{
 				case "click":
-					GameObject button = arg == null ? null : EngineHost.FindActiveByName(arg);
+					GameObject button = arg == null ? null : words.Length > 2 ? Nth(arg, words[2]) : EngineHost.FindActiveByName(arg);
+					if (button == null && EngineHost.GuiShown.Contains("[" + arg + "]"))
+					{
+						// A button that an OnGUI script draws: pressed in the next frame.
+						EngineHost.PressGuiButton(arg);
+						Frame();
+						return "clicked " + arg;
+					}
 					if (button == null) return "no active object " + arg;
+					// A touch selects what it touches: an input keeps the keys, anything else takes them from it.
+					UICamera.inputHasFocus = button.GetComponent<UIInput>() != null;
 					button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					return "clicked " + arg;
 				case "type":
+					// A slider takes a number from 0 to 1, as dragged there.
+					UIProgressBar slider = arg == null ? null : EngineHost.FindActiveByName(arg)?.GetComponent<UIProgressBar>();
+					float amount;
+					if (slider != null && words.Length > 2 && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out amount))
+					{
+						slider.value = amount;
+						return "typed " + arg;
+					}
 					UIInput input = arg == null ? null : EngineHost.FindActiveByName(arg)?.GetComponent<UIInput>();
 					if (input == null) return "no active input " + arg;
+					UICamera.inputHasFocus = true;
 					input.value = words.Length > 2 ? words[2] : string.Empty;
 					return "typed " + arg;
+				case "submit":
+					// The return key in a text input.
+					UIInput submitted = arg == null ? null : EngineHost.FindActiveByName(arg)?.GetComponent<UIInput>();
+					if (submitted == null) return "no active input " + arg;
+					submitted.Submit();
+					return "submitted " + arg;
+				case "key":
+					KeyCode key;
+					if (!Enum.TryParse(arg, out key)) return "usage: key " + string.Join("|", Enum.GetNames(typeof(KeyCode)));
+					EngineHost.PressKey(key);
+					Frame();
+					return "pressed " + arg;
+				case "add":
+					// Loads host/scenes/NAME.json on top of the scene, as Unity's LoadLevelAdditive.
+					if (arg == null || !File.Exists(Path.Combine(EngineHost.ProjectRoot, "host", "scenes", arg + ".json"))) return "no scene file " + arg;
+					LoadScene(arg);
+					return "added " + arg;
 				case "show":
 					return Show();
 				case "wait":
@@ -101,12 +137,20 @@ namespace Host
 					if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) return "usage: wait SECONDS";
 					Wait(seconds);
 					return "scene " + Application.loadedLevelName;
+				case "pause":
+					// The app in the background for SECONDS of real time: no frames meanwhile, while the server goes on.
+					float away;
+					if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out away)) return "usage: pause SECONDS";
+					EngineHost.Pause(true);
+					Thread.Sleep((int)(away * 1000));
+					EngineHost.Pause(false);
+					return "resumed";
 				case "quit":
 					quit = true;
 					EngineHost.Quit();
 					return "bye";
 				default:
-					return "commands: click NAME, type NAME TEXT, show, wait SECONDS, quit";
+					return "commands: click NAME [N], type NAME TEXT (a slider: 0 to 1), submit NAME, key KEY, add SCENE, show, wait SECONDS, pause SECONDS, quit";
 			}
 		}
 
@@ -122,8 +166,17 @@ namespace Host
 				if (label != null && label.text.Length > 0) text.Append("  " + PathOf(g.transform) + ": " + label.text + "\n");
 			}
 			text.Append("click: " + string.Join(", ", active.Where(g => g.GetComponent<UIButton>() != null || g.GetComponent<UIEventListener>() != null).Select(g => g.name)));
+			if (EngineHost.GuiShown.Count > 0) text.Append("\ngui: " + string.Join(", ", EngineHost.GuiShown));
 			if (EngineHost.OpenedUrls.Count > 0) text.Append("\nopened: " + string.Join(", ", EngineHost.OpenedUrls));
 			return text.ToString();
+		}
+
+		/// <summary>The n-th (from 1) active object of that name in the order show lists them, as for items cloned from one template.</summary>
+		static GameObject Nth(string name, string n)
+		{
+			int i;
+			GameObject[] all = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject).Where(g => g.name == name).ToArray();
+			return int.TryParse(n, out i) && i >= 1 && i <= all.Length ? all[i - 1] : null;
 		}
 
 		static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

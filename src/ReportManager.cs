@@ -156,9 +156,7 @@ public class ReportManager : SingletonBase<ReportManager> {
         if(GameConfig.DEBUG)
         Debug.Log("checkkey : " + md5result);
 
-        // Placeholders {2} and {3} take timestamp_int and accounttype_int, in the opposite order
-        // from the md5 string above.
-        string apiurl = string.Format(url, gameid, timestamp, timestamp_int, accounttype_int, SingletonBase<Game.Play.Player>.Instance.PlayerAcc.accId, md5result);
+        string apiurl = string.Format(url, gameid, timestamp, accounttype_int, timestamp_int, SingletonBase<Game.Play.Player>.Instance.PlayerAcc.accId, md5result);
 
         return apiurl;
     }

@@ -1,12 +1,13 @@
 // Game server stand-in (the real server is not rebuilt): its in-memory state (accounts, players, money) and the TCP handlers by cmd id.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Net.NetCmd;
 using Game.Play.Info;
 
 namespace GameServer
 {
-    public class Account
+    public partial class Account
     {
         public string Gid;
         public string Password;
@@ -18,24 +19,25 @@ namespace GameServer
         public Player Player;
     }
 
-    public class Player
+    public partial class Player
     {
         public string Nickname = PlayerNickNameDefine.FIRST_LONGIN_NICKNAME_2;
         public int Level = 1;
         public ulong Exp;
         public long Money = GameState.START_MONEY;
-        public int Photo;
+        // PanelPlayerInfo's first head (photo 1 is the Facebook picture, 0 none).
+        public int Photo = 2;
         public byte[] Look;
         public int VipLevel, VipPaid, VipNeed;
     }
 
-    public class GameState
+    public partial class GameState
     {
         public const long START_MONEY = 100000;
         // HandlerEnterProc's cases: 31 create the character, 5 go to the lobby.
         const int ENTER_NEW_CHARACTER = 31, ENTER_LOBBY = 5;
         // ShowLoginFailMsg's codes.
-        const int LOGIN_FAIL = 1, LOGIN_AUTH_FAIL = 2, LOGIN_NO_ACCOUNT = 14;
+        const int LOGIN_FAIL = 1, LOGIN_AUTH_FAIL = 2, LOGIN_DUPLICATE = 3, LOGIN_LOCKED = 12, LOGIN_NO_ACCOUNT = 14;
         // AccLogin's user type: 1 an account and its password (else a web uid and its authcode).
         const int USERTYPE_ACCOUNT = 1;
 
@@ -59,6 +61,12 @@ namespace GameServer
             Handlers[NetSendCmd.CMD_ACTION] = OnAction;
             Handlers[NetSendCmd.CMD_REQUEST_GAMETABLELIST] = OnTableList;
             Actions[NetSendSubCmd.ACT_TYPE_GET_VIP_INFO] = OnVipInfo;
+            RegisterSocial();
+            RegisterDevTools();
+            RegisterConnection();
+            RegisterRace();
+            RegisterPayment();
+            RegisterProfile();
         }
 
         public Account AddAccount(string gid, string password)
@@ -74,7 +82,8 @@ namespace GameServer
         public Account FindAccount(string gid)
         {
             Account acc;
-            return gid != null && Accounts.TryGetValue(gid, out acc) ? acc : null;
+            // A Facebook log-in names its account by the Facebook uid.
+            return gid == null ? null : Accounts.TryGetValue(gid, out acc) ? acc : Accounts.Values.FirstOrDefault(a => a.FacebookUid == gid);
         }
 
         public void Dispatch(Session s, Req r)
@@ -104,8 +113,15 @@ namespace GameServer
             r.U8(); r.U8(); r.I32(); r.I32(); r.I32(); r.I16();
             Account acc = FindAccount(r.Text(uid));
             string expected = acc == null ? null : type == USERTYPE_ACCOUNT ? acc.Password : acc.Authcode;
-            int fail = acc == null ? LOGIN_NO_ACCOUNT : expected != r.Text(code) ? LOGIN_AUTH_FAIL : 0;
-            Server.Log("tcp {0}: log-in {1} type {2} -> {3}", s.NetId, r.Text(uid), type, fail);
+            Admit(s, acc, type, expected == r.Text(code), r.Text(uid));
+        }
+
+        /// <summary>The log-in's checks; an account already on another connection is refused.</summary>
+        void Admit(Session s, Account acc, int type, bool codeOk, string who)
+        {
+            int fail = acc == null ? LOGIN_NO_ACCOUNT : !codeOk ? LOGIN_AUTH_FAIL : acc.Locked ? LOGIN_LOCKED
+                : Sessions.Any(o => o != s && o.Account == acc) ? LOGIN_DUPLICATE : 0;
+            Server.Log("tcp {0}: log-in {1} type {2} -> {3}", s.NetId, who, type, fail);
             if (fail != 0)
             {
                 s.Send(Require(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, fail));
@@ -129,6 +145,8 @@ namespace GameServer
                 return;
             }
             s.Send(SelfData(s));
+            EnterSocial(s);
+            EnterProfile(s);
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, ENTER_LOBBY));
         }
 

@@ -44,6 +44,12 @@ namespace GameServer
             var stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
             AppDomain.CurrentDomain.ProcessExit += (s, e) => stop.Set();
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.In.ReadLine()) != null)
+                    Server.Log(server.Game.Command(line));
+            }) { IsBackground = true }.Start();
             stop.WaitOne();
             server.Stop();
             return 0;

@@ -24,11 +24,26 @@ namespace GameServer
         public static Server Start(int webPort, int tcpPort, int tcp2Port = 0, string maintenance = null, string minVersion = null)
         {
             var server = new Server { Game = new GameState(), WebPort = webPort, TcpPort = tcpPort, MaintenanceMessage = maintenance, MinVersion = minVersion };
-            server._tcp.Add(new TcpServer(tcpPort, server.Game));
-            if (tcp2Port != 0)
-                server._tcp.Add(new TcpServer(tcp2Port, server.Game));
-            server.Web = new Web(server, webPort);
+            try
+            {
+                server._tcp.Add(new TcpServer(tcpPort, server.Game));
+                if (tcp2Port != 0)
+                    server._tcp.Add(new TcpServer(tcp2Port, server.Game));
+                server.Web = new Web(server, webPort);
+            }
+            catch
+            {
+                // A port in use: free the ones already taken.
+                foreach (TcpServer tcp in server._tcp) tcp.Stop();
+                throw;
+            }
             return server;
+        }
+
+        /// <summary>Opens another TCP port on the same game (a second server to move players to).</summary>
+        public void Listen(int port)
+        {
+            _tcp.Add(new TcpServer(port, Game));
         }
 
         public void Stop()

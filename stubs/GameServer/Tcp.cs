@@ -37,6 +37,20 @@ namespace GameServer
             return U16(b.Length);
         }
 
+        /// <summary>A string body alone, after the fixed fields in call order, for a message whose lengths stand in another order (written with U16).</summary>
+        public Msg Body(string s)
+        {
+            _bodies.Add(Encoding.UTF8.GetBytes(s ?? string.Empty));
+            return this;
+        }
+
+        /// <summary>u16 byte length and the UTF-8 bytes in place, for the few readers that read a string before the fields after it.</summary>
+        public Msg Text(string s)
+        {
+            byte[] b = Encoding.UTF8.GetBytes(s ?? string.Empty);
+            return U16(b.Length).Put(b);
+        }
+
         public byte[] ToArray()
         {
             var all = new MemoryStream();
@@ -104,9 +118,12 @@ namespace GameServer
             _stream = client.GetStream();
             _game = game;
             NetId = (uint)Interlocked.Increment(ref _nextNetId);
+            Port = ((IPEndPoint)client.Client.LocalEndPoint).Port;
         }
 
         public uint NetId { get; private set; }
+        /// <summary>The server port the client came to.</summary>
+        public int Port { get; private set; }
         public Account Account { get; set; }
         public int WebType { get; set; }
 

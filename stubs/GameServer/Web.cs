@@ -13,7 +13,7 @@ using LitJson;
 
 namespace GameServer
 {
-    public class Web
+    public partial class Web
     {
         // ScenePrelogin's PROTOCOL_* (internal to the client): maintenance 12/13, app version 14/15, patch info 16/17.
         const int MAINTENANCE_REQ = 12, MAINTENANCE_REP = 13, APP_REQ = 14, APP_REP = 15, PATCH_REQ = 16, PATCH_REP = 17;
@@ -36,6 +36,8 @@ namespace GameServer
             Handlers[FrontendLoginDefine.GET_TOKEN_REQ] = FrontendToken;
             Handlers[FrontendLoginDefine.LOGIN_REQ] = FrontendRegister;
             Handlers[LoginDefineSend.LOGIN_TYPE_GID] = GidLogin;
+            RegisterProfile();
+            RegisterPlatform();
             _listener.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", port));
             _listener.Start();
             new Thread(Listen) { IsBackground = true }.Start();
@@ -70,6 +72,11 @@ namespace GameServer
                 {
                     string p = query.ContainsKey("p") ? query["p"] : string.Empty;
                     lock (_game) body = handler(p).ToJson();
+                    status = 200;
+                }
+                else if (Pages.ContainsKey(path))
+                {
+                    lock (_game) body = Pages[path](query);
                     status = 200;
                 }
                 else if (path.StartsWith(PATCH_PATH))
@@ -205,7 +212,7 @@ namespace GameServer
                 return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_MAINTEN);
             if (!VersionOk(Get(req, "3")))
                 return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_UPDATAE);
-            Account acc = _game.FindAccount(Get(req, "0"));
+            Account acc = _game.FindAccount(Get(req, "0")) ?? RegisterNamed(req);
             if (acc == null || MD5Hash.Compute(acc.Gid + acc.Password) != Get(req, "5"))
                 return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_ENCRYPT_ERR);
             acc.Authcode = Random(16);

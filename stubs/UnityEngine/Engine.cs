@@ -23,7 +23,10 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			foreach (GameObject g in Roots().ToList()) DestroyNow(g);
+			// Objects made by OnDestroy messages meanwhile go too, without messages of their own.
+			foreach (GameObject g in objects.ToList()) { foreach (Component c in g.components) c.destroyed = true; g.destroyed = true; }
 			objects.Clear(); scripts.Clear(); started.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
+			Triggers.Reset();
 		}
 
 		internal static void Register(GameObject g) => objects.Add(g);
@@ -290,11 +293,16 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in scripts.ToList())
 				if (mb.live && !mb.destroyed && started.Add(mb)) Call(mb, "Start");
 			ForLive("FixedUpdate");
+			Triggers.Step();
 			ForLive("Update");
 			RunInvokes();
 			RunCoroutines(false);
 			SceneLoading.Step();
 			ForLive("LateUpdate");
+			GUILayout.drawing = new List<string>();
+			ForLive("OnGUI");
+			GUILayout.shown = GUILayout.drawing;
+			GUILayout.pressed = null;
 			RunCoroutines(true);
 			foreach (var d in destroyQueue.Where(d => d.time <= Time.time).ToList())
 			{

@@ -11,14 +11,16 @@ namespace UnityEngine
 	/// <list type="bullet">
 	/// <item><c>Step(float deltaSeconds)</c> runs one frame: time advances (<c>Time.time</c>/<c>deltaTime</c> by delta × timeScale,
 	/// <c>realtimeSinceStartup</c> by delta, <c>frameCount</c> + 1), keys pressed with <c>PressKey</c> are down, then Start of newly enabled scripts,
-	/// FixedUpdate, Update, due Invokes, coroutines (null, WaitForSeconds, WWW, AsyncOperation, Coroutine), async scene loads,
-	/// LateUpdate, WaitForEndOfFrame coroutines, due Destroy calls, then a pending <c>Application.LoadLevel</c>. OnGUI is never called.</item>
+	/// FixedUpdate, trigger events (Triggers), Update, due Invokes, coroutines (null, WaitForSeconds, WWW, AsyncOperation, Coroutine), async scene loads,
+	/// LateUpdate, OnGUI, WaitForEndOfFrame coroutines, due Destroy calls, then a pending <c>Application.LoadLevel</c>.</item>
 	/// <item><c>SceneLoader</c> is called with the scene name on each load, after every root object not kept by DontDestroyOnLoad is destroyed;
 	/// it creates that scene's root objects. <c>SceneNames</c> maps <c>LoadLevel(int)</c> indices to names.</item>
 	/// <item><c>Pause(bool)</c> sends OnApplicationPause, <c>Quit()</c> sends OnApplicationQuit and saves PlayerPrefs.
 	/// <c>QuitRequested</c> is set by <c>Application.Quit()</c>; <c>OpenedUrls</c> lists the URLs given to <c>Application.OpenURL</c>.</item>
 	/// <item><c>RootObjects</c> lists the scene's root objects; <c>FindActiveByName(name)</c> gives the most recently created active object of that name.</item>
 	/// <item><c>PressKey(key)</c> makes <c>Input.GetKeyDown(key)</c> true during the next frame.</item>
+	/// <item><c>PressGuiButton(text)</c> makes the OnGUI button of that text pressed in the next frame; <c>GuiShown</c> lists the labels
+	/// and the [buttons] that the last frame's OnGUI laid out.</item>
 	/// <item><c>ResourcesRoot</c> (default ./Assets/Resources) is where <c>Resources.Load</c> reads, <c>ProjectRoot</c> (default .) where
 	/// <c>Resources.LoadAssetAtPath</c> reads, <c>PlayerPrefsPath</c> (default persistentDataPath/PlayerPrefs.json) the PlayerPrefs file;
 	/// <c>LogWriter</c> (default stderr, null for silence) gets every Debug.Log line.</item>
@@ -76,6 +78,9 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode key) => Input.next.Add(key);
 
+		public static void PressGuiButton(string text) => GUILayout.pressed = text;
+		public static IReadOnlyList<string> GuiShown => GUILayout.shown;
+
 		public static void Reset()
 		{
 			Engine.Reset();
@@ -85,6 +90,7 @@ namespace UnityEngine
 			PlayerPrefs.Forget();
 			Time.Reset();
 			Input.Reset();
+			GUILayout.shown.Clear();
 			OpenedUrls.Clear();
 			QuitRequested = false;
 			Application.logCallback = Application.threadedLogCallback = null;

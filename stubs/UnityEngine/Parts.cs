@@ -1,5 +1,6 @@
 // Part of the engine stand-in for Unity (Unity does not run here): renderers, animation, sound, physics parts and camera; they only hold their values.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -134,9 +135,13 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption { }
 
-	// Immediate-mode GUI: nothing is drawn and no button is ever pressed.
+	// Immediate-mode GUI: nothing is drawn. Each OnGUI pass lists its labels and buttons (EngineHost.GuiShown), and the
+	// button the host pressed (EngineHost.PressGuiButton) returns true in the next pass.
 	public static class GUILayout
 	{
+		internal static List<string> shown = new List<string>(), drawing = new List<string>();
+		internal static string pressed;
+
 		public static GUILayoutOption Width(float width) => new GUILayoutOption();
 		public static GUILayoutOption Height(float height) => new GUILayoutOption();
 		public static void BeginArea(Rect screenRect) { }
@@ -146,8 +151,12 @@ namespace UnityEngine
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static void Space(float pixels) { }
-		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) => false;
+		public static void Label(string text, params GUILayoutOption[] options) => drawing.Add(text);
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			drawing.Add("[" + text + "]");
+			return text == pressed;
+		}
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => value;
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => selected;
 	}

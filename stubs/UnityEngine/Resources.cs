@@ -78,7 +78,7 @@ namespace UnityEngine
 	/// Reads a text asset file. A JSON object with "class" is an asset of that class (a ScriptableObject such as a config or
 	/// design table): {"class": "Game.Conf.ConfigPatch", "fields": {"_name": value, ...}}. A JSON object with "prefab" is a
 	/// prefab template: {"prefab": NODE} where NODE is {"name": "...", "active": true, "layer": 0, "tag": "...",
-	/// "components": ["Full.Type.Name" or {"class": "Full.Type.Name", "fields": {...}}, ...], "fields": {...} (for the first
+	/// "position"/"scale": local Vector3, "components": ["Full.Type.Name" or {"class": "Full.Type.Name", "fields": {...}}, ...], "fields": {...} (for the first
 	/// component), "children": [NODE, ...]}. Any other file is a TextAsset. Field values: numbers, strings, booleans, enums by
 	/// name or number, arrays/lists as JSON arrays, serializable classes and engine structs (Vector3 {"x":..}, Color {"r":..})
 	/// as JSON objects; an engine object field takes "@path/to/child" (a GameObject in the prefab, "" or "@" for the node's
@@ -129,6 +129,8 @@ namespace UnityEngine
 			if (node.TryGetProperty("active", out JsonElement a)) g.activeSelfValue = a.GetBoolean();
 			if (node.TryGetProperty("layer", out JsonElement l)) g.layer = l.GetInt32();
 			g.tag = Str(node, "tag") ?? g.tag;
+			if (node.TryGetProperty("position", out JsonElement pos)) g.transform.localPosition = (Vector3)Value(pos, typeof(Vector3), null, 0);
+			if (node.TryGetProperty("scale", out JsonElement scale)) g.transform.localScale = (Vector3)Value(scale, typeof(Vector3), null, 0);
 			bool first = true;
 			if (node.TryGetProperty("components", out JsonElement comps))
 				foreach (JsonElement c in comps.EnumerateArray())

@@ -265,7 +265,7 @@ namespace Game.Common
         GoogleGood = 366,
         IosGood = 367,
         LeaveBetMsg = 368, //Leave?bet
-        OfflineBetTable = 369,
+        OfflineBetTable = 375, // 369 is the tutorial nickname (SceneLobby, PanelTeaching)
         PaymenyRewardingTital = 370,
         GetRewardSucces = 371,
         MsgPayGetRewardDay = 372,

@@ -66,6 +66,12 @@ namespace Game.Payment
 
 		public void InventoryProductID(string[] produectIDs)
 		{
+			// The month card and the limited pack may buy before the payment sub-scene has woken.
+			if(_billingPlatform == null)
+			{
+				InitInAppPurchase();
+			}
+
 			ConfigBilling configBilling = SingletonBase<ConfigManager>.Instance.GetConfig<ConfigBilling>();
 
 			string rsa = configBilling.GoogleIABRsa;

@@ -13,8 +13,28 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
+	/// <summary>An argument wired in the inspector: the named field or property of an object, read when the callback runs.</summary>
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+
+		public object value
+		{
+			get
+			{
+				Type type = obj.GetType();
+				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+				PropertyInfo property = type.GetProperty(this.field, flags);
+				return property != null ? property.GetValue(obj) : type.GetField(this.field, flags).GetValue(obj);
+			}
+		}
+	}
+
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters;
 
 	/// <summary>Removed from its list after it runs once.</summary>
 	public bool oneShot = false;
@@ -46,6 +66,16 @@ public class EventDelegate
 
 	public bool Execute()
 	{
+		if (mParameters != null && mParameters.Length > 0 && mTarget != null)
+		{
+			MethodInfo withArgs = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			if (withArgs == null)
+			{
+				return false;
+			}
+			withArgs.Invoke(mTarget, Array.ConvertAll(mParameters, p => p.value));
+			return true;
+		}
 		if (mCachedCallback == null && mTarget != null && !string.IsNullOrEmpty(mMethodName))
 		{
 			MethodInfo method = mTarget.GetType().GetMethod(mMethodName,

@@ -242,6 +242,9 @@ namespace Game.Core.TcpNet
                     kickToLogin = false;
                 }
 
+                // The socket goes, so that the log-in after the kick can connect again.
+                _startRevcdPkt = false;
+                Disconnect(false);
                 return;
             }
 

@@ -379,9 +379,9 @@ namespace Game.Gui.Panel
 
 		private void ShowFBBindBtnStatus()
 		{
-			// For guest accounts the bind button is greyed out, and only the preview texture is
+			// For Facebook accounts the bind button is greyed out, and only the preview texture is
 			// loaded.
-			if(SingletonBase<Player>.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_CONSOLE)
+			if(SingletonBase<Player>.Instance.PlayerWeb.WebType == DefLoginType.LOGIN_WEB_TYPE_FACEBOOK)
 			{
 				DisabledFBBindBtn();
 				Facebook.instance.fetchProfileImageForUserId (
@@ -400,7 +400,7 @@ namespace Game.Gui.Panel
 			_btnFBBind.enabled = true;
 			_fbBtnUnBindSprite.enabled = true;
 			_fbBtnBindSprite.enabled = false;
-			// Hides the first avatar slot when the account is not a guest.
+			// Hides the first avatar slot (the Facebook picture) when the account is not a Facebook one.
 			_photoObjs[0].SetActive(false);
 		}
 		

@@ -124,12 +124,10 @@ public class PanelPlayerNickName : PanelBase
 			return;
 		}
 
-        // The nickname is stored locally right after sending, before any server reply.
         if (useable)
         {
             SingletonBase<Player>.Instance.PlayerLobby.SendPlayerNewNickName(_inputNickNameString);
             PartytrackLaunch.SendEvent(PartyEventType.CreateRole);
-            SingletonBase<Player>.Instance.PlayerInfo.nickname = _inputNickNameString;
         }
 		else
         {
@@ -149,6 +147,7 @@ public class PanelPlayerNickName : PanelBase
 	
 	public void ShowNickNameCanUse()
 	{
+		SingletonBase<Player>.Instance.PlayerInfo.nickname = _inputNickNameString;
 		SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("player_nickname");
 	}
 

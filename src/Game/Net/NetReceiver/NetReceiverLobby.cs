@@ -549,6 +549,7 @@ namespace Game.Net.NetReceiver
 
 		private void OnBulletin(int valueA, int valueB)
 		{
+			Player.Instance.PlayerBulletin.OnBulletin(valueA, valueB);
 		}
 
 		private void OnSmallPhotoShow(int valueA, int valueB)

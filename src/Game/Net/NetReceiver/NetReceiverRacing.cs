@@ -444,6 +444,7 @@ namespace Game.Net.NetReceiver
 
         private void OnBulletin(int valueA, int valueB)
         {
+            Game.Play.Player.Instance.PlayerBulletin.OnBulletin(valueA, valueB);
         }
 
         private void OnMonthInfo(int valueA, int valueB)

@@ -110,22 +110,22 @@ namespace Game.Play.Mail {
 		public void OnMail (FlashResponseBase prt) {
 			// Reads must follow the packet layout exactly. Both string lengths come before either
 			// string body, so moving a string read earlier would misalign every later field.
-			var mailTime = prt.readC_DWORD ();
-			var mailTitleLen = prt.readC_StringLen ();
-			var restype = prt.readC_WORD ();
-			var restypeid = prt.readC_WORD ();
-			var amount = prt.readC_WORD ();
-			var mailid = prt.readC_DWORDLONG ();
-			var pendingtime = prt.readC_DWORD (); //1天系統前的時間
-			var lastTime = prt.readC_DWORD ();
-			var kind = prt.readC_LONGLONG ();
-			var flags = prt.readC_DWORDLONG ();
+			var mailId = prt.readC_DWORD ();
+			var fromGidLen = prt.readC_StringLen ();
+			var mailType = prt.readC_WORD ();
+			var descriptionType = prt.readC_WORD ();
+			var btnType = prt.readC_WORD ();
+			var deadtime = prt.readC_DWORDLONG ();
+			var param1 = prt.readC_DWORD ();
+			var param2 = prt.readC_DWORD ();
+			var param3 = prt.readC_LONGLONG ();
+			var money = prt.readC_DWORDLONG ();
 			var mailContentLen = prt.readC_StringLen ();
-			var mailTitle = prt.readUTFBytes (mailTitleLen);
+			var fromGid = prt.readUTFBytes (fromGidLen);
 			var mailContent = prt.readUTFBytes (mailContentLen);
 
-			var maildb = new MailDataBase (mailTime, mailTitle, restype, restypeid, amount, mailid, flags,
-				pendingtime, lastTime, kind, mailContent);
+			var maildb = new MailDataBase (mailId, fromGid, mailType, descriptionType, btnType, deadtime, money,
+				param1, param2, param3, mailContent);
 
 			//儲存到PlayerMail中
 			SaveMail (maildb);

@@ -245,17 +245,17 @@ namespace Game.Play.Rank
             {
                 case RANK_REWARD_ACK_SUCCESS:
                     {
-
+                        SingletonBase<Core.Scene.SceneManager>.Instance.ShowInfoMsg(Game.Common.SysMsgID.RankRewardAckSuccess);
                     }
                     break;
                 case RANK_REWARD_ACK_GETTED:
                     {
-
+                        SingletonBase<Core.Scene.SceneManager>.Instance.ShowInfoMsg(Game.Common.SysMsgID.RankRewardAckGetted);
                     }
                     break;
                 case RANK_REWARD_ACK_NONE:
                     {
-
+                        SingletonBase<Core.Scene.SceneManager>.Instance.ShowInfoMsg(Game.Common.SysMsgID.RankRewardAckNone);
                     }
                     break;
                 default:

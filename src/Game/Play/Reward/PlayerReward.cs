@@ -36,19 +36,15 @@ namespace Game.Play.Reward
 			}
 		}
 
-		/// <summary>
-		/// The packet names and the handlers are crossed: PLAYER_TIME_REARD_CAN_NOT_GET calls
-		/// CanGetReward, and S_A_PLAYER_TIME_REWARD calls CanNotGetReward.
-		/// </summary>
 		public void OnGetTimeRewardPackage(FlashResponseBase prt, int prtType)
 		{
 			switch(prtType)
 			{
-			case (int)ServerPacketTypeDefine.PLAYER_TIME_REARD_CAN_NOT_GET:
+			case (int)ServerPacketTypeDefine.S_A_PLAYER_TIME_REWARD:
 				CanGetReward(prt);
 				break;
 
-			case (int)ServerPacketTypeDefine.S_A_PLAYER_TIME_REWARD:
+			case (int)ServerPacketTypeDefine.PLAYER_TIME_REARD_CAN_NOT_GET:
 				CanNotGetReward(prt);
 				break;
 			}

@@ -23,7 +23,7 @@ namespace Game.Play.Session
             _heartbeatCoroutine = null;
 
             Event = new EventDispatcher<SessionEvent>();
-            Event.AddListener(SessionEventType.SESSION_HEARTBEART, HandlerSessionHeartbeatProc);
+            Event.AddListener(SessionEventType.SESSION_LOGGED_IN, HandlerSessionHeartbeatProc);
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Game.Play.Session
         
         private void StartHeartbeatCoroutine()
         {
-            // The enumerator is reused if one exists. A second SESSION_HEARTBEART event calls
+            // The enumerator is reused if one exists. A second SESSION_LOGGED_IN event calls
             // StartCoroutine on it again.
             if (null == _heartbeatCoroutine)
             {
@@ -68,7 +68,7 @@ namespace Game.Play.Session
             // the heartbeat afterwards.
             if (null != Event)
             {
-                Event.RemoveListener(SessionEventType.SESSION_HEARTBEART, HandlerSessionHeartbeatProc);
+                Event.RemoveListener(SessionEventType.SESSION_LOGGED_IN, HandlerSessionHeartbeatProc);
                 Event = null;
             }
         }

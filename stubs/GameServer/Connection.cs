@@ -1,0 +1,113 @@
+// Game server stand-in (the real server is not rebuilt): the connection's jobs — the move to another server, the heartbeat,
+// the push key, kicks and dropped connections.
+using System;
+using System.Linq;
+using System.Security.Cryptography;
+using Game.Net.NetCmd;
+
+namespace GameServer
+{
+    public partial class Account
+    {
+        /// <summary>A locked account's log-in is refused (login ack 12).</summary>
+        public bool Locked;
+        /// <summary>The client's push registration id (cmd 44) and language index (action 74).</summary>
+        public string PushKey;
+        public int Language = -1;
+    }
+
+    public partial class GameState
+    {
+        // The web type that moves with cmd 3 and the account number (ConnectedCrossServer).
+        const int WEBTYPE_EXTERNAL = 2;
+        // HandlerHeartbeatCmd reads a size (over 4: a u32 server time follows).
+        const int HEARTBEAT_SIZE = 8;
+
+        void RegisterConnection()
+        {
+            Handlers[NetSendCmd.CMD_VALIDLOGIN_GAMESVR_BY_EXTERNAL_ACC] = OnAccountNoLogin;
+            Handlers[NetSendCmd.CMD_RELOGIN] = OnEnter;
+            Handlers[NetSendCmd.CMD_HEARTBEAT_REQ] = (s, r) =>
+                s.Send(new Msg(NetRecvdMainCmd.PRT_HEARTBEAT_REP).I32(HEARTBEAT_SIZE).U32((uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
+            Handlers[NetSendCmd.CMD_CHECK_PUSH_KEY] = (s, r) => { if (s.Account != null) s.Account.PushKey = r.Text(r.Str()); };
+            Actions[NetSendSubCmd.ACT_TYPE_CHECK_PUSH_LANGUAGE] = (s, a, b) => s.Account.Language = a;
+        }
+
+        /// <summary>cmd 3: str account number, str version, str authcode, u8, u8, i32 ×3, i16 device.</summary>
+        void OnAccountNoLogin(Session s, Req r)
+        {
+            int no = r.Str(), version = r.Str(), code = r.Str();
+            r.U8(); r.U8(); r.I32(); r.I32(); r.I32(); r.I16();
+            Account acc = Accounts.Values.FirstOrDefault(a => a.AccountNo.ToString() == r.Text(no));
+            Admit(s, acc, WEBTYPE_EXTERNAL, acc != null && acc.Authcode == r.Text(code), r.Text(no));
+        }
+
+        /// <summary>prt 6: sends the player to ip:port with a new authcode, and this server lets it go;
+        /// an empty ip asks it to log in again here (cmd 5).</summary>
+        public void Move(Account acc, string ip, int port)
+        {
+            lock (this)
+            {
+                Session s = SessionOf(acc);
+                acc.Authcode = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
+                s.Send(new Msg(NetRecvdMainCmd.PRT_CHANGEGAMETABLE).U32(0).U8(0).I16(0).Str(ip).I16(port).Str(acc.Authcode));
+                if (!string.IsNullOrEmpty(ip))
+                    s.Account = null;
+            }
+        }
+
+        /// <summary>Request 62 to every player, then closes them all.</summary>
+        public void CloseAll()
+        {
+            lock (this)
+                foreach (Session s in Sessions.ToArray())
+                {
+                    s.Send(Require(NetRecvdSubCmd.REQ_TYPE_SERVER_CLOSE_KICK, 0));
+                    s.Close();
+                }
+        }
+
+        /// <summary>The GM kick: request 64, then the connection closes.</summary>
+        public void Kick(Account acc)
+        {
+            lock (this)
+            {
+                Session s = SessionOf(acc);
+                s.Send(Require(NetRecvdSubCmd.REQ_TYPE_KICK_TO_LOGIN, 0));
+                s.Close();
+            }
+        }
+
+        /// <summary>The server console's commands for these jobs: drop GID, kick GID, move GID [IP PORT], lock GID, close.</summary>
+        public string Command(string line)
+        {
+            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            int port = 0;
+            lock (this)
+            {
+                Account acc = w.Length > 1 ? FindAccount(w[1]) : null;
+                if (w.Length == 1 && w[0] == "close")
+                    CloseAll();
+                else if (acc != null && w[0] == "lock")
+                    acc.Locked = true;
+                else if (acc != null && SessionOf(acc) == null)
+                    return w[1] + " is not on";
+                else if (acc != null && w[0] == "drop")
+                    Drop(acc);
+                else if (acc != null && w[0] == "kick")
+                    Kick(acc);
+                else if (acc != null && w[0] == "move" && (w.Length == 2 || w.Length == 4 && int.TryParse(w[3], out port)))
+                    Move(acc, w.Length == 4 ? w[2] : string.Empty, port);
+                else
+                    return "usage: drop GID, kick GID, move GID [IP PORT], lock GID, close";
+            }
+            return "done: " + line;
+        }
+
+        /// <summary>Closes the player's connection with no word.</summary>
+        public void Drop(Account acc)
+        {
+            lock (this) SessionOf(acc).Close();
+        }
+    }
+}

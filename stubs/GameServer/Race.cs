@@ -1,0 +1,346 @@
+// Game server stand-in (the real server is not rebuilt): tables, betting rounds on a timer, the race's result and
+// data, money taken and paid, auto-bet and offline bet.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Game.Gamble;
+using Game.Net.NetCmd;
+using Game.Net.Gamble;
+using Game.Play.AutoBet;
+
+namespace GameServer
+{
+    /// <summary>A table type as the server runs it.</summary>
+    public class Table
+    {
+        public int Type;
+        public int MinStake = GambleDefine.STAKE_VALUE_5000;
+        public bool Open = true;
+        public int Capacity = 100;
+        public long Jackpot = 1000000;
+        /// <summary>The rounds drawn, newest first: the one running and the 7 before it that prt 90 sub 9 shows.</summary>
+        public readonly List<Round> History = new List<Round>();
+    }
+
+    /// <summary>One betting round, drawn by the server: lanes' horses, odds, finishing order; and the player's bets.</summary>
+    public class Round
+    {
+        public int Session;
+        public int[] Horses = new int[6];
+        /// <summary>Odds × 100 in the client's key order: "1".."6", then "1|2", "1|3" .. "5|6".</summary>
+        public int[] Odds = new int[21];
+        /// <summary>Lanes 1..6 from first to last.</summary>
+        public int[] Order;
+        /// <summary>PlayerInfo.playerState: 1 betting, 2 red countdown, 3 racing.</summary>
+        public int State;
+        public int Stake;
+        /// <summary>Bet numbers as the client sends them (1..6 single, ij pair with i &lt; j), one per bet of Stake.</summary>
+        public readonly List<int> Bets = new List<int>();
+        public long Won;
+
+        public static int KeyIndex(int bet)
+        {
+            if (bet <= GambleDefine.MAX_HORSE_NUMBER) return bet - 1;
+            int index = GambleDefine.MAX_HORSE_NUMBER;
+            for (int i = 1; i < GambleDefine.MAX_HORSE_NUMBER; i++)
+                for (int j = i + 1; j <= GambleDefine.MAX_HORSE_NUMBER; j++, index++)
+                    if (bet == i * 10 + j) return index;
+            return -1;
+        }
+
+        /// <summary>A normal race pays the single on the winner and the pair of the first two, at stake × odds.</summary>
+        public long Payout(IEnumerable<int> bets, int stake)
+        {
+            int first = Order[0], second = Order[1];
+            int pair = Math.Min(first, second) * 10 + Math.Max(first, second);
+            return bets.Where(b => b == first || b == pair).Sum(b => (long)stake * Odds[KeyIndex(b)] / 100);
+        }
+    }
+
+    /// <summary>A player at a table.</summary>
+    public class Seat
+    {
+        public Table Table;
+        public int Stake;
+        public Round Round;
+        public Timer Timer;
+    }
+
+    /// <summary>What the server bets for a player who set offline auto-bet, and what it made.</summary>
+    public class OfflineBet
+    {
+        public Table Table;
+        public int Stake;
+        public List<int> Bets = new List<int>();
+        public readonly List<Round> Results = new List<Round>();
+        public Timer Timer;
+    }
+
+    public partial class Player
+    {
+        public AutoBetState AutoBet;
+        /// <summary>Set while the server bets for the player away on offline auto-bet.</summary>
+        public OfflineBet OfflineBet;
+    }
+
+    public partial class GameState
+    {
+        // The BRALENO horse ids of horse_data.
+        const int HORSE_KINDS = 8;
+        // The sub types of prts 83/88/89/90 (NetReceiverGamble.GetPacketFromSvr).
+        const int SUB_CAN_START = 2, SUB_JP_RANK = 6, SUB_JP_MONEY = 7, SUB_HISTORY = 9, SUB_SESSION = 10;
+        // PanelLobby.EnterTableFailRep's ack codes.
+        const int ENTER_BUSY = 1, ENTER_CLOSED = 3;
+
+        /// <summary>Seconds of betting, then of the red countdown, in each round.</summary>
+        public int BetSeconds = 15;
+        public int RedSeconds = (int)GambleDefine.BRALENO_RED_WAIT_TIME_MAX;
+        /// <summary>Seconds between the rounds the server bets for a player away on offline auto-bet.</summary>
+        public int OfflineRoundSeconds = 10;
+        public readonly Dictionary<int, Table> Tables = new Dictionary<int, Table>();
+        public readonly Dictionary<Session, Seat> Seats = new Dictionary<Session, Seat>();
+        int _nextSession = 1000;
+
+        void RegisterRace()
+        {
+            // The tables of hr_table, with their minimum stakes.
+            int[] minStakes = { 0, 5000, 5000, 5000, 50000, 50000, 100000, 100000, 500000, 500000 };
+            for (int type = 1; type < minStakes.Length; type++)
+                Tables[type] = new Table { Type = type, MinStake = minStakes[type] };
+            Actions[NetSendSubCmd.ACT_TYPE_TRY_JOIN_GAME_BY_AREA] = OnJoinTable;
+            Actions[NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME] = (s, a, b) => LeaveTable(s);
+            Actions[NetSendSubCmd.ACT_TYPE_TYR_TO_START_WHR_GAMBLE] = (s, a, b) => StartRound(s);
+            Handlers[NetSendCmd.CMD_PLAYER_GAMBLE] = (s, r) => StartRound(s);
+            Handlers[NetSendCmd.CMD_PLAYER_GAMBLE_EX] = OnChangeStake;
+            Handlers[NetSendCmd.CMD_PLAYER_BRALENO_ADD_BET] = (s, r) => OnBet(s, r.U8());
+            Handlers[NetSendCmd.CMD_PLAYER_WHR_ADD_BET] = (s, r) => { r.U8(); OnBet(s, r.U8()); };
+            Actions[NetSendSubCmd.ACT_TYPE_CHANGE_AUTO_BET_STATE] = OnAutoBetState;
+            Actions[NetSendSubCmd.ACT_TYPE_ASK_OFFLINE_BET_DATAS] = OnAskOfflineBet;
+            Actions[NetSendSubCmd.ACT_TYPE_CLOSE_OFFLINE_BET] = (s, a, b) => { StopOfflineBet(s.Account.Player); s.Send(Require(NetRecvdSubCmd.REQ_TYPE_AUTOBET_STATE, (int)AutoBetState.None)); };
+        }
+
+        /// <summary>action 15: A = 594176 | table type, B = table id -> prt 11 the table type, or request 61 a failure.</summary>
+        void OnJoinTable(Session s, int area, int tableId)
+        {
+            Table table;
+            Tables.TryGetValue(area & 0xFF, out table);
+            int fail = table == null || !table.Open ? ENTER_CLOSED : Seats.Values.Count(x => x.Table == table) >= table.Capacity ? ENTER_BUSY : 0;
+            Server.Log("tcp {0}: join table {1} -> {2}", s.NetId, area & 0xFF, fail);
+            if (fail != 0)
+            {
+                s.Send(Require(NetRecvdSubCmd.REQ_TYPE_ENTER_TABLE_ACK, fail));
+                return;
+            }
+            StopOfflineBet(s.Account.Player);
+            // A player sits at one table: a seat an older connection of the account kept goes.
+            foreach (Session old in Seats.Keys.Where(x => x.Account == s.Account).ToList())
+            {
+                Seats[old].Timer?.Dispose();
+                Seats.Remove(old);
+            }
+            Seats[s] = new Seat { Table = table, Stake = table.MinStake };
+            s.Send(new Msg(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE).U8(table.Type));
+        }
+
+        /// <summary>action 9: back to the lobby (prt 11 type 0); an offline auto-bet goes on without the player.</summary>
+        void LeaveTable(Session s)
+        {
+            Seat seat;
+            if (!Seats.TryGetValue(s, out seat)) return;
+            seat.Timer?.Dispose();
+            Seats.Remove(s);
+            Player p = s.Account.Player;
+            if (p.AutoBet == AutoBetState.OfflineAutoBet && seat.Round != null)
+                StartOfflineBet(p, seat);
+            s.Send(new Msg(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE).U8(0));
+        }
+
+        Round Draw(Table table)
+        {
+            var round = new Round { Session = ++_nextSession };
+            round.Horses = Enumerable.Range(1, HORSE_KINDS).OrderBy(x => Random.Next()).Take(6).ToArray();
+            round.Order = Enumerable.Range(1, 6).OrderBy(x => Random.Next()).ToArray();
+            // Odds with one decimal, as the client shows them: singles 1.5 to 9.9, pairs 3.0 to 29.9.
+            for (int i = 0; i < round.Odds.Length; i++)
+                round.Odds[i] = i < 6 ? Random.Next(15, 100) * 10 : Random.Next(30, 300) * 10;
+            table.History.Insert(0, round);
+            if (table.History.Count > GambleDefine.HISTORY_NUMBER + 1) table.History.RemoveAt(table.History.Count - 1);
+            return round;
+        }
+
+        /// <summary>cmd 48 (u8 GameStart) or action 48 (WHR): a new round at the player's table, on a timer.</summary>
+        void StartRound(Session s)
+        {
+            Seat seat;
+            if (!Seats.TryGetValue(s, out seat)) return;
+            seat.Timer?.Dispose();
+            Table table = seat.Table;
+            Round round = seat.Round = Draw(table);
+            round.Stake = seat.Stake;
+            round.State = 1;
+            bool whr = table.Type == WHR_TABLE;
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_STATE, seat.Stake));
+            // The horses first: the odds' hot list names them.
+            var horses = new Msg(NetRecvdMainCmd.PRT_GAMBLE_HORSEID);
+            foreach (int h in round.Horses) horses.U16(h);
+            s.Send(horses);
+            var odds = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_ODDS);
+            foreach (int o in round.Odds) odds.U16(o);
+            s.Send(odds);
+            // No jackpot draw (lottery numbers 0), a normal race (0) and no lottery (0).
+            var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
+            for (int i = 0; i < 6; i++) rank.U8(0);
+            foreach (int lane in round.Order) rank.U8(lane);
+            s.Send(rank.U8((int)GambleData.RacingType.Normal).U8((int)LotteryType.None));
+            if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_JP_MONEY).U64((ulong)table.Jackpot));
+            else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY).U8(SUB_JP_MONEY).U32((uint)table.Jackpot));
+            var history = new Msg(NetRecvdMainCmd.PRT_PLAYER_RANK_HISTORY).U8(SUB_HISTORY);
+            for (int i = 1; i <= GambleDefine.HISTORY_NUMBER; i++)
+                history.U64(i < table.History.Count ? HistoryRow(table.History[i]) : 0);
+            s.Send(history);
+            s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_CAN_START));
+            if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_HORSE_INFO_SESSION_TEXT).U32((uint)round.Session));
+            else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_SESSION).U32((uint)round.Session));
+            s.Send(new Msg(NetRecvdMainCmd.PRT_NOW_GAMBLE_LAST_TIME).U8(0).U8(BetSeconds));
+            seat.Timer = new Timer(_ => { lock (this) if (seat.Round == round && Sessions.Contains(s)) RedCountdown(s, seat); }, null, BetSeconds * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>History row: racing mode · 10^14 + each lane's place as six digits · 10^8 + winner's odds · 10^4 + the pair's odds.</summary>
+        static ulong HistoryRow(Round r)
+        {
+            ulong places = 0;
+            for (int lane = 1; lane <= 6; lane++) places = places * 10 + (ulong)(Array.IndexOf(r.Order, lane) + 1);
+            int first = r.Order[0], second = r.Order[1];
+            ulong pairOdds = (ulong)r.Odds[Round.KeyIndex(Math.Min(first, second) * 10 + Math.Max(first, second))];
+            return (ulong)GambleData.RacingType.Normal * GambleDefine.RACINGMOD_PLACE + places * GambleDefine.RANK_PLACE
+                + (ulong)r.Odds[first - 1] * GambleDefine.ODD_ALONE_WIN_PLACE + pairOdds;
+        }
+
+        /// <summary>Betting ends: the race's data and the payout go out, then the race starts.</summary>
+        void RedCountdown(Session s, Seat seat)
+        {
+            Round round = seat.Round;
+            round.State = 2;
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
+            // Race data (RacingData): 20 steps of each lane's distance to the pack, then the finish; the winner ends farthest ahead.
+            var finish = new int[7];
+            for (int place = 0; place < 6; place++) finish[round.Order[place]] = 60 - place * 11;
+            for (int block = 1; block <= 2; block++)
+            {
+                var data = new Msg(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS).U8(block);
+                for (int step = 0; step < 10; step++)
+                    for (int lane = 1; lane <= 6; lane++) data.U8(Random.Next(10, 50));
+                s.Send(data);
+            }
+            var final = new Msg(NetRecvdMainCmd.PRT_RACING_END_DATAS);
+            for (int lane = 1; lane <= 6; lane++) final.U8(finish[lane]);
+            s.Send(final);
+            Player p = s.Account.Player;
+            round.Won = round.Payout(round.Bets, round.Stake);
+            p.Money += round.Won;
+            s.Send(new Msg(NetRecvdMainCmd.PRT_WILL_WIN_MONEY).U64((ulong)round.Won));
+            Server.Log("tcp {0}: round {1} order {2} bets {3} won {4}", s.NetId, round.Session, string.Join("", round.Order), string.Join(",", round.Bets), round.Won);
+            seat.Timer.Dispose();
+            seat.Timer = new Timer(_ =>
+            {
+                lock (this)
+                {
+                    if (seat.Round != round || !Sessions.Contains(s)) return;
+                    round.State = 3;
+                    s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
+                    s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
+                }
+            }, null, RedSeconds * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>cmd 52 (u8 bet) or 51 (u8 table, u8 bet): one bet of the stake, taken from the money -> request 32 (103 on WHR) and prt 91.</summary>
+        void OnBet(Session s, int bet)
+        {
+            Seat seat;
+            if (!Seats.TryGetValue(s, out seat) || seat.Round == null) return;
+            Round round = seat.Round;
+            Player p = s.Account.Player;
+            if (round.State != 1 || round.Bets.Count >= GambleDefine.MAX_BET_QUNATITY || Round.KeyIndex(bet) < 0 || p.Money < round.Stake)
+            {
+                Server.Log("tcp {0}: bet {1} refused", s.NetId, bet);
+                return;
+            }
+            p.Money -= round.Stake;
+            round.Bets.Add(bet);
+            seat.Table.Jackpot += round.Stake / 100;
+            if (seat.Table.Type == WHR_TABLE) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_CALL_BACK_BET_DATA).U64((ulong)(round.Stake * round.Bets.Count)).U8(bet));
+            else s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_DATA, round.Stake, bet));
+            s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
+        }
+
+        /// <summary>cmd 49: u8 type, u8 bet, i32 money, f64; BetMulit changes the stake while no bet stands -> request 30.</summary>
+        void OnChangeStake(Session s, Req r)
+        {
+            int type = r.U8(); r.U8();
+            int stake = r.I32();
+            Seat seat;
+            if (type != (int)ProtoGamePacketType.BetMulit || !Seats.TryGetValue(s, out seat) || stake < seat.Table.MinStake) return;
+            if (seat.Round != null && seat.Round.State == 1)
+            {
+                if (seat.Round.Bets.Count > 0) return;
+                seat.Round.Stake = stake;
+            }
+            seat.Stake = stake;
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_STATE, stake));
+        }
+
+        /// <summary>action 73: A = AutoBetState -> request 65 with the state the server keeps.</summary>
+        void OnAutoBetState(Session s, int state, int b)
+        {
+            Player p = s.Account.Player;
+            p.AutoBet = (AutoBetState)state;
+            if (p.AutoBet != AutoBetState.OfflineAutoBet) StopOfflineBet(p);
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_AUTOBET_STATE, state));
+        }
+
+        /// <summary>The round's bets go on without the player: a round every OfflineRoundSeconds while the money lasts.</summary>
+        void StartOfflineBet(Player p, Seat seat)
+        {
+            StopOfflineBet(p);
+            var ob = new OfflineBet { Table = seat.Table, Stake = seat.Round.Stake, Bets = seat.Round.Bets.ToList() };
+            if (ob.Bets.Count == 0) return;
+            p.OfflineBet = ob;
+            ob.Timer = new Timer(_ =>
+            {
+                lock (this)
+                {
+                    if (p.OfflineBet != ob) return;
+                    long cost = (long)ob.Stake * ob.Bets.Count;
+                    if (p.Money < cost) { StopOfflineBet(p); return; }
+                    Round round = Draw(ob.Table);
+                    round.Stake = ob.Stake;
+                    round.Bets.AddRange(ob.Bets);
+                    round.Won = round.Payout(ob.Bets, ob.Stake);
+                    p.Money += round.Won - cost;
+                    ob.Results.Add(round);
+                }
+            }, null, OfflineRoundSeconds * 1000, OfflineRoundSeconds * 1000);
+        }
+
+        void StopOfflineBet(Player p)
+        {
+            if (p.OfflineBet == null) return;
+            p.OfflineBet.Timer.Dispose();
+            p.OfflineBet = null;
+        }
+
+        /// <summary>action 71 -> prt 115 (table, stake, bets, sessions, money won) and one prt 116 per round, the last marked.</summary>
+        void OnAskOfflineBet(Session s, int a, int b)
+        {
+            OfflineBet ob = s.Account.Player.OfflineBet;
+            if (ob == null) return;
+            s.Send(new Msg(NetRecvdMainCmd.PRT_OFFLINE_BET_DATAS).U8(ob.Table.Type).U64((ulong)ob.Stake).U8(ob.Bets.Count)
+                .U64((ulong)ob.Results.Count).I64(ob.Results.Sum(r => r.Won)));
+            // A normal race, no jackpot (ObRacingResultSample reads jpMode + 1 as a LotteryType).
+            for (int i = 0; i < ob.Results.Count; i++)
+                s.Send(new Msg(NetRecvdMainCmd.PRT_OB_RACING_RESULT).U64((ulong)ob.Results[i].Session).U8((int)GambleData.RacingType.Normal)
+                    .U8(0).U64((ulong)ob.Results[i].Won).U8(i == ob.Results.Count - 1 ? 1 : 0));
+        }
+    }
+}
