@@ -4,6 +4,7 @@ using Game.Conf;
 using Game.Core.Common;
 using Game.Core.Conf;
 using Game.Core.Design;
+using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Gamble;
 using System.Linq;
@@ -113,13 +114,14 @@ public class DevToolsTests
             run.Do("wait 0.1");
             Assert.Contains("[StartGame]", run.Show());
             run.Do("click _gambleBtn");
-            Assert.True(run.WaitFor(() => run.Scene == "gamble"), run.Report());
+            // A release build's gamble scene has no GM panel.
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && !SingletonBase<SceneManager>.Instance.isLoading, 10), run.Report());
+            Assert.False(SingletonBase<PanelManager>.Instance.PanelIsExist("panel_gm_ctrl"));
             run.Do("add start");
             run.Do("wait 0.1");
             run.Do("click StartGame");
             Assert.True(run.WaitFor(() => run.Scene == "prelogin"), run.Report());
             Assert.DoesNotContain("Exception", run.GameLog.ToString());
-            System.Console.WriteLine(run.Report());
         }
     }
 
@@ -141,6 +143,7 @@ public class DevToolsTests
             EnterTable(run);
             GambleData data = SingletonBase<GambleData>.Instance;
             run.Click("_btnGmMode");
+            Assert.NotNull(EngineHost.FindActiveByName("_gmMenu"));
             run.Click("_btnWinJp");
             Assert.True(data.gmLotterywin);
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, data.inGameRank.OrderBy(h => h));
