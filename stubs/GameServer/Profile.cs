@@ -258,10 +258,8 @@ namespace GameServer
         JsonData FacebookLogin(string p)
         {
             JsonData req = JsonMapper.ToObject(p);
-            if (_server.MaintenanceMessage != null)
-                return Reply(LoginDefineRecvd.LOGIN_TYPE_FB, WebAckDefine.ACK_MAINTEN);
-            if (!VersionOk(Get(req, "3")))
-                return Reply(LoginDefineRecvd.LOGIN_TYPE_FB, WebAckDefine.ACK_UPDATAE);
+            JsonData refused = Refusal(LoginDefineRecvd.LOGIN_TYPE_FB, Get(req, "3"));
+            if (refused != null) return refused;
             string uid = FacebookUser(Get(req, "0"));
             if (uid == null)
                 return Reply(LoginDefineRecvd.LOGIN_TYPE_FB, WebAckDefine.ACK_ACC_ERR);

@@ -163,6 +163,13 @@ namespace GameServer
             return reply;
         }
 
+        /// <summary>The log-ins' gate: the refusal while the server is in maintenance or to a client under the minimum version, else null.</summary>
+        JsonData Refusal(int replyId, string version)
+        {
+            if (_server.MaintenanceMessage != null) return Reply(replyId, WebAckDefine.ACK_MAINTEN);
+            return VersionOk(version) ? null : Reply(replyId, WebAckDefine.ACK_UPDATAE);
+        }
+
         bool VersionOk(string version)
         {
             Version have, need;
@@ -185,10 +192,8 @@ namespace GameServer
         JsonData FrontendRegister(string p)
         {
             JsonData req = JsonMapper.ToObject(p);
-            if (_server.MaintenanceMessage != null)
-                return Reply(FrontendLoginDefine.LOGIN_REP, WebAckDefine.ACK_MAINTEN);
-            if (!VersionOk(Get(req, "game_client_version")))
-                return Reply(FrontendLoginDefine.LOGIN_REP, WebAckDefine.ACK_UPDATAE);
+            JsonData refused = Refusal(FrontendLoginDefine.LOGIN_REP, Get(req, "game_client_version"));
+            if (refused != null) return refused;
             if (!_tokens.Remove(Get(req, "token")))
                 return Reply(FrontendLoginDefine.LOGIN_REP, WebAckDefine.ACK_ENCRYPT_ERR);
             Account acc = _game.AddAccount("G" + Random(5), Random(4));
@@ -208,10 +213,8 @@ namespace GameServer
         JsonData GidLogin(string p)
         {
             JsonData req = JsonMapper.ToObject(p);
-            if (_server.MaintenanceMessage != null)
-                return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_MAINTEN);
-            if (!VersionOk(Get(req, "3")))
-                return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_UPDATAE);
+            JsonData refused = Refusal(LoginDefineRecvd.LOGIN_TYPE_GID, Get(req, "3"));
+            if (refused != null) return refused;
             Account acc = _game.FindAccount(Get(req, "0")) ?? RegisterNamed(req);
             if (acc == null || MD5Hash.Compute(acc.Gid + acc.Password) != Get(req, "5"))
                 return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_ENCRYPT_ERR);
