@@ -67,6 +67,8 @@ namespace GameServer
             RegisterRace();
             RegisterPayment();
             RegisterProfile();
+            RegisterTeaching();
+            RegisterHhr();
         }
 
         public Account AddAccount(string gid, string password)
@@ -147,6 +149,7 @@ namespace GameServer
             s.Send(SelfData(s));
             EnterSocial(s);
             EnterProfile(s);
+            EnterTeaching(s);
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, ENTER_LOBBY));
         }
 

@@ -38,6 +38,8 @@ namespace GameServer
         /// <summary>Bet numbers as the client sends them (1..6 single, ij pair with i &lt; j), one per bet of Stake.</summary>
         public readonly List<int> Bets = new List<int>();
         public long Won;
+        /// <summary>An HHR race in double-odds mode: the payout is doubled.</summary>
+        public bool DoubleOdds;
 
         public static int KeyIndex(int bet)
         {
@@ -49,12 +51,12 @@ namespace GameServer
             return -1;
         }
 
-        /// <summary>A normal race pays the single on the winner and the pair of the first two, at stake × odds.</summary>
+        /// <summary>A normal race pays the single on the winner and the pair of the first two, at stake × odds (twice that in double odds).</summary>
         public long Payout(IEnumerable<int> bets, int stake)
         {
             int first = Order[0], second = Order[1];
             int pair = Math.Min(first, second) * 10 + Math.Max(first, second);
-            return bets.Where(b => b == first || b == pair).Sum(b => (long)stake * Odds[KeyIndex(b)] / 100);
+            return bets.Where(b => b == first || b == pair).Sum(b => (long)stake * Odds[KeyIndex(b)] / 100) * (DoubleOdds ? 2 : 1);
         }
     }
 
@@ -238,10 +240,11 @@ namespace GameServer
             s.Send(final);
             Player p = s.Account.Player;
             round.Won = round.Payout(round.Bets, round.Stake);
+            Settled(s, seat.Table, round);
             p.Money += round.Won;
             s.Send(new Msg(NetRecvdMainCmd.PRT_WILL_WIN_MONEY).U64((ulong)round.Won));
             Server.Log("tcp {0}: round {1} order {2} bets {3} won {4}", s.NetId, round.Session, string.Join("", round.Order), string.Join(",", round.Bets), round.Won);
-            seat.Timer.Dispose();
+            seat.Timer?.Dispose();
             seat.Timer = new Timer(_ =>
             {
                 lock (this)
@@ -319,6 +322,7 @@ namespace GameServer
                     round.Won = round.Payout(ob.Bets, ob.Stake);
                     p.Money += round.Won - cost;
                     ob.Results.Add(round);
+                    EarnExp(p, ob.Bets.Count);
                 }
             }, null, OfflineRoundSeconds * 1000, OfflineRoundSeconds * 1000);
         }

@@ -60,7 +60,7 @@ namespace GameServer
         const int FRIEND_OK = 0, FRIEND_INVITED = 10, FRIEND_ADDED = 11, FRIEND_SELF = 12, FRIEND_NOT_FOUND = 13;
         // PlayerFriend's cmd 46 sub-actions that name no constant.
         const int FRIEND_ADD = 2, FRIEND_ROSTER = 5, FRIEND_ADD_TEACHER = 9, FRIEND_CHECK_TEACHER = 10;
-        const int QUEST_INVITE = 3, NOTIFY_FRIEND = 1, NOTIFY_MAIL = 2, WHR_TABLE = 1;
+        const int QUEST_INVITE = 3, NOTIFY_FRIEND = 1, NOTIFY_MAIL = 2, WHR_TABLE = 1, BIG_WIN_STAKES = 30;
 
         /// <summary>Bulletin ids (the bulletin table's) that stand; each log-in gets them, and a change goes to everyone.</summary>
         public readonly List<int> Bulletins = new List<int> { 1 };
@@ -353,7 +353,8 @@ namespace GameServer
             return new Msg(NetRecvdMainCmd.PRT_RANK_INFO).Str(a.Gid).Str(a.Player.Nickname).I16(a.Player.Level).I64(a.Player.Money).U8(a.Player.Photo).Str(string.Empty);
         }
 
-        /// <summary>Money won adds to the friend and world scores; each friend this lifts the player past hears of it (prt 66).</summary>
+        /// <summary>Money won adds to the friend and world scores; each friend this lifts the player past hears of it (prt 66),
+        /// and the player gets the new rank with the friends passed (prt 111).</summary>
         public void AddWinScore(Account a, ulong won)
         {
             lock (this)
@@ -362,12 +363,41 @@ namespace GameServer
                 a.Player.FriendScore += won;
                 a.Player.WorldScore += won;
                 List<Account> after = Ranking(a, PlayerRank.RANK_TYPE_FRIEND);
-                foreach (Account f in before.Where(f => f != a && before.IndexOf(f) < before.IndexOf(a) && after.IndexOf(f) > after.IndexOf(a)))
+                List<Account> passed = before.Where(f => f != a && before.IndexOf(f) < before.IndexOf(a) && after.IndexOf(f) > after.IndexOf(a)).ToList();
+                foreach (Account f in passed)
                 {
                     Session fs = SessionOf(f);
                     if (fs != null) fs.Send(new Msg(NetRecvdMainCmd.PRT_RANK_OVERTAKE).Str(a.Gid).U32((uint)(after.IndexOf(a) + 1)));
                 }
+                Session s = SessionOf(a);
+                if (s == null || passed.Count == 0) return;
+                var msg = new Msg(NetRecvdMainCmd.PRT_MYRANK_OVERTAKE).U32((uint)(after.IndexOf(a) + 1)).I16(passed.Count);
+                foreach (Account f in passed) msg.Str(f.Gid);
+                s.Send(msg);
             }
+        }
+
+        /// <summary>A round settled at a table: its bets earn exp; a win adds to the rankings and, at the WHR table, to the league
+        /// (prt 113 with the new rank); a big win (over BIG_WIN_STAKES stakes, as the settle panel counts one) goes to everyone (prt 106).</summary>
+        public void Settled(Session s, Table table, Round round)
+        {
+            EarnExp(s.Account.Player, round.Bets.Count);
+            if (round.Won <= 0) return;
+            AddWinScore(s.Account, (ulong)round.Won);
+            if (table.Type == WHR_TABLE)
+            {
+                s.Account.Player.WhrScore += (ulong)round.Won;
+                s.Send(RankSt(s.Account, PlayerRank.RANK_TYPE_GG));
+            }
+            if (round.Won > (long)round.Stake * BIG_WIN_STAKES)
+                AnnounceWin(s.Account, (ulong)round.Won, (int)(round.Won / round.Stake), 0, (uint)round.Stake);
+        }
+
+        /// <summary>Bets settled earn exp (the client shows it at a table and in offline bets, prt 117): one a bet, times the
+        /// VIP exp rate (vip_setting; none below VIP 1).</summary>
+        public void EarnExp(Player p, int bets)
+        {
+            if (bets > 0) AddExp(Accounts.Values.First(a => a.Player == p), (ulong)Math.Round(bets * (p.VipLevel == 0 ? 1f : VipRate(p.VipLevel, "exp"))));
         }
 
         /// <summary>Ends a ranking period: each ranking's players get the reward of their rank to claim (type + 1, the last period) and the scores start again.</summary>

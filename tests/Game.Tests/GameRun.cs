@@ -33,6 +33,8 @@ public sealed class GameRun : IDisposable
     {
         Server.Output = ServerLog;
         Server = StartServer();
+        // The tests start in the lobby; TeachingTests turns the tutorial for new accounts back on.
+        Server.Game.TeachNewAccounts = false;
         setup?.Invoke(Server);
         PrefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
         EngineHost.LogWriter = TextWriter.Synchronized(GameLog);

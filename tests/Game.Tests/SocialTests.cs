@@ -293,6 +293,31 @@ public class SocialTests
     }
 
     [Fact]
+    public void AWorldRaceWinRaisesTheTopRankAndTheRankUp()
+    {
+        using (var run = new GameRun(s => s.Game.BetSeconds = 8))
+        {
+            Account bob = Rider(run, "G_bob", "Bob");
+            Account me = run.LoginAsGuest();
+            Befriend(run, me, bob);
+            lock (run.Server.Game) bob.Player.FriendScore = 1;
+
+            // Every single on the world race: one wins, which puts the player first in the league and past Bob.
+            Tap(run, "_whrBtn");
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && !SingletonBase<Game.Core.Scene.SceneManager>.Instance.isLoading && GameRun.Label("_screeningsNumber")?.Length > 0, 20), run.Report());
+            for (int bet = 1; bet <= 6; bet++) run.Click("Btn_Bet_" + bet);
+            Assert.True(run.WaitFor(() => Me.PlayerRank.GetRankStData(Game.Play.Rank.PlayerRank.RANK_TYPE_GG)?.myRank == 1, 15), run.Report());
+            Assert.Equal(me.Player.WhrScore, me.Player.FriendScore);
+
+            // After the race the next round opens the new top rank (its panel waits for the table's loading screen to go).
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && EngineHost.FindActiveByName("rank_top") != null, 90), run.Report());
+            // Back in the lobby, the rank-up shows Bob passed.
+            Tap(run, "_returnLobbyBtn");
+            Assert.True(run.WaitFor(() => Open("panel_rankup") && Labels(Panel<PanelRankUp>("panel_rankup"), "_nickNameLabel").Contains("Bob"), 15), run.Report());
+        }
+    }
+
+    [Fact]
     public void ActivitiesTheBestFriendCodeAndARewardTaken()
     {
         using (var run = new GameRun())

@@ -1035,6 +1035,7 @@ namespace Game.Net.NetReceiver
 
         void OnRankRewardAck(int valueA, int valueB)
         {
+            Player.Instance.PlayerRank.OnGetRankRewardResponse(valueA);
         }
 
         #region 第一次asktype with valueA = 1

@@ -436,6 +436,7 @@ namespace Game.Net.NetReceiver
 
         private void OnRankRewardAck(int valueA, int valueB)
         {
+            Game.Play.Player.Instance.PlayerRank.OnGetRankRewardResponse(valueA);
         }
 
         private void OnOptionNews(int valueA, int valueB)

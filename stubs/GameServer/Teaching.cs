@@ -1,0 +1,57 @@
+// Game server stand-in (the real server is not rebuilt): the tutorial's flag (request 51) and its demo race.
+using System.Linq;
+using Game.Gamble;
+using Game.Net.NetCmd;
+using Game.Play.Teaching;
+
+namespace GameServer
+{
+    public partial class Player
+    {
+        /// <summary>Request 51: false for a new account until action 67.</summary>
+        public bool TeachingDone;
+    }
+
+    public partial class GameState
+    {
+        /// <summary>On, a new account has not done the tutorial; off, every account counts as having done it (the lobby straight after log-in).</summary>
+        public bool TeachNewAccounts = true;
+
+        void RegisterTeaching()
+        {
+            Actions[NetSendSubCmd.ACT_TYPE_START_TEACHING] = OnStartTeaching;
+            Actions[NetSendSubCmd.ACT_TYPE_TEACHING_DONE] = (s, a, b) => { s.Account.Player.TeachingDone = true; EnterTeaching(s); };
+        }
+
+        /// <summary>At log-in and after action 67: request 51, A = 1 done, 0 not.</summary>
+        void EnterTeaching(Session s)
+        {
+            Player p = s.Account.Player;
+            p.TeachingDone |= !TeachNewAccounts;
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_TEACHING_IS_DONE, p.TeachingDone ? PlayerTeachingDefine.TEACHING_IS_DONE_TRUE : PlayerTeachingDefine.TEACHING_IS_DONE_FALSE));
+        }
+
+        /// <summary>action 66: the demo race's data (prts 98, 99 and 88 sub 6). Lanes 1 and 2 come first and second, as the tutorial's
+        /// bets on "1" and "1|2" are told to win; the rest is drawn. Nothing is staked or paid.</summary>
+        void OnStartTeaching(Session s, int a, int b)
+        {
+            int[] order = new[] { 1, 2 }.Concat(Enumerable.Range(3, 4).OrderBy(x => Random.Next())).ToArray();
+            var finish = new int[7];
+            for (int place = 0; place < 6; place++) finish[order[place]] = 60 - place * 11;
+            for (int block = 1; block <= 2; block++)
+            {
+                var data = new Msg(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS).U8(block);
+                for (int i = 0; i < 60; i++) data.U8(Random.Next(10, 50));
+                s.Send(data);
+            }
+            var final = new Msg(NetRecvdMainCmd.PRT_RACING_END_DATAS);
+            for (int lane = 1; lane <= 6; lane++) final.U8(finish[lane]);
+            s.Send(final);
+            var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
+            for (int i = 0; i < 6; i++) rank.U8(0);
+            foreach (int lane in order) rank.U8(lane);
+            s.Send(rank.U8((int)GambleData.RacingType.Normal).U8((int)LotteryType.None));
+            Server.Log("tcp {0}: teaching race {1}", s.NetId, string.Join("", order));
+        }
+    }
+}
