@@ -96,10 +96,7 @@ namespace GameServer
                 return;
             }
             round.DoubleOdds = p.HhrMode == HHR_DOUBLE_ODDS;
-            var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
-            for (int i = 0; i < 6; i++) rank.U8(0);
-            foreach (int lane in round.Order) rank.U8(lane);
-            s.Send(rank.U8((int)(round.DoubleOdds ? GambleData.RacingType.DoubleOdds : GambleData.RacingType.Normal)).U8((int)LotteryType.None));
+            s.Send(OrderMsg(round.Order, round.DoubleOdds ? GambleData.RacingType.DoubleOdds : GambleData.RacingType.Normal));
             RedCountdown(s, seat);
             if (round.Won == 0)
             {

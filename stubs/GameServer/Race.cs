@@ -191,10 +191,7 @@ namespace GameServer
             foreach (int o in round.Odds) odds.U16(o);
             s.Send(odds);
             // No jackpot draw (lottery numbers 0), a normal race (0) and no lottery (0).
-            var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
-            for (int i = 0; i < 6; i++) rank.U8(0);
-            foreach (int lane in round.Order) rank.U8(lane);
-            s.Send(rank.U8((int)GambleData.RacingType.Normal).U8((int)LotteryType.None));
+            s.Send(OrderMsg(round.Order, GambleData.RacingType.Normal));
             if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_JP_MONEY).U64((ulong)table.Jackpot));
             else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY).U8(SUB_JP_MONEY).U32((uint)table.Jackpot));
             var history = new Msg(NetRecvdMainCmd.PRT_PLAYER_RANK_HISTORY).U8(SUB_HISTORY);
@@ -225,19 +222,7 @@ namespace GameServer
             Round round = seat.Round;
             round.State = 2;
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
-            // Race data (RacingData): 20 steps of each lane's distance to the pack, then the finish; the winner ends farthest ahead.
-            var finish = new int[7];
-            for (int place = 0; place < 6; place++) finish[round.Order[place]] = 60 - place * 11;
-            for (int block = 1; block <= 2; block++)
-            {
-                var data = new Msg(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS).U8(block);
-                for (int step = 0; step < 10; step++)
-                    for (int lane = 1; lane <= 6; lane++) data.U8(Random.Next(10, 50));
-                s.Send(data);
-            }
-            var final = new Msg(NetRecvdMainCmd.PRT_RACING_END_DATAS);
-            for (int lane = 1; lane <= 6; lane++) final.U8(finish[lane]);
-            s.Send(final);
+            SendRaceData(s, round.Order);
             Player p = s.Account.Player;
             round.Won = round.Payout(round.Bets, round.Stake);
             Settled(s, seat.Table, round);
@@ -255,6 +240,33 @@ namespace GameServer
                     s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
                 }
             }, null, RedSeconds * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>prt 88 sub 6: no jackpot draw (lottery numbers 0), the finishing order, the racing type and no lottery.</summary>
+        static Msg OrderMsg(int[] order, GambleData.RacingType type)
+        {
+            var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
+            for (int i = 0; i < 6; i++) rank.U8(0);
+            foreach (int lane in order) rank.U8(lane);
+            return rank.U8((int)type).U8((int)LotteryType.None);
+        }
+
+        /// <summary>Race data (RacingData, prts 98 ×2 and 99): 20 steps of each lane's distance to the pack, then the finish;
+        /// the winner ends farthest ahead.</summary>
+        void SendRaceData(Session s, int[] order)
+        {
+            var finish = new int[7];
+            for (int place = 0; place < 6; place++) finish[order[place]] = 60 - place * 11;
+            for (int block = 1; block <= 2; block++)
+            {
+                var data = new Msg(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS).U8(block);
+                for (int step = 0; step < 10; step++)
+                    for (int lane = 1; lane <= 6; lane++) data.U8(Random.Next(10, 50));
+                s.Send(data);
+            }
+            var final = new Msg(NetRecvdMainCmd.PRT_RACING_END_DATAS);
+            for (int lane = 1; lane <= 6; lane++) final.U8(finish[lane]);
+            s.Send(final);
         }
 
         /// <summary>cmd 52 (u8 bet) or 51 (u8 table, u8 bet): one bet of the stake, taken from the money -> request 32 (103 on WHR) and prt 91.</summary>

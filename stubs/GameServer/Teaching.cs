@@ -36,21 +36,8 @@ namespace GameServer
         void OnStartTeaching(Session s, int a, int b)
         {
             int[] order = new[] { 1, 2 }.Concat(Enumerable.Range(3, 4).OrderBy(x => Random.Next())).ToArray();
-            var finish = new int[7];
-            for (int place = 0; place < 6; place++) finish[order[place]] = 60 - place * 11;
-            for (int block = 1; block <= 2; block++)
-            {
-                var data = new Msg(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS).U8(block);
-                for (int i = 0; i < 60; i++) data.U8(Random.Next(10, 50));
-                s.Send(data);
-            }
-            var final = new Msg(NetRecvdMainCmd.PRT_RACING_END_DATAS);
-            for (int lane = 1; lane <= 6; lane++) final.U8(finish[lane]);
-            s.Send(final);
-            var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
-            for (int i = 0; i < 6; i++) rank.U8(0);
-            foreach (int lane in order) rank.U8(lane);
-            s.Send(rank.U8((int)GambleData.RacingType.Normal).U8((int)LotteryType.None));
+            SendRaceData(s, order);
+            s.Send(OrderMsg(order, GambleData.RacingType.Normal));
             Server.Log("tcp {0}: teaching race {1}", s.NetId, string.Join("", order));
         }
     }
