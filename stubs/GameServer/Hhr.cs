@@ -45,9 +45,7 @@ namespace GameServer
             round.Stake = seat.Stake;
             round.State = 1;
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_STATE, round.Stake));
-            var odds = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_ODDS);
-            foreach (int o in round.Odds) odds.U16(o);
-            s.Send(odds);
+            s.Send(OddsMsg(round));
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_LAST_BET_QUANTITY, p.HhrFreeBets[p.HhrMode]));
             if (p.HhrConsolation > 0) s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_CONSOLATION_PRIZE, (int)p.HhrConsolation));
             p.HhrConsolation = 0;

@@ -187,10 +187,7 @@ namespace GameServer
             var horses = new Msg(NetRecvdMainCmd.PRT_GAMBLE_HORSEID);
             foreach (int h in round.Horses) horses.U16(h);
             s.Send(horses);
-            var odds = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_ODDS);
-            foreach (int o in round.Odds) odds.U16(o);
-            s.Send(odds);
-            // No jackpot draw (lottery numbers 0), a normal race (0) and no lottery (0).
+            s.Send(OddsMsg(round));
             s.Send(OrderMsg(round.Order, GambleData.RacingType.Normal));
             if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_JP_MONEY).U64((ulong)table.Jackpot));
             else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY).U8(SUB_JP_MONEY).U32((uint)table.Jackpot));
@@ -240,6 +237,14 @@ namespace GameServer
                     s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
                 }
             }, null, RedSeconds * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>prt 85: the round's odds × 100 in the client's key order.</summary>
+        static Msg OddsMsg(Round round)
+        {
+            var odds = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_ODDS);
+            foreach (int o in round.Odds) odds.U16(o);
+            return odds;
         }
 
         /// <summary>prt 88 sub 6: no jackpot draw (lottery numbers 0), the finishing order, the racing type and no lottery.</summary>
