@@ -39,7 +39,7 @@ namespace GameServer
         void StartHhr(Session s)
         {
             Seat seat = HhrSeat(s);
-            if (seat == null) return;
+            if (seat == null || WaitForRaceInProgress(s, seat)) return;
             Player p = s.Account.Player;
             Round round = seat.Round = Draw(seat.Table);
             round.Stake = seat.Stake;

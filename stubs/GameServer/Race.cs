@@ -67,6 +67,8 @@ namespace GameServer
         public int Stake;
         public Round Round;
         public Timer Timer;
+        /// <summary>Set once the player has been told to wait out the table's race in progress (request 25).</summary>
+        public bool Waited;
     }
 
     /// <summary>What the server bets for a player who set offline auto-bet, and what it made.</summary>
@@ -175,7 +177,7 @@ namespace GameServer
         void StartRound(Session s)
         {
             Seat seat;
-            if (!Seats.TryGetValue(s, out seat)) return;
+            if (!Seats.TryGetValue(s, out seat) || WaitForRaceInProgress(s, seat)) return;
             seat.Timer?.Dispose();
             Table table = seat.Table;
             Round round = seat.Round = Draw(table);
@@ -200,6 +202,17 @@ namespace GameServer
             else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_SESSION).U32((uint)round.Session));
             s.Send(new Msg(NetRecvdMainCmd.PRT_NOW_GAMBLE_LAST_TIME).U8(0).U8(BetSeconds));
             seat.Timer = new Timer(_ => { lock (this) if (seat.Round == round && Sessions.Contains(s)) RedCountdown(s, seat); }, null, BetSeconds * 1000, Timeout.Infinite);
+        }
+
+        /// <summary>A player who has just sat down first waits out the table's race in progress: request 25 with the seconds
+        /// left less one (0: the rounds here are each player's own). The client's wait screen takes over from the loading
+        /// screen of the way in and closes itself at the start, and the client's next start begins the round.</summary>
+        bool WaitForRaceInProgress(Session s, Seat seat)
+        {
+            if (seat.Waited) return false;
+            seat.Waited = true;
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_RACING_REMAIN, 0));
+            return true;
         }
 
         /// <summary>History row: racing mode · 10^14 + each lane's place as six digits · 10^8 + winner's odds · 10^4 + the pair's odds.</summary>

@@ -125,13 +125,13 @@ public class DevToolsTests
         }
     }
 
-    // The lobby's first table (level 1), until its scene takes clicks.
+    // The lobby's first table (level 1), until its round has begun.
     static void EnterTable(GameRun run)
     {
         run.Click("_bralenoBtn");
         run.WaitFor(() => EngineHost.FindActiveByName("cloneGameObjct(Clone)") != null);
         run.Do("click cloneGameObjct(Clone) 1");
-        Assert.True(run.WaitFor(() => run.Scene == "gamble" && !SingletonBase<SceneManager>.Instance.isLoading, 10), run.Report());
+        Assert.True(run.WaitFor(() => run.Scene == "gamble" && !SingletonBase<SceneManager>.Instance.isLoading && GameRun.Label("_screeningsNumber")?.Length > 0, 10), run.Report());
     }
 
     [Fact]

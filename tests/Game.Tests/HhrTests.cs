@@ -83,6 +83,7 @@ public class HhrTests
             run.Click("Btn_Bet_" + round.Order[0]);
             Assert.True(run.WaitFor(() => Shown == SysMsg.GetMsgText(SysMsgID.HHRNoFreeBetWhanBet)), run.Report());
             run.Click("_middleBtn");
+            Assert.True(run.WaitFor(() => Shown == null), run.Report());
             Assert.Equal(3, round.Bets.Count);
             // Three losing horses: nothing won, a stake paid as consolation and told at the next round.
             long money = acc.Player.Money;

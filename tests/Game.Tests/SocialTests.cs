@@ -309,11 +309,32 @@ public class SocialTests
             Assert.True(run.WaitFor(() => Me.PlayerRank.GetRankStData(Game.Play.Rank.PlayerRank.RANK_TYPE_GG)?.myRank == 1, 15), run.Report());
             Assert.Equal(me.Player.WhrScore, me.Player.FriendScore);
 
-            // After the race the next round opens the new top rank (its panel waits for the table's loading screen to go).
-            Assert.True(run.WaitFor(() => run.Scene == "gamble" && EngineHost.FindActiveByName("rank_top") != null, 90), run.Report());
+            // After the race the next round shows the new top rank.
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && Open("panel_rank_top") && GameRun.Label("_myRankLabel") == "1", 90), run.Report());
             // Back in the lobby, the rank-up shows Bob passed.
             Tap(run, "_returnLobbyBtn");
             Assert.True(run.WaitFor(() => Open("panel_rankup") && Labels(Panel<PanelRankUp>("panel_rankup"), "_nickNameLabel").Contains("Bob"), 15), run.Report());
+        }
+    }
+
+    [Fact]
+    public void TheWorldRaceEndingAtItsTableShowsTheMilestone()
+    {
+        using (var run = new GameRun(s => { s.Game.BetSeconds = 5; s.Game.WhrEnd = System.DateTime.Now.AddSeconds(30); }))
+        {
+            Account bob = Rider(run, "G_bob", "Bob");
+            lock (run.Server.Game) bob.Player.WhrScore = 300;
+            run.LoginAsGuest();
+            Tap(run, "_btnWHRRank");
+            Assert.True(run.WaitFor(() => Open("panel_rank_st") && Labels(Panel<PanelRankSt>("panel_rank_st"), "_labelName").Length == 1), run.Report());
+            Tap(run, "_btnClose");
+            Tap(run, "_whrBtn");
+
+            // The race ends while the player is at its table: the next round shows the league's top, and closing it goes back to the lobby.
+            Assert.True(run.WaitFor(() => Open("panel_rankmilestone") && Labels(Panel<PanelBase>("panel_rankmilestone"), "Label_NickName").SequenceEqual(new[] { "Bob" }), 120), run.Report());
+            Tap(run, "_btnClose");
+            Tap(run, "_middleBtn");
+            Assert.True(run.WaitFor(() => run.Scene == "lobby", 15), run.Report());
         }
     }
 
