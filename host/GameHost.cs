@@ -203,7 +203,8 @@ namespace Host
 
 		public static int Main(string[] args)
 		{
-			// host [PROJECT_ROOT [PLAYER_PREFS_FILE]]
+			// host [PROJECT_ROOT [PLAYER_PREFS_FILE [LAUNCH_URL]]]: the launch URL is the link that opened the game.
+			if (args.Length > 2) FacebookCombo.AppLaunchUrl = args[2];
 			Start(args.Length > 0 ? args[0] : Directory.GetCurrentDirectory(), args.Length > 1 ? args[1] : null);
 			Run(Console.In, Console.Out);
 			return 0;

@@ -78,18 +78,31 @@ namespace GameServer
             }
         }
 
-        /// <summary>The server console's commands for these jobs: drop GID, kick GID, move GID [IP PORT], lock GID, close.</summary>
+        /// <summary>The server console's commands: drop GID, kick GID, move GID [IP PORT], lock GID, close, and the operator's
+        /// level GID N, wheel GID SECONDS, rank-close, winner, bulletin ID, whr OPEN_SECONDS LENGTH_SECONDS.</summary>
         public string Command(string line)
         {
             string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            int port = 0;
+            int port = 0, n = 0, m = 0;
             lock (this)
             {
                 Account acc = w.Length > 1 ? FindAccount(w[1]) : null;
                 if (w.Length == 1 && w[0] == "close")
                     CloseAll();
+                else if (w.Length == 1 && w[0] == "rank-close")
+                    CloseRankPeriod();
+                else if (w.Length == 1 && w[0] == "winner")
+                    AnnounceDummyWin();
+                else if (w.Length == 2 && w[0] == "bulletin" && int.TryParse(w[1], out n))
+                    SetBulletin(n, true);
+                else if (w.Length == 3 && w[0] == "whr" && int.TryParse(w[1], out n) && int.TryParse(w[2], out m))
+                    WhrEnd = (WhrStart = DateTime.Now.AddSeconds(n)).AddSeconds(m);
                 else if (acc != null && w[0] == "lock")
                     acc.Locked = true;
+                else if (acc != null && w.Length == 3 && w[0] == "wheel" && int.TryParse(w[2], out n))
+                    OfferLuckyWheel(acc, n);
+                else if (acc != null && w.Length == 3 && w[0] == "level" && int.TryParse(w[2], out n))
+                    SetLevel(acc, n);
                 else if (acc != null && SessionOf(acc) == null)
                     return w[1] + " is not on";
                 else if (acc != null && w[0] == "drop")
@@ -99,7 +112,7 @@ namespace GameServer
                 else if (acc != null && w[0] == "move" && (w.Length == 2 || w.Length == 4 && int.TryParse(w[3], out port)))
                     Move(acc, w.Length == 4 ? w[2] : string.Empty, port);
                 else
-                    return "usage: drop GID, kick GID, move GID [IP PORT], lock GID, close";
+                    return "usage: drop GID, kick GID, move GID [IP PORT], lock GID, close, level GID N, wheel GID SECONDS, rank-close, winner, bulletin ID, whr OPEN_SECONDS LENGTH_SECONDS";
             }
             return "done: " + line;
         }

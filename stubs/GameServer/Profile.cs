@@ -224,6 +224,18 @@ namespace GameServer
                 s.Send(Money(p));
             }
         }
+
+        /// <summary>Raises the player to the level (an operator's line) by the exp that level_setting asks for it, as if earned.</summary>
+        public void SetLevel(Account acc, int level)
+        {
+            lock (this)
+            {
+                Player p = acc.Player;
+                ulong need = (ulong)Table("level_setting").Where(e => e.GetProperty("lv").GetInt32() >= p.Level && e.GetProperty("lv").GetInt32() < level)
+                    .Sum(e => (long)e.GetProperty("needExp").GetInt32());
+                if (need > p.Exp) AddExp(acc, need - p.Exp);
+            }
+        }
     }
 
     public partial class Web

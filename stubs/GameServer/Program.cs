@@ -6,13 +6,14 @@ namespace GameServer
 {
     public static class Program
     {
-        const string USAGE = "usage: GameServer --web PORT --tcp PORT [--tcp2 PORT] [--maintenance MESSAGE] [--min-version VERSION] [--account GID:PASSWORD]...";
+        const string USAGE = "usage: GameServer --web PORT --tcp PORT [--tcp2 PORT] [--maintenance MESSAGE] [--min-version VERSION] [--account GID:PASSWORD]... [--free-coin ID:MONEY]...";
 
         public static int Main(string[] args)
         {
             int web = 0, tcp = 0, tcp2 = 0;
             string maintenance = null, minVersion = null;
             var accounts = new System.Collections.Generic.List<string>();
+            var freeCoins = new System.Collections.Generic.List<string>();
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 switch (args[i])
@@ -23,6 +24,7 @@ namespace GameServer
                     case "--maintenance": maintenance = args[i + 1]; break;
                     case "--min-version": minVersion = args[i + 1]; break;
                     case "--account": accounts.Add(args[i + 1]); break;
+                    case "--free-coin": freeCoins.Add(args[i + 1]); break;
                     default: Console.Error.WriteLine(USAGE); return 2;
                 }
             }
@@ -38,6 +40,9 @@ namespace GameServer
                 int colon = account.IndexOf(':');
                 server.Game.AddAccount(account.Substring(0, colon), account.Substring(colon + 1));
             }
+            // A gift the free-coin link names (its p1), and the money it pays.
+            foreach (string gift in freeCoins)
+                server.Game.FreeCoins[uint.Parse(gift.Split(':')[0])] = long.Parse(gift.Split(':')[1]);
             Server.Log("game server stand-in: web http://127.0.0.1:{0}/ (patch host {1}{2}), tcp 127.0.0.1:{3}{4}",
                 web, server.Web.Url, Web.PATCH_PATH, tcp, tcp2 != 0 ? " and " + tcp2 : string.Empty);
 

@@ -404,7 +404,7 @@ public class ProfileTests
     [Fact]
     public void AFreeCoinLinkPaysItsGiftOnce()
     {
-        FacebookCombo.TestAppLaunchUrl = "ujrealderby://?p1=7";
+        FacebookCombo.AppLaunchUrl = "ujrealderby://?p1=7";
         try
         {
             using (var run = new GameRun(s => s.Game.FreeCoins[7] = 5000))
@@ -421,7 +421,7 @@ public class ProfileTests
         }
         finally
         {
-            FacebookCombo.TestAppLaunchUrl = string.Empty;
+            FacebookCombo.AppLaunchUrl = string.Empty;
         }
     }
 }

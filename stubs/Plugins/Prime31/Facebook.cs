@@ -65,7 +65,8 @@ public class FacebookCombo
 {
 	// Set by tests only.
 	public static string TestAccessToken = "local-test-user";
-	public static string TestAppLaunchUrl = string.Empty;
+	// The link the game was opened with (the phone hands it to the game): the host's argument, or a test's.
+	public static string AppLaunchUrl = string.Empty;
 
 	internal static bool sessionOpen;
 	internal static readonly List<string> permissions = new List<string>();
@@ -105,7 +106,7 @@ public class FacebookCombo
 
 	public static string getAppLaunchUrl()
 	{
-		return TestAppLaunchUrl;
+		return AppLaunchUrl;
 	}
 
 	public static void showDialog(string dialogType, Dictionary<string, string> options)
