@@ -183,6 +183,8 @@ public class PaymentTests : IDisposable
             run.Click("_btnLastQuantity");
             Assert.True(run.WaitFor(() => GameRun.Label("_labelPaymentNeedMoney") == "[b]US$2.99[/b]"), run.Report());
             Assert.Equal("500000", GameRun.Label("_labelAddMoney"));
+            // The server's hour since its start, less the log-in's seconds.
+            Assert.InRange(TimeSpan.Parse(GameRun.Label("_labelLastTime")).TotalSeconds, 3480, 3600);
             long before = acc.Player.Money;
             run.Click("_btnBuyNow");
             WaitForMessage(run, SysMsg.GetMsgText(SysMsgID.PaymentSuccess));

@@ -188,7 +188,7 @@ namespace Game.Play.Payment {
 					_luckyData.itemIDs.Add (payItemData.id);
 					// endTime is in seconds and is converted to ticks at 10,000,000 per second.
 					// For example, 3600 gives now plus 36,000,000,000 ticks.
-					_luckyData.endTime = DateTime.Now.Ticks + endTime * 10000000;
+					_luckyData.endTime = DateTime.Now.Ticks + endTime * 10000000L;
 					OnPayeventLuckyDirty ();
 					break;
 			}
