@@ -255,6 +255,7 @@ public class ProfileTests
             run.Do("type _inputNickNameObj " + new string('a', 19));
             run.Click("_btnDetermine");
             Assert.Equal(Refused(SysMsgID.Nickname2Long), GameRun.Label("_labelMsg"));
+            Assert.Contains(Msg(SysMsgID.Nickname2Long), GameRun.Label("_labelMsg"));
             run.Do("type _inputNickNameObj admin");
             run.Click("_btnDetermine");
             Assert.Equal(Refused(SysMsgID.IllegalNickname), GameRun.Label("_labelMsg"));
