@@ -15,7 +15,7 @@ namespace UnityEngine
 	/// LateUpdate, OnGUI, WaitForEndOfFrame coroutines, due Destroy calls, then a pending <c>Application.LoadLevel</c>.</item>
 	/// <item><c>SceneLoader</c> is called with the scene name on each load, after every root object not kept by DontDestroyOnLoad is destroyed;
 	/// it creates that scene's root objects. <c>SceneNames</c> maps <c>LoadLevel(int)</c> indices to names.</item>
-	/// <item><c>Pause(bool)</c> sends OnApplicationPause, <c>Quit()</c> sends OnApplicationQuit and saves PlayerPrefs.
+	/// <item><c>Pause(bool)</c> sends OnApplicationPause, <c>Quit()</c> sends OnApplicationQuit, destroys every object (OnDisable, OnDestroy) and saves PlayerPrefs, as Unity does.
 	/// <c>QuitRequested</c> is set by <c>Application.Quit()</c>; <c>OpenedUrls</c> lists the URLs given to <c>Application.OpenURL</c>.</item>
 	/// <item><c>RootObjects</c> lists the scene's root objects; <c>FindActiveByName(name)</c> gives the most recently created active object of that name.</item>
 	/// <item><c>PressKey(key)</c> makes <c>Input.GetKeyDown(key)</c> true during the next frame.</item>
@@ -69,6 +69,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Engine.Broadcast("OnApplicationQuit");
+			foreach (GameObject g in Engine.Roots().ToList()) Engine.DestroyNow(g);
 			PlayerPrefs.Save();
 		}
 

@@ -85,9 +85,9 @@ public class DevToolsTests
             EngineHost.Acceleration = Vector3.zero;
             Assert.NotNull(EngineHost.FindActiveByName("ConsolePanel"));
 
-            // The console keeps its history in PlayerPrefs when it goes.
-            Object.Destroy(TitanConsole.Console.instance.gameObject);
-            run.Do("wait 0.02");
+            // The console keeps its history in PlayerPrefs when it goes: after a quit, the next start has it.
+            run.Restart(quit: true);
+            run.WaitForLogin();
             Assert.Equal("[\"help\",\"money 777\"]", PlayerPrefs.GetString("ConsoleCommandHistory"));
         }
     }

@@ -3,8 +3,10 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using Game.Core.Common;
 using GameServer;
 using Host;
 using Newtonsoft.Json.Linq;
@@ -58,10 +60,15 @@ public sealed class GameRun : IDisposable
     /// <summary>The text of the active label of that name, or null.</summary>
     public static string Label(string name) => EngineHost.FindActiveByName(name)?.GetComponent<UILabel>()?.text;
 
-    /// <summary>Closes the game (PlayerPrefs saved) and starts it again; the server keeps its state.
-    /// (Not the quit command: its OnApplicationQuit would leave the game's shutting-down flag set in this process.)</summary>
-    public void Restart()
+    /// <summary>Closes the game (PlayerPrefs saved) and starts it again; the server keeps its state. quit: through the quit command,
+    /// whose OnApplicationQuit sets the game's shutting-down flag; a new process starts with it clear, so it is cleared here.</summary>
+    public void Restart(bool quit = false)
     {
+        if (quit)
+        {
+            Do("quit");
+            typeof(GameRuntime).GetField("_shuttingDown", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        }
         PlayerPrefs.Save();
         GameHost.Start(Root, PrefsPath);
     }
