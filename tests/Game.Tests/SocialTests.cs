@@ -368,6 +368,11 @@ public class SocialTests
             EngineHost.FindActiveByName("1_Day_Reward").transform.Find("Btn_GetReward").gameObject.SendMessage("OnClick");
             Assert.True(run.WaitFor(() => Me.PlayerInfo.money == money + 1000), run.Report());
             Assert.Equal(money + 1000, me.Player.Money);
+
+            // The level-up event's rewards (108), one row a level.
+            Tap(run, "Btn_Activity_6");
+            Assert.True(run.WaitFor(() => Labels(Panel<PanelActivity>("panel_activity"), "Label_RewardValue").OrderBy(x => x.Length).SequenceEqual(new[] { "5000", "10000" })), run.Report());
+            Assert.Contains(string.Format(SysMsg.GetMsgTextByIndex(311), 2), Labels(Panel<PanelActivity>("panel_activity"), "Label_NeedPaymentValue"));
         }
     }
 }
