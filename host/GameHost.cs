@@ -198,7 +198,12 @@ namespace Host
 				if (lines.IsCompleted && !Quitting) output.WriteLine(Execute("quit"));
 				Frame();
 			}
-			if (EngineHost.QuitRequested) output.WriteLine("the game quit");
+			if (EngineHost.QuitRequested)
+			{
+				// The game's own Application.Quit closes the engine as any quit does.
+				EngineHost.Quit();
+				output.WriteLine("the game quit");
+			}
 		}
 
 		public static int Main(string[] args)
