@@ -22,7 +22,8 @@ namespace GameServer
 
         void RegisterHhr()
         {
-            Tables[TableTypeDefine.MERRY] = new Table { Type = TableTypeDefine.MERRY };
+            // hr_table row 10's minimum stake.
+            Tables[TableTypeDefine.MERRY] = new Table { Type = TableTypeDefine.MERRY, MinStake = 100 };
             Actions[NetSendSubCmd.ACT_TYPE_TYR_TO_START_HHR_GAMBLE] = (s, a, b) => StartHhr(s);
             Handlers[NetSendCmd.CMD_PLAYER_HHR_ADD_BET] = (s, r) => OnHhrBet(s, r.U8());
             Actions[NetSendSubCmd.ACT_TYPE_HHR_CHANGE_RACING_MODE] = OnHhrMode;
@@ -35,17 +36,21 @@ namespace GameServer
             return Seats.TryGetValue(s, out seat) && seat.Table.Type == TableTypeDefine.MERRY ? seat : null;
         }
 
-        /// <summary>action 52: a new round -> request 30 stake, prt 85 odds, request 35 free bets, request 39 a consolation due, prt 83 sub 2.</summary>
+        /// <summary>action 52: a new round -> request 30 stake, prt 85 odds, prt 88 the order and the race data (the racing panel
+        /// preloads on them; the start tells the mode), request 35 free bets, request 39 a consolation due, prt 83 sub 2.</summary>
         void StartHhr(Session s)
         {
             Seat seat = HhrSeat(s);
             if (seat == null || WaitForRaceInProgress(s, seat)) return;
             Player p = s.Account.Player;
+            RacedExp(s, seat);
             Round round = seat.Round = Draw(seat.Table);
             round.Stake = seat.Stake;
             round.State = 1;
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_STATE, round.Stake));
             s.Send(OddsMsg(round));
+            s.Send(OrderMsg(round.Order, GambleData.RacingType.Normal));
+            SendRaceData(s, round.Order);
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_LAST_BET_QUANTITY, p.HhrFreeBets[p.HhrMode]));
             if (p.HhrConsolation > 0) s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_CONSOLATION_PRIZE, (int)p.HhrConsolation));
             p.HhrConsolation = 0;

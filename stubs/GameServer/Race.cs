@@ -154,6 +154,7 @@ namespace GameServer
             if (!Seats.TryGetValue(s, out seat)) return;
             seat.Timer?.Dispose();
             Seats.Remove(s);
+            RacedExp(s, seat);
             Player p = s.Account.Player;
             if (p.AutoBet == AutoBetState.OfflineAutoBet && seat.Round != null)
                 StartOfflineBet(p, seat);
@@ -180,6 +181,7 @@ namespace GameServer
             if (!Seats.TryGetValue(s, out seat) || WaitForRaceInProgress(s, seat)) return;
             seat.Timer?.Dispose();
             Table table = seat.Table;
+            RacedExp(s, seat);
             Round round = seat.Round = Draw(table);
             round.Stake = seat.Stake;
             round.State = 1;
@@ -302,6 +304,7 @@ namespace GameServer
             p.Money -= round.Stake;
             round.Bets.Add(bet);
             seat.Table.Jackpot += round.Stake / 100;
+            Progress(s, QUEST_BET);
             if (seat.Table.Type == WHR_TABLE) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_CALL_BACK_BET_DATA).U64((ulong)(round.Stake * round.Bets.Count)).U8(bet));
             else s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_DATA, round.Stake, bet));
             s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));

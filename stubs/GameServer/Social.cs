@@ -60,7 +60,7 @@ namespace GameServer
         const int FRIEND_OK = 0, FRIEND_INVITED = 10, FRIEND_ADDED = 11, FRIEND_SELF = 12, FRIEND_NOT_FOUND = 13;
         // PlayerFriend's cmd 46 sub-actions that name no constant.
         const int FRIEND_ADD = 2, FRIEND_ROSTER = 5, FRIEND_ADD_TEACHER = 9, FRIEND_CHECK_TEACHER = 10;
-        const int QUEST_INVITE = 3, NOTIFY_FRIEND = 1, NOTIFY_MAIL = 2, WHR_TABLE = 1, BIG_WIN_STAKES = 30;
+        const int QUEST_BET = 1, QUEST_WIN = 2, QUEST_INVITE = 3, NOTIFY_FRIEND = 1, NOTIFY_MAIL = 2, WHR_TABLE = 1, BIG_WIN_STAKES = 30;
 
         /// <summary>Bulletin ids (the bulletin table's) that stand; each log-in gets them, and a change goes to everyone.</summary>
         public readonly List<int> Bulletins = new List<int> { 1 };
@@ -83,7 +83,7 @@ namespace GameServer
         Account Known(string gid) { Account acc = FindAccount(gid); return acc != null && acc.Player != null ? acc : null; }
         static Msg Money(Player p) { return new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money); }
 
-        /// <summary>What a log-in brings before the lobby: sign-in (87), bulletins (26), WHR times (114), counts (33).</summary>
+        /// <summary>What a log-in brings before the lobby: sign-in (87), bulletins (26), WHR times (114), the best friend (112), counts (33).</summary>
         void EnterSocial(Session s)
         {
             Player p = s.Account.Player;
@@ -102,6 +102,8 @@ namespace GameServer
                 .U32((uint)month).U32(0).U8(signed ? 1 : 0).U8(0));
             foreach (int id in Bulletins) s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BULLETIN, id, 1));
             s.Send(WhrTimes());
+            // The best friend's GID (prt 112): only the log-in's receiver takes it.
+            if (p.Teacher != null) s.Send(new Msg(NetRecvdMainCmd.PRT_TEACHER_GID).Str(p.Teacher));
             SendCounts(s);
         }
 
@@ -131,10 +133,11 @@ namespace GameServer
                     foreach (string f in p.Friends) roster.Str(f);
                     s.Send(roster);
                     s.Send(Require(NetRecvdSubCmd.REQ_TYPE_DAILY_GIFT_AMOUNT, DAILY_GIFT));
+                    // No one left to recommend: the GID "0" the client reads as none.
                     Account recmd = Accounts.Values.FirstOrDefault(a => a.Player != null && a != me && !p.Friends.Contains(a.Gid));
-                    if (recmd != null)
-                        s.Send(new Msg(NetRecvdMainCmd.PRT_RECMD_FRIEND).I32(4 + 2 + recmd.Gid.Length + 1).Text(recmd.Gid)
-                            .U8(recmd.Player.Mails.Any(m => m.Kind == MAIL_FRIEND && m.From == me.Gid) ? 1 : 0));
+                    string recmdGid = recmd?.Gid ?? "0";
+                    s.Send(new Msg(NetRecvdMainCmd.PRT_RECMD_FRIEND).I32(4 + 2 + recmdGid.Length + 1).Text(recmdGid)
+                        .U8(recmd != null && recmd.Player.Mails.Any(m => m.Kind == MAIL_FRIEND && m.From == me.Gid) ? 1 : 0));
                     break;
                 case FRIEND_ADD:
                     Account to = Known(gids.FirstOrDefault());
@@ -170,7 +173,6 @@ namespace GameServer
                     if (teacher == null || teacher == me || p.Teacher != null) break;
                     p.Teacher = teacher.Gid;
                     teacher.Player.Apprentices++;
-                    s.Send(new Msg(NetRecvdMainCmd.PRT_TEACHER_GID).Str(teacher.Gid));
                     s.Send(Require(NetRecvdSubCmd.REQ_TYPE_ADD_TEACHER_OK, 1));
                     Session ts = SessionOf(teacher);
                     if (ts != null) ts.Send(Require(NetRecvdSubCmd.REQ_TYPE_APPRENTICE_QUANTITY, teacher.Player.Apprentices));
@@ -377,11 +379,11 @@ namespace GameServer
             }
         }
 
-        /// <summary>A round settled at a table: its bets earn exp; a win adds to the rankings and, at the WHR table, to the league
+        /// <summary>A round settled at a table: a winning single counts for its quest; a win adds to the rankings and, at the WHR table, to the league
         /// (prt 113 with the new rank); a big win (over BIG_WIN_STAKES stakes, as the settle panel counts one) goes to everyone (prt 106).</summary>
         public void Settled(Session s, Table table, Round round)
         {
-            EarnExp(s.Account.Player, round.Bets.Count);
+            if (round.Bets.Contains(round.Order[0])) Progress(s, QUEST_WIN);
             if (round.Won <= 0) return;
             AddWinScore(s.Account, (ulong)round.Won);
             if (table.Type == WHR_TABLE)
@@ -391,6 +393,13 @@ namespace GameServer
             }
             if (round.Won > (long)round.Stake * BIG_WIN_STAKES)
                 AnnounceWin(s.Account, (ulong)round.Won, (int)(round.Won / round.Stake), 0, (uint)round.Stake);
+        }
+
+        /// <summary>Back at the table after the race (the next round's start) or leaving it: the raced round's bets earn exp,
+        /// whose level-up popup the client keeps at the table (the racing scene would drop it).</summary>
+        void RacedExp(Session s, Seat seat)
+        {
+            if (seat.Round?.State >= 2) EarnExp(s.Account.Player, seat.Round.Bets.Count);
         }
 
         /// <summary>Bets settled earn exp (the client shows it at a table and in offline bets, prt 117): one a bet, times the

@@ -42,6 +42,10 @@ public class HhrTests
             run.Click("_btnHHR");
             Round round = WaitForRound(run);
             Assert.Equal(10, SeatOf(run).Table.Type);
+            // hr_table row 10's stake.
+            Assert.Equal(100, round.Stake);
+            // The order came with the round, for the racing panel that preloads on it.
+            Assert.True(run.WaitFor(() => Game.Gamble.GambleData.Instance.inGameRank.SequenceEqual(round.Order)), run.Report());
             Assert.Equal("3", GameRun.Label("_lastBetQuantity"));
             // Double odds has its own free bets; a bet on the horse the server drew first.
             run.Click("_ChangeToDoubleOddModeBtn");

@@ -160,6 +160,7 @@ public class RaceTests
         {
             Account acc = run.LoginAsGuest();
             Round round = EnterTable(run, TAIWAN);
+            lock (run.Server.Game) acc.Player.Exp = 95;
             foreach (int bet in new[] { 1, 2, 3, 4, 5, 6, 12 }) run.Click("Btn_Bet_" + bet);
             Assert.True(run.WaitFor(() => round.Bets.Count == 7), run.Report());
             Assert.True(run.WaitFor(() => run.Scene == "racing", 20), run.Report());
@@ -171,9 +172,12 @@ public class RaceTests
             int[] rows = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<UILabel>()).Where(l => l.name == "Label_Win" && l.text.Length > 0).Select(l => int.Parse(l.text)).ToArray();
             Assert.Equal(round.Won, rows.Sum());
             Assert.True(round.Won > 0);
-            // Back at the table with the server's money, and to the lobby.
+            // Back at the table with the server's money; the bets' exp made a level, whose popup stays until closed; the bets and the winning single made their quests.
             WaitForRound(run, round);
             Assert.Equal(acc.Player.Money.ToString(), GameRun.Label("_playerMoneyLabel"));
+            Assert.True(run.WaitFor(() => GameRun.Label("_lvLabel") == "2"), run.Report());
+            run.Click("btnExitLevelUp");
+            Assert.Equal(new[] { 3, 1 }, new[] { 1, 2 }.Select(id => Player.Instance.PlayerQuest.GetQuestData(id).progress));
             run.Click("_returnLobbyBtn");
             run.WaitForLobby();
             Assert.Empty(run.Server.Game.Seats);

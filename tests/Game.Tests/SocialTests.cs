@@ -180,6 +180,10 @@ public class SocialTests
             Tap(run, "Btn_WorldRank");
             Assert.True(run.WaitFor(() => Labels(Panel<PanelRanking>("panel_ranking"), "_names").Length == 4
                 && Me.PlayerRank.GetRankList(Game.Play.Rank.PlayerRank.RANK_TYPE_WORLD).Count == 4), run.Report());
+            // Everyone else a friend: no one to recommend (GID "0"), and the friend list shows them all.
+            Tap(run, "_btnFriend");
+            Assert.True(run.WaitFor(() => Open("panel_friend") && Labels(Panel<PanelFriend>("panel_friend"), "_nameLabel").Length == 3), run.Report());
+            Assert.Equal("0", Me.PlayerFriend.RecmdFriend);
         }
     }
 
@@ -189,11 +193,11 @@ public class SocialTests
         using (var run = new GameRun())
         {
             Account me = run.LoginAsGuest();
-            lock (run.Server.Game) { me.Player.VipLevel = 2; me.Player.VipPaid = 30000; me.Player.VipNeed = 100000; }
+            lock (run.Server.Game) { me.Player.VipLevel = 2; me.Player.VipPaid = 3000; }
 
             Tap(run, "_btnOptions");
             Tap(run, "_btnVip");
-            Assert.True(run.WaitFor(() => Open("panel_vip") && GameRun.Label("_vipProgressBarLabel") == "300/1000"), run.Report());
+            Assert.True(run.WaitFor(() => Open("panel_vip") && GameRun.Label("_vipProgressBarLabel") == "30/50"), run.Report());
             Assert.Equal("2", GameRun.Label("_vipIconSpriteNum"));
             // Each level's rates from vip_setting: level 2 sends and receives gifts at 120%.
             Game.Option.Vip.VipSample two = Panel<PanelVip>("panel_vip").GetComponentsInChildren<Game.Option.Vip.VipSample>().First(v => v.VipLevel == 2);
@@ -368,6 +372,14 @@ public class SocialTests
             EngineHost.FindActiveByName("1_Day_Reward").transform.Find("Btn_GetReward").gameObject.SendMessage("OnClick");
             Assert.True(run.WaitFor(() => Me.PlayerInfo.money == money + 1000), run.Report());
             Assert.Equal(money + 1000, me.Player.Money);
+            // The next log-in brings the best friend: the code is not asked again.
+            run.Restart();
+            run.WaitForLogin();
+            run.Click("_frontendBtn");
+            run.WaitForLobby();
+            Assert.Equal(master.Gid, Me.PlayerFriend.teacherGID);
+            Tap(run, "_btnEvent");
+            Assert.True(run.WaitFor(() => GameRun.Label("_labelBindingFriendName") == "Master" && EngineHost.FindActiveByName("_btnDetermine") == null), run.Report());
         }
     }
 }
