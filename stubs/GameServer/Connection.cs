@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using Game.Net.NetCmd;
+using Game.Table.Define;
 
 namespace GameServer
 {
@@ -14,6 +15,8 @@ namespace GameServer
         /// <summary>The client's push registration id (cmd 44) and language index (action 74).</summary>
         public string PushKey;
         public int Language = -1;
+        /// <summary>The seat a move to another server carries, until the account logs in there.</summary>
+        public Seat MovedSeat;
     }
 
     public partial class GameState
@@ -42,7 +45,7 @@ namespace GameServer
             Admit(s, acc, WEBTYPE_EXTERNAL, acc != null && acc.Authcode == r.Text(code), r.Text(no));
         }
 
-        /// <summary>prt 6: sends the player to ip:port with a new authcode, and this server lets it go;
+        /// <summary>prt 6: sends the player to ip:port with a new authcode, and this server lets it go (a seat goes with it);
         /// an empty ip asks it to log in again here (cmd 5).</summary>
         public void Move(Account acc, string ip, int port)
         {
@@ -51,9 +54,23 @@ namespace GameServer
                 Session s = SessionOf(acc);
                 acc.Authcode = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
                 s.Send(new Msg(NetRecvdMainCmd.PRT_CHANGEGAMETABLE).U32(0).U8(0).I16(0).Str(ip).I16(port).Str(acc.Authcode));
-                if (!string.IsNullOrEmpty(ip))
-                    s.Account = null;
+                if (string.IsNullOrEmpty(ip)) return;
+                s.Account = null;
+                if (!Seats.TryGetValue(s, out acc.MovedSeat)) return;
+                Seats.Remove(s);
+                acc.MovedSeat.Timer?.Dispose();
             }
+        }
+
+        /// <summary>The log-in after a move: the player sits at the table it came from, and a round starts there.</summary>
+        void TakeMovedSeat(Session s)
+        {
+            Seat seat = s.Account.MovedSeat;
+            if (seat == null) return;
+            s.Account.MovedSeat = null;
+            Seats[s] = seat;
+            if (seat.Table.Type == TableTypeDefine.MERRY) StartHhr(s);
+            else StartRound(s);
         }
 
         /// <summary>Request 62 to every player, then closes them all.</summary>

@@ -28,7 +28,8 @@ namespace GameServer
         // PanelPlayerInfo's first head (photo 1 is the Facebook picture, 0 none).
         public int Photo = 2;
         public byte[] Look;
-        public int VipLevel, VipPaid, VipNeed;
+        /// <summary>The VIP level and the sum the player paid, in US cents.</summary>
+        public int VipLevel, VipPaid;
     }
 
     public partial class GameState
@@ -131,6 +132,7 @@ namespace GameServer
             }
             s.Account = acc;
             s.WebType = type;
+            TakeMovedSeat(s);
         }
 
         /// <summary>cmd 4: self data and the lobby, or first the new character.</summary>
@@ -193,11 +195,11 @@ namespace GameServer
             s.Send(msg);
         }
 
-        /// <summary>action 49 -> prt 104: i32 level, i32 paid, i32 still needed.</summary>
+        /// <summary>action 49 -> prt 104: i32 level, i32 paid, i32 the sum the next level needs (0 at the top level).</summary>
         void OnVipInfo(Session s, int a, int b)
         {
             Player p = s.Account.Player;
-            s.Send(new Msg(NetRecvdMainCmd.PRT_VIP_INFO).I32(p.VipLevel).I32(p.VipPaid).I32(p.VipNeed));
+            s.Send(new Msg(NetRecvdMainCmd.PRT_VIP_INFO).I32(p.VipLevel).I32(p.VipPaid).I32(p.VipLevel < VIP_PAY.Length ? VIP_PAY[p.VipLevel] : 0));
         }
     }
 }

@@ -45,6 +45,8 @@ namespace GameServer
         // The web platform (conf/platform_config): its game id and the secret it shares with the game.
         public const int PLATFORM_GAME_ID = 1;
         public const string PLATFORM_SECRET = "local-platform-secret";
+        /// <summary>The sum paid (US cents) each VIP level of vip_setting needs, from level 1 up (the table has no column for it).</summary>
+        static readonly int[] VIP_PAY = { 100, 1000, 5000, 10000, 30000, 50000, 100000, 300000, 500000, 1000000 };
 
         public readonly List<PayItem> Shop = new List<PayItem>
         {
@@ -189,6 +191,9 @@ namespace GameServer
             }
             p.Bought[item.Id] = (p.Bought.ContainsKey(item.Id) ? p.Bought[item.Id] : 0) + 1;
             p.ShopVersion++;
+            p.VipPaid += item.Price * 100;
+            while (p.VipLevel < Math.Min(VIP_PAY.Length, Table("vip_setting").Length) && p.VipPaid >= VIP_PAY[p.VipLevel]) p.VipLevel++;
+            OnVipInfo(s, 0, 0);
             if (p.WheelState == PlayerPaymentDefine.PLH_STATE_START && p.WheelButton == PlayerPaymentDefine.PLH_BUTTON_TYPE_PAYMENT && item.Type != PlayerPayment.PAYITEM_TYPE_MONTH)
             {
                 p.WheelPaid = item.Coins;

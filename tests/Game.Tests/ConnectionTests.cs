@@ -105,10 +105,20 @@ public class ConnectionTests
             Assert.True(run.WaitFor(() => OnServer(run, acc, port2)), run.Report());
 
             // No address: log in again (cmd 5) on the same connection, which brings the self data anew.
-            acc.Player.Money = 777;
+            acc.Player.Money = 77777;
             run.Server.Game.Move(acc, string.Empty, 0);
-            Assert.True(run.WaitFor(() => GameRun.Label("_moneyLabel") == "777"), run.Report());
+            Assert.True(run.WaitFor(() => GameRun.Label("_moneyLabel") == "77777"), run.Report());
             Assert.True(OnServer(run, acc, port2), run.Report());
+
+            // At a table the move carries the seat: the player sits at the same table there and a new round comes.
+            run.Click("_bralenoBtn");
+            run.Do("click cloneGameObjct(Clone) 1");
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && SeatOf(run, acc)?.Round != null, 15), run.Report());
+            Seat seat = SeatOf(run, acc);
+            Round round = seat.Round;
+            run.Server.Game.Move(acc, "127.0.0.1", GameRun.TcpPort);
+            Assert.True(run.WaitFor(() => OnServer(run, acc, GameRun.TcpPort) && SeatOf(run, acc) == seat && seat.Round != round
+                && GameRun.Label("_screeningsNumber") == "[b]0" + seat.Round.Session + "[/b]", 15), run.Report());
         }
     }
 

@@ -108,6 +108,9 @@ public class PaymentTests : IDisposable
             WaitForMessage(run, SysMsg.GetMsgText(SysMsgID.PaymentSuccess));
             Assert.Equal(before + 550000, acc.Player.Money);
             Assert.Equal(acc.Player.Money.ToString(), GameRun.Label("_moneyLabel"));
+            // What was paid (US$5) makes VIP 1, and the shop's VIP bar shows it against what VIP 2 needs.
+            Assert.True(run.WaitFor(() => GameRun.Label("_vipProgressBarLabel") == "5/10"), run.Report());
+            Assert.Equal(1, acc.Player.VipLevel);
             Assert.Equal(1, run.Server.Game.Trades.Values.Count(t => t.Settled));
         }
     }
