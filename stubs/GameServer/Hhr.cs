@@ -95,6 +95,7 @@ namespace GameServer
             }
             round.DoubleOdds = p.HhrMode == HHR_DOUBLE_ODDS;
             s.Send(OrderMsg(round.Order, round.DoubleOdds ? GambleData.RacingType.DoubleOdds : GambleData.RacingType.Normal));
+            SendRaceData(s, round.Order);
             RedCountdown(s, seat);
             if (round.Won == 0)
             {

@@ -191,6 +191,8 @@ namespace GameServer
             s.Send(horses);
             s.Send(OddsMsg(round));
             s.Send(OrderMsg(round.Order, GambleData.RacingType.Normal));
+            // With the order, so that a race started early (the GM panel) has its data.
+            SendRaceData(s, round.Order);
             if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_JP_MONEY).U64((ulong)table.Jackpot));
             else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY).U8(SUB_JP_MONEY).U32((uint)table.Jackpot));
             var history = new Msg(NetRecvdMainCmd.PRT_PLAYER_RANK_HISTORY).U8(SUB_HISTORY);
@@ -226,13 +228,12 @@ namespace GameServer
                 + (ulong)r.Odds[first - 1] * GambleDefine.ODD_ALONE_WIN_PLACE + pairOdds;
         }
 
-        /// <summary>Betting ends: the race's data and the payout go out, then the race starts.</summary>
+        /// <summary>Betting ends: the payout goes out, then the race starts.</summary>
         void RedCountdown(Session s, Seat seat)
         {
             Round round = seat.Round;
             round.State = 2;
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
-            SendRaceData(s, round.Order);
             Player p = s.Account.Player;
             round.Won = round.Payout(round.Bets, round.Stake);
             Settled(s, seat.Table, round);

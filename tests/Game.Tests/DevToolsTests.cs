@@ -162,6 +162,9 @@ public class DevToolsTests
             run.Click("_btnGmMode");
             run.Click("_btnStartGame");
             Assert.True(run.WaitFor(() => run.Scene == "racing"), run.Report());
+            // The horses run on the race's data, which came with the round's opening.
+            run.Do("wait 10");
+            Assert.DoesNotContain("KeyNotFoundException", run.GameLog.ToString());
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, data.inGameRank.OrderBy(h => h));
         }
     }
