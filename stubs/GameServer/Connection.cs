@@ -98,8 +98,10 @@ namespace GameServer
                     Kick(acc);
                 else if (acc != null && w[0] == "move" && (w.Length == 2 || w.Length == 4 && int.TryParse(w[3], out port)))
                     Move(acc, w.Length == 4 ? w[2] : string.Empty, port);
+                else if (acc != null && w[0] == "race" && TryRace(w, out var mode, out var draw))
+                    SetNextRace(acc.Player, mode, draw);
                 else
-                    return "usage: drop GID, kick GID, move GID [IP PORT], lock GID, close";
+                    return "usage: drop GID, kick GID, move GID [IP PORT], race GID MODE [DRAW], lock GID, close";
             }
             return "done: " + line;
         }

@@ -93,8 +93,8 @@ namespace GameServer
                 s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_SHOW_CAN_NOT_START_MSG, 0));
                 return;
             }
-            round.DoubleOdds = p.HhrMode == HHR_DOUBLE_ODDS;
-            s.Send(OrderMsg(round.Order, round.DoubleOdds ? GambleData.RacingType.DoubleOdds : GambleData.RacingType.Normal));
+            round.Mode = p.HhrMode == HHR_DOUBLE_ODDS ? GambleData.RacingType.DoubleOdds : GambleData.RacingType.Normal;
+            s.Send(OrderMsg(round.Order, round.Mode));
             SendRaceData(s, round.Order);
             RedCountdown(s, seat);
             if (round.Won == 0)

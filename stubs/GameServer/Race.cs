@@ -1,5 +1,5 @@
-// Game server stand-in (the real server is not rebuilt): tables, betting rounds on a timer, the race's result and
-// data, money taken and paid, auto-bet and offline bet.
+// Game server stand-in (the real server is not rebuilt): tables, betting rounds on a timer, the race's result, mode,
+// jackpot draw and data, money taken and paid, auto-bet and offline bet.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +18,9 @@ namespace GameServer
         public int MinStake = GambleDefine.STAKE_VALUE_5000;
         public bool Open = true;
         public int Capacity = 100;
-        public long Jackpot = 1000000;
+        /// <summary>The jackpot: gathered from the stakes, from JACKPOT_START again once a five-star draw has won it.</summary>
+        public const long JACKPOT_START = 1000000;
+        public long Jackpot = JACKPOT_START;
         /// <summary>The rounds drawn, newest first: the one running and the 7 before it that prt 90 sub 9 shows.</summary>
         public readonly List<Round> History = new List<Round>();
     }
@@ -37,9 +39,12 @@ namespace GameServer
         public int Stake;
         /// <summary>Bet numbers as the client sends them (1..6 single, ij pair with i &lt; j), one per bet of Stake.</summary>
         public readonly List<int> Bets = new List<int>();
-        public long Won;
-        /// <summary>An HHR race in double-odds mode: the payout is doubled.</summary>
-        public bool DoubleOdds;
+        /// <summary>All the round paid, with JackpotWon, the jackpot of a five-star draw.</summary>
+        public long Won, JackpotWon;
+        public GambleData.RacingType Mode;
+        /// <summary>The jackpot draw: six numbers (0s: no draw) and its type, from how many meet the finishing order place by place.</summary>
+        public int[] Lottery = new int[6];
+        public LotteryType Draw;
 
         public static int KeyIndex(int bet)
         {
@@ -51,12 +56,18 @@ namespace GameServer
             return -1;
         }
 
-        /// <summary>A normal race pays the single on the winner and the pair of the first two, at stake × odds (twice that in double odds).</summary>
+        public static int Pair(int a, int b) => Math.Min(a, b) * 10 + Math.Max(a, b);
+
+        /// <summary>The bets that win, as the settle lists them, at stake × odds: the winner's single and the first two's pair; in a double
+        /// line the first two's singles and the pairs of the first three; with the god horse every single and the winner's pair with each
+        /// other horse; twice that in double odds.</summary>
         public long Payout(IEnumerable<int> bets, int stake)
         {
-            int first = Order[0], second = Order[1];
-            int pair = Math.Min(first, second) * 10 + Math.Max(first, second);
-            return bets.Where(b => b == first || b == pair).Sum(b => (long)stake * Odds[KeyIndex(b)] / 100) * (DoubleOdds ? 2 : 1);
+            int[] o = Order;
+            int[] wins = Mode == GambleData.RacingType.GodHorse ? o.Concat(o.Skip(1).Select(x => Pair(o[0], x))).ToArray()
+                : Mode == GambleData.RacingType.DoubleLine ? new[] { o[0], o[1], Pair(o[0], o[1]), Pair(o[0], o[2]), Pair(o[1], o[2]) }
+                : new[] { o[0], Pair(o[0], o[1]) };
+            return bets.Where(wins.Contains).Sum(b => (long)stake * Odds[KeyIndex(b)] / 100) * (Mode == GambleData.RacingType.DoubleOdds ? 2 : 1);
         }
     }
 
@@ -86,6 +97,8 @@ namespace GameServer
         public AutoBetState AutoBet;
         /// <summary>Set while the server bets for the player away on offline auto-bet.</summary>
         public OfflineBet OfflineBet;
+        /// <summary>The mode and jackpot draw of the player's next normal round, as the typed line race sets them.</summary>
+        public (GambleData.RacingType Mode, LotteryType Draw)? NextRace;
     }
 
     public partial class GameState
@@ -96,12 +109,17 @@ namespace GameServer
         const int SUB_CAN_START = 2, SUB_JP_RANK = 6, SUB_JP_MONEY = 7, SUB_HISTORY = 9, SUB_SESSION = 10;
         // PanelLobby.EnterTableFailRep's ack codes.
         const int ENTER_BUSY = 1, ENTER_CLOSED = 3;
+        // PanelSettle's three-star prize, in stakes.
+        const int THREE_STAR_STAKES = 5;
 
         /// <summary>Seconds of betting, then of the red countdown, in each round.</summary>
         public int BetSeconds = 15;
         public int RedSeconds = (int)GambleDefine.BRALENO_RED_WAIT_TIME_MAX;
         /// <summary>Seconds between the rounds the server bets for a player away on offline auto-bet.</summary>
         public int OfflineRoundSeconds = 10;
+        /// <summary>On, normal rounds draw their racing mode and jackpot draw; off (the tests), each is a plain race with no draw
+        /// unless the typed line race sets it.</summary>
+        public bool RandomRaces = true;
         public readonly Dictionary<int, Table> Tables = new Dictionary<int, Table>();
         public readonly Dictionary<Session, Seat> Seats = new Dictionary<Session, Seat>();
         int _nextSession = 1000;
@@ -181,6 +199,7 @@ namespace GameServer
             seat.Timer?.Dispose();
             Table table = seat.Table;
             Round round = seat.Round = Draw(table);
+            DrawRace(round, s.Account.Player);
             round.Stake = seat.Stake;
             round.State = 1;
             bool whr = table.Type == WHR_TABLE;
@@ -190,11 +209,10 @@ namespace GameServer
             foreach (int h in round.Horses) horses.U16(h);
             s.Send(horses);
             s.Send(OddsMsg(round));
-            s.Send(OrderMsg(round.Order, GambleData.RacingType.Normal));
+            s.Send(OrderMsg(round.Order, round.Mode, round.Lottery, round.Draw));
             // With the order, so that a race started early (the GM panel) has its data.
             SendRaceData(s, round.Order);
-            if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_JP_MONEY).U64((ulong)table.Jackpot));
-            else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY).U8(SUB_JP_MONEY).U32((uint)table.Jackpot));
+            s.Send(JackpotMsg(table));
             var history = new Msg(NetRecvdMainCmd.PRT_PLAYER_RANK_HISTORY).U8(SUB_HISTORY);
             for (int i = 1; i <= GambleDefine.HISTORY_NUMBER; i++)
                 history.U64(i < table.History.Count ? HistoryRow(table.History[i]) : 0);
@@ -223,22 +241,23 @@ namespace GameServer
             ulong places = 0;
             for (int lane = 1; lane <= 6; lane++) places = places * 10 + (ulong)(Array.IndexOf(r.Order, lane) + 1);
             int first = r.Order[0], second = r.Order[1];
-            ulong pairOdds = (ulong)r.Odds[Round.KeyIndex(Math.Min(first, second) * 10 + Math.Max(first, second))];
-            return (ulong)GambleData.RacingType.Normal * GambleDefine.RACINGMOD_PLACE + places * GambleDefine.RANK_PLACE
+            ulong pairOdds = (ulong)r.Odds[Round.KeyIndex(Round.Pair(first, second))];
+            return (ulong)r.Mode * GambleDefine.RACINGMOD_PLACE + places * GambleDefine.RANK_PLACE
                 + (ulong)r.Odds[first - 1] * GambleDefine.ODD_ALONE_WIN_PLACE + pairOdds;
         }
 
-        /// <summary>Betting ends: the payout goes out, then the race starts.</summary>
+        /// <summary>Betting ends: the payout goes out (the settle adds a jackpot won to prt 102's), then the race starts.</summary>
         void RedCountdown(Session s, Seat seat)
         {
             Round round = seat.Round;
             round.State = 2;
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
             Player p = s.Account.Player;
-            round.Won = round.Payout(round.Bets, round.Stake);
+            if (round.Draw == LotteryType.Bingo_five) s.Send(JackpotMsg(seat.Table));
+            round.Won = Winnings(seat.Table, round);
             Settled(s, seat.Table, round);
             p.Money += round.Won;
-            s.Send(new Msg(NetRecvdMainCmd.PRT_WILL_WIN_MONEY).U64((ulong)round.Won));
+            s.Send(new Msg(NetRecvdMainCmd.PRT_WILL_WIN_MONEY).U64((ulong)(round.Won - round.JackpotWon)));
             Server.Log("tcp {0}: round {1} order {2} bets {3} won {4}", s.NetId, round.Session, string.Join("", round.Order), string.Join(",", round.Bets), round.Won);
             seat.Timer?.Dispose();
             seat.Timer = new Timer(_ =>
@@ -261,13 +280,64 @@ namespace GameServer
             return odds;
         }
 
-        /// <summary>prt 88 sub 6: no jackpot draw (lottery numbers 0), the finishing order, the racing type and no lottery.</summary>
-        static Msg OrderMsg(int[] order, GambleData.RacingType type)
+        /// <summary>prt 88 sub 6: the jackpot draw's numbers (0s: none), the finishing order, the racing type and the draw's type.</summary>
+        static Msg OrderMsg(int[] order, GambleData.RacingType type, int[] lottery = null, LotteryType draw = LotteryType.None)
         {
             var rank = new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK).U8(SUB_JP_RANK);
-            for (int i = 0; i < 6; i++) rank.U8(0);
+            for (int i = 0; i < 6; i++) rank.U8(lottery?[i] ?? 0);
             foreach (int lane in order) rank.U8(lane);
-            return rank.U8((int)type).U8((int)LotteryType.None);
+            return rank.U8((int)type).U8((int)draw);
+        }
+
+        /// <summary>The table's jackpot: prt 101 at the WHR table, else prt 89 sub 7.</summary>
+        static Msg JackpotMsg(Table table)
+        {
+            if (table.Type == WHR_TABLE) return new Msg(NetRecvdMainCmd.PRT_WHR_JP_MONEY).U64((ulong)table.Jackpot);
+            return new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY).U8(SUB_JP_MONEY).U32((uint)table.Jackpot);
+        }
+
+        /// <summary>A normal round's racing mode and jackpot draw: as the typed line race set them for the player, else drawn (RandomRaces:
+        /// three rounds in ten a special mode, one in two a draw of six numbers 1 to 6). The draw's type is how many numbers meet the
+        /// finishing order place by place, as the settle marks them: five or more the jackpot, three or four the three-star prize.</summary>
+        void DrawRace(Round round, Player p)
+        {
+            var set = p.NextRace;
+            p.NextRace = null;
+            round.Mode = set?.Mode ?? (RandomRaces && Random.Next(10) < 3 ? (GambleData.RacingType)Random.Next(1, 4) : GambleData.RacingType.Normal);
+            LotteryType draw = set?.Draw ?? (RandomRaces && Random.Next(2) == 0 ? LotteryType.Bingo_None : LotteryType.None);
+            if (draw == LotteryType.None) return;
+            // A draw set meets the order at that many places drawn (five, three, none) and misses it at the others.
+            int meet = set == null ? -1 : draw == LotteryType.Bingo_five ? 5 : draw == LotteryType.Bingo_Three ? 3 : 0;
+            List<int> places = Enumerable.Range(0, 6).OrderBy(x => Random.Next()).ToList();
+            for (int i = 0; i < 6; i++)
+                round.Lottery[i] = meet < 0 ? Random.Next(1, 7) : places.IndexOf(i) < meet ? round.Order[i] : (round.Order[i] + Random.Next(0, 5)) % 6 + 1;
+            int hits = Enumerable.Range(0, 6).Count(i => round.Lottery[i] == round.Order[i]);
+            round.Draw = hits >= 5 ? LotteryType.Bingo_five : hits >= 3 ? LotteryType.Bingo_Three : LotteryType.Bingo_None;
+        }
+
+        /// <summary>What a round pays: its winning bets and, to a player with bets, a three-star draw's prize or a five-star draw's jackpot.</summary>
+        long Winnings(Table table, Round round)
+        {
+            long won = round.Payout(round.Bets, round.Stake);
+            if (round.Bets.Count == 0) return won;
+            if (round.Draw == LotteryType.Bingo_Three) won += (long)round.Stake * THREE_STAR_STAKES;
+            if (round.Draw != LotteryType.Bingo_five) return won;
+            round.JackpotWon = table.Jackpot;
+            table.Jackpot = GameServer.Table.JACKPOT_START;
+            return won + round.JackpotWon;
+        }
+
+        /// <summary>The typed line race GID MODE [DRAW]: MODE a GambleData.RacingType name, DRAW a LotteryType name (None if left out).</summary>
+        public static bool TryRace(string[] w, out GambleData.RacingType mode, out LotteryType draw)
+        {
+            draw = LotteryType.None;
+            return Enum.TryParse(w.ElementAtOrDefault(2), true, out mode) && (w.Length == 3 || w.Length == 4 && Enum.TryParse(w[3], true, out draw));
+        }
+
+        /// <summary>Sets the player's next normal round's mode and jackpot draw (the typed line race).</summary>
+        public void SetNextRace(Player p, GambleData.RacingType mode, LotteryType draw)
+        {
+            lock (this) p.NextRace = (mode, draw);
         }
 
         /// <summary>Race data (RacingData, prts 98 ×2 and 99): 20 steps of each lane's distance to the pack, then the finish;
@@ -348,9 +418,10 @@ namespace GameServer
                     long cost = (long)ob.Stake * ob.Bets.Count;
                     if (p.Money < cost) { StopOfflineBet(p); return; }
                     Round round = Draw(ob.Table);
+                    DrawRace(round, p);
                     round.Stake = ob.Stake;
                     round.Bets.AddRange(ob.Bets);
-                    round.Won = round.Payout(ob.Bets, ob.Stake);
+                    round.Won = Winnings(ob.Table, round);
                     p.Money += round.Won - cost;
                     ob.Results.Add(round);
                     EarnExp(p, ob.Bets.Count);
@@ -372,10 +443,10 @@ namespace GameServer
             if (ob == null) return;
             s.Send(new Msg(NetRecvdMainCmd.PRT_OFFLINE_BET_DATAS).U8(ob.Table.Type).U64((ulong)ob.Stake).U8(ob.Bets.Count)
                 .U64((ulong)ob.Results.Count).I64(ob.Results.Sum(r => r.Won)));
-            // A normal race, no jackpot (ObRacingResultSample reads jpMode + 1 as a LotteryType).
+            // ObRacingResultSample reads jpMode + 1 as a LotteryType (no draw: 255).
             for (int i = 0; i < ob.Results.Count; i++)
-                s.Send(new Msg(NetRecvdMainCmd.PRT_OB_RACING_RESULT).U64((ulong)ob.Results[i].Session).U8((int)GambleData.RacingType.Normal)
-                    .U8(0).U64((ulong)ob.Results[i].Won).U8(i == ob.Results.Count - 1 ? 1 : 0));
+                s.Send(new Msg(NetRecvdMainCmd.PRT_OB_RACING_RESULT).U64((ulong)ob.Results[i].Session).U8((int)ob.Results[i].Mode)
+                    .U8((int)ob.Results[i].Draw - 1).U64((ulong)ob.Results[i].Won).U8(i == ob.Results.Count - 1 ? 1 : 0));
         }
     }
 }

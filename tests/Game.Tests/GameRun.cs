@@ -35,6 +35,8 @@ public sealed class GameRun : IDisposable
         Server = StartServer();
         // The tests start in the lobby; TeachingTests turns the tutorial for new accounts back on.
         Server.Game.TeachNewAccounts = false;
+        // Plain races with no jackpot draw, unless a test sets a round's (GameState.SetNextRace).
+        Server.Game.RandomRaces = false;
         setup?.Invoke(Server);
         PrefsPath = Path.Combine(Path.GetTempPath(), "prefs-" + Path.GetRandomFileName());
         EngineHost.LogWriter = TextWriter.Synchronized(GameLog);

@@ -181,6 +181,31 @@ public class RaceTests
     }
 
     [Fact]
+    public void AGodHorseRoundAndAJackpotDrawEachPayWhatTheirSettleShows()
+    {
+        using (var run = new GameRun(s => s.Game.BetSeconds = 6))
+        {
+            Account acc = run.LoginAsGuest();
+            // Each round as the server's typed line race sets it, to its settle, whose total is what the server paid.
+            Round Settle(Round round)
+            {
+                run.Click("Btn_Bet_1");
+                run.Click("Btn_Bet_12");
+                Assert.True(run.WaitFor(() => round.Bets.Count == 2), run.Report());
+                Assert.True(run.WaitFor(() => EngineHost.FindActiveByName("panel_settle") != null, 60), run.Report());
+                Assert.True(run.WaitFor(() => GameRun.Label("_totalWin") == round.Won.ToString(), 5), run.Report());
+                return round;
+            }
+            run.Server.Game.SetNextRace(acc.Player, GambleData.RacingType.GodHorse, LotteryType.None);
+            Round god = Settle(EnterTable(run, TAIWAN));
+            run.Server.Game.SetNextRace(acc.Player, GambleData.RacingType.Normal, LotteryType.Bingo_five);
+            run.Click("_btnEnd");
+            Round jackpot = Settle(WaitForRound(run, god));
+            Assert.True(god.Won > 0 && jackpot.JackpotWon > 0);
+        }
+    }
+
+    [Fact]
     public void AutoBetReplaysTheLastRoundsBetsInTheNextRound()
     {
         using (var run = new GameRun(s => s.Game.BetSeconds = 6))
