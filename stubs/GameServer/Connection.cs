@@ -95,7 +95,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>The server console's commands: drop GID, kick GID, move GID [IP PORT], lock GID, close, and the operator's
+        /// <summary>The server console's commands: drop GID, kick GID, move GID [IP PORT], race GID MODE [DRAW], lock GID, close, and the operator's
         /// level GID N, wheel GID SECONDS, rank-close, winner, bulletin ID, whr OPEN_SECONDS LENGTH_SECONDS.</summary>
         public string Command(string line)
         {
@@ -128,8 +128,10 @@ namespace GameServer
                     Kick(acc);
                 else if (acc != null && w[0] == "move" && (w.Length == 2 || w.Length == 4 && int.TryParse(w[3], out port)))
                     Move(acc, w.Length == 4 ? w[2] : string.Empty, port);
+                else if (acc != null && w[0] == "race" && TryRace(w, out var mode, out var draw))
+                    SetNextRace(acc.Player, mode, draw);
                 else
-                    return "usage: drop GID, kick GID, move GID [IP PORT], lock GID, close, level GID N, wheel GID SECONDS, rank-close, winner, bulletin ID, whr OPEN_SECONDS LENGTH_SECONDS";
+                    return "usage: drop GID, kick GID, move GID [IP PORT], race GID MODE [DRAW], lock GID, close, level GID N, wheel GID SECONDS, rank-close, winner, bulletin ID, whr OPEN_SECONDS LENGTH_SECONDS";
             }
             return "done: " + line;
         }
