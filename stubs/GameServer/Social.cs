@@ -83,7 +83,7 @@ namespace GameServer
         Account Known(string gid) { Account acc = FindAccount(gid); return acc != null && acc.Player != null ? acc : null; }
         static Msg Money(Player p) { return new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money); }
 
-        /// <summary>What a log-in brings before the lobby: sign-in (87), bulletins (26), WHR times (114), the best friend (112), counts (33).</summary>
+        /// <summary>What a log-in brings before the lobby: sign-in (87), bulletins (26), WHR times (114), the recommended friend (93), the best friend (112), counts (33).</summary>
         void EnterSocial(Session s)
         {
             Player p = s.Account.Player;
@@ -102,6 +102,8 @@ namespace GameServer
                 .U32((uint)month).U32(0).U8(signed ? 1 : 0).U8(0));
             foreach (int id in Bulletins) s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BULLETIN, id, 1));
             s.Send(WhrTimes());
+            // The friend page reads the recommendation as it opens, before its roster's answer.
+            s.Send(RecmdMsg(s.Account));
             // The best friend's GID (prt 112): only the log-in's receiver takes it.
             if (p.Teacher != null) s.Send(new Msg(NetRecvdMainCmd.PRT_TEACHER_GID).Str(p.Teacher));
             SendCounts(s);
@@ -133,11 +135,7 @@ namespace GameServer
                     foreach (string f in p.Friends) roster.Str(f);
                     s.Send(roster);
                     s.Send(Require(NetRecvdSubCmd.REQ_TYPE_DAILY_GIFT_AMOUNT, DAILY_GIFT));
-                    // No one left to recommend: the GID "0" the client reads as none.
-                    Account recmd = Accounts.Values.FirstOrDefault(a => a.Player != null && a != me && !p.Friends.Contains(a.Gid));
-                    string recmdGid = recmd?.Gid ?? "0";
-                    s.Send(new Msg(NetRecvdMainCmd.PRT_RECMD_FRIEND).I32(4 + 2 + recmdGid.Length + 1).Text(recmdGid)
-                        .U8(recmd != null && recmd.Player.Mails.Any(m => m.Kind == MAIL_FRIEND && m.From == me.Gid) ? 1 : 0));
+                    s.Send(RecmdMsg(me));
                     break;
                 case FRIEND_ADD:
                     Account to = Known(gids.FirstOrDefault());
@@ -434,6 +432,15 @@ namespace GameServer
             for (int i = 0; i < ranked.Count; i++)
                 msg.Str(ranked[i].Gid).U32((uint)(i + 1)).U64(ranked[i].Player.WhrScore).I32((int)RANK_REWARDS[Math.Min(i, RANK_REWARDS.Length - 1)]);
             return msg;
+        }
+
+        /// <summary>prt 93: a player to recommend who is not yet a friend (none left: the GID "0" the client reads as none), and whether invited.</summary>
+        Msg RecmdMsg(Account me)
+        {
+            Account recmd = Accounts.Values.FirstOrDefault(a => a.Player != null && a != me && !me.Player.Friends.Contains(a.Gid));
+            string gid = recmd?.Gid ?? "0";
+            return new Msg(NetRecvdMainCmd.PRT_RECMD_FRIEND).I32(4 + 2 + gid.Length + 1).Text(gid)
+                .U8(recmd != null && recmd.Player.Mails.Any(m => m.Kind == MAIL_FRIEND && m.From == me.Gid) ? 1 : 0);
         }
 
         Msg WhrTimes()

@@ -56,6 +56,8 @@ public class SocialTests
             Tap(run, "_btnFriend");
             Assert.True(run.WaitFor(() => Open("panel_friend") && Labels(Panel<PanelFriend>("panel_friend"), "_nameLabel").Contains("Bob")), run.Report());
             Assert.True(run.WaitFor(() => GameRun.Label("_recmdFriend") == "Carol"), run.Report());
+            // The log-in brought the recommendation that the page reads as it first opens.
+            Assert.DoesNotContain("ArgumentNullException", run.GameLog.ToString());
 
             // The daily gift: choose every friend who can take one, send; the gift waits in Bob's mail.
             Tap(run, "Btn_Left_Gift");
