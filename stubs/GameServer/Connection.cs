@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using Game.Net.NetCmd;
-using Game.Table.Define;
 
 namespace GameServer
 {
@@ -62,15 +61,15 @@ namespace GameServer
             }
         }
 
-        /// <summary>The log-in after a move: the player sits at the table it came from, and a round starts there.</summary>
+        /// <summary>The log-in after a move: the player sits at the table it came from, where the round in progress goes on (its betting
+        /// or red countdown ends when it was due); the client asks for the next round after the race.</summary>
         void TakeMovedSeat(Session s)
         {
             Seat seat = s.Account.MovedSeat;
             if (seat == null) return;
             s.Account.MovedSeat = null;
             Seats[s] = seat;
-            if (seat.Table.Type == TableTypeDefine.MERRY) StartHhr(s);
-            else StartRound(s);
+            if (seat.Due != null) Arm(s, seat, (seat.Due.Value - DateTime.Now).TotalSeconds);
         }
 
         /// <summary>Request 62 to every player, then closes them all.</summary>

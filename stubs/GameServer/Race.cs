@@ -78,6 +78,8 @@ namespace GameServer
         public int Stake;
         public Round Round;
         public Timer Timer;
+        /// <summary>When the timer runs the round's next step (the red countdown, then the race); null once it has.</summary>
+        public DateTime? Due;
         /// <summary>Set once the player has been told to wait out the table's race in progress (request 25).</summary>
         public bool Waited;
     }
@@ -223,7 +225,25 @@ namespace GameServer
             if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_HORSE_INFO_SESSION_TEXT).U32((uint)round.Session));
             else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_SESSION).U32((uint)round.Session));
             s.Send(new Msg(NetRecvdMainCmd.PRT_NOW_GAMBLE_LAST_TIME).U8(0).U8(BetSeconds));
-            seat.Timer = new Timer(_ => { lock (this) if (seat.Round == round && Sessions.Contains(s)) RedCountdown(s, seat); }, null, BetSeconds * 1000, Timeout.Infinite);
+            Arm(s, seat, BetSeconds);
+        }
+
+        /// <summary>The round's next step on the seat's timer after the seconds: the red countdown after the betting, the race after that.</summary>
+        void Arm(Session s, Seat seat, double seconds)
+        {
+            Round round = seat.Round;
+            seat.Timer?.Dispose();
+            seat.Due = DateTime.Now.AddSeconds(seconds);
+            seat.Timer = new Timer(_ =>
+            {
+                lock (this)
+                {
+                    if (seat.Round != round || !Sessions.Contains(s)) return;
+                    seat.Due = null;
+                    if (round.State == 1) RedCountdown(s, seat);
+                    else StartRace(s, round);
+                }
+            }, null, (int)Math.Max(0, seconds * 1000), Timeout.Infinite);
         }
 
         /// <summary>A player who has just sat down first waits out the table's race in progress: request 25 with the seconds
@@ -261,17 +281,15 @@ namespace GameServer
             p.Money += round.Won;
             s.Send(new Msg(NetRecvdMainCmd.PRT_WILL_WIN_MONEY).U64((ulong)(round.Won - round.JackpotWon)));
             Server.Log("tcp {0}: round {1} order {2} bets {3} won {4}", s.NetId, round.Session, string.Join("", round.Order), string.Join(",", round.Bets), round.Won);
-            seat.Timer?.Dispose();
-            seat.Timer = new Timer(_ =>
-            {
-                lock (this)
-                {
-                    if (seat.Round != round || !Sessions.Contains(s)) return;
-                    round.State = 3;
-                    s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
-                    s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
-                }
-            }, null, RedSeconds * 1000, Timeout.Infinite);
+            Arm(s, seat, RedSeconds);
+        }
+
+        /// <summary>The red countdown ends: the race starts (request 29 state 3), with the money after the payout.</summary>
+        void StartRace(Session s, Round round)
+        {
+            round.State = 3;
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
+            s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(s.Account.Player.Money));
         }
 
         /// <summary>prt 85: the round's odds × 100 in the client's key order.</summary>

@@ -110,15 +110,24 @@ public class ConnectionTests
             Assert.True(run.WaitFor(() => GameRun.Label("_moneyLabel") == "77777"), run.Report());
             Assert.True(OnServer(run, acc, port2), run.Report());
 
-            // At a table the move carries the seat: the player sits at the same table there and a new round comes.
+            // At a table the move carries the seat: the player sits at the same table there, where the round in its red countdown
+            // goes on to its race, and the next round comes after it; back in the lobby no message shows.
             run.Click("_bralenoBtn");
             run.Do("click cloneGameObjct(Clone) 1");
-            Assert.True(run.WaitFor(() => run.Scene == "gamble" && SeatOf(run, acc)?.Round != null, 15), run.Report());
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && SeatOf(run, acc)?.Round?.State == 2, 25), run.Report());
             Seat seat = SeatOf(run, acc);
             Round round = seat.Round;
             run.Server.Game.Move(acc, "127.0.0.1", GameRun.TcpPort);
-            Assert.True(run.WaitFor(() => OnServer(run, acc, GameRun.TcpPort) && SeatOf(run, acc) == seat && seat.Round != round
+            Assert.True(run.WaitFor(() => OnServer(run, acc, GameRun.TcpPort) && SeatOf(run, acc) == seat && run.Scene == "racing", 10), run.Report());
+            Assert.True(run.WaitFor(() => EngineHost.FindActiveByName("panel_settle") != null, 60), run.Report());
+            run.Click("_btnEnd");
+            Assert.True(run.WaitFor(() => !SingletonBase<SceneManager>.Instance.isLoading && seat.Round != round
                 && GameRun.Label("_screeningsNumber") == "[b]0" + seat.Round.Session + "[/b]", 15), run.Report());
+            run.Click("_returnLobbyBtn");
+            run.WaitForLobby();
+            run.Do("wait 2");
+            Assert.Null(Shown);
+            Assert.DoesNotContain("NullReferenceException", run.GameLog.ToString());
         }
     }
 
