@@ -149,9 +149,13 @@ namespace GameServer
                 return;
             }
             s.Send(SelfData(s));
-            EnterSocial(s);
-            EnterProfile(s);
-            EnterTeaching(s);
+            // A log-in at a table (after a move) is no entry to the lobby, whose messages (the settings, the tutorial) the gamble's receiver does not take.
+            if (!Seats.ContainsKey(s))
+            {
+                EnterSocial(s);
+                EnterProfile(s);
+                EnterTeaching(s);
+            }
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, ENTER_LOBBY));
         }
 
