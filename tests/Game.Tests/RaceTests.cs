@@ -201,7 +201,12 @@ public class RaceTests
                 return round;
             }
             run.Server.Game.SetNextRace(acc.Player, GambleData.RacingType.GodHorse, LotteryType.None);
-            Round god = Settle(EnterTable(run, TAIWAN));
+            Round god = EnterTable(run, TAIWAN);
+            int raceLog = run.GameLog.ToString().Length;
+            Settle(god);
+            // The replay's final-rank banners: the god horse, then the server's winner; no exception in the race.
+            Assert.Equal(new[] { 7, god.Order[0] }.Select(h => "ingamenumber_" + h), new[] { "Banner_1", "Banner_2" }.Select(b => EngineHost.FindActiveByName(b)?.transform.FindChild("Sprite_Number").GetComponent<UISprite>().spriteName));
+            Assert.DoesNotContain("Exception", run.GameLog.ToString().Substring(raceLog));
             run.Server.Game.SetNextRace(acc.Player, GambleData.RacingType.Normal, LotteryType.Bingo_five);
             run.Click("_btnEnd");
             Round jackpot = Settle(WaitForRound(run, god));
