@@ -192,7 +192,8 @@ namespace GameServer
             p.Bought[item.Id] = (p.Bought.ContainsKey(item.Id) ? p.Bought[item.Id] : 0) + 1;
             p.ShopVersion++;
             p.VipPaid += item.Price * 100;
-            while (p.VipLevel < Math.Min(VIP_PAY.Length, Table("vip_setting").Length) && p.VipPaid >= VIP_PAY[p.VipLevel]) p.VipLevel++;
+            int vipLevels = Math.Min(VIP_PAY.Length, Table("vip_setting").Length);
+            while (p.VipLevel < vipLevels && p.VipPaid >= VIP_PAY[p.VipLevel]) p.VipLevel++;
             OnVipInfo(s, 0, 0);
             if (p.WheelState == PlayerPaymentDefine.PLH_STATE_START && p.WheelButton == PlayerPaymentDefine.PLH_BUTTON_TYPE_PAYMENT && item.Type != PlayerPayment.PAYITEM_TYPE_MONTH)
             {
