@@ -54,6 +54,9 @@ public class HhrTests
             run.Click("Btn_Bet_" + winner);
             Assert.True(run.WaitFor(() => GameRun.Label("_lastBetQuantity") == "0" && BetLabel(winner) == round.Stake.ToString()), run.Report());
             long money = acc.Player.Money;
+            // The player takes their time: the racecourse preloaded at the round's open starts no race in the HHR scene.
+            run.WaitFor(() => false, 12);
+            Assert.DoesNotContain("NullReferenceException", run.GameLog.ToString());
             RaceAndBack(run, round);
             // Twice stake × odds.
             Assert.Equal(2L * round.Stake * round.Odds[winner - 1] / 100, round.Won);
