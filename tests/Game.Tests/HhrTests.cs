@@ -55,7 +55,7 @@ public class HhrTests
             Assert.True(run.WaitFor(() => GameRun.Label("_lastBetQuantity") == "0" && BetLabel(winner) == round.Stake.ToString()), run.Report());
             long money = acc.Player.Money;
             // The player takes their time: the racecourse preloaded at the round's open starts no race in the HHR scene.
-            run.WaitFor(() => false, 12);
+            run.Do("wait 12");
             Assert.DoesNotContain("NullReferenceException", run.GameLog.ToString());
             RaceAndBack(run, round);
             // Twice stake × odds.
