@@ -2,7 +2,6 @@
 // the push key, kicks and dropped connections.
 using System;
 using System.Linq;
-using System.Security.Cryptography;
 using Game.Net.NetCmd;
 
 namespace GameServer
@@ -44,14 +43,13 @@ namespace GameServer
             Admit(s, acc, WEBTYPE_EXTERNAL, acc != null && acc.Authcode == r.Text(code), r.Text(no));
         }
 
-        /// <summary>prt 6: sends the player to ip:port with a new authcode, and this server lets it go (a seat goes with it);
-        /// an empty ip asks it to log in again here (cmd 5).</summary>
+        /// <summary>prt 6: sends the player to ip:port with its authcode, which the stand-in's servers share (a reconnect there brings
+        /// the web log-in's first packet), and this server lets it go (a seat goes with it); an empty ip asks it to log in again here (cmd 5).</summary>
         public void Move(Account acc, string ip, int port)
         {
             lock (this)
             {
                 Session s = SessionOf(acc);
-                acc.Authcode = Convert.ToHexString(RandomNumberGenerator.GetBytes(16)).ToLowerInvariant();
                 s.Send(new Msg(NetRecvdMainCmd.PRT_CHANGEGAMETABLE).U32(0).U8(0).I16(0).Str(ip).I16(port).Str(acc.Authcode));
                 if (string.IsNullOrEmpty(ip)) return;
                 s.Account = null;
@@ -109,10 +107,13 @@ namespace GameServer
                     CloseRankPeriod();
                 else if (w.Length == 1 && w[0] == "winner")
                     AnnounceDummyWin();
-                else if (w.Length == 2 && w[0] == "bulletin" && int.TryParse(w[1], out n))
+                else if (w.Length == 2 && w[0] == "bulletin" && int.TryParse(w[1], out n) && Table("bulletin").Any(e => e.GetProperty("id").GetInt32() == n))
                     SetBulletin(n, true);
                 else if (w.Length == 3 && w[0] == "whr" && int.TryParse(w[1], out n) && int.TryParse(w[2], out m))
+                {
                     WhrEnd = (WhrStart = DateTime.Now.AddSeconds(n)).AddSeconds(m);
+                    ArmWhrEnd();
+                }
                 else if (acc != null && w[0] == "lock")
                     acc.Locked = true;
                 else if (acc != null && w.Length == 3 && w[0] == "wheel" && int.TryParse(w[2], out n))

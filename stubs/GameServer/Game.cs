@@ -155,6 +155,8 @@ namespace GameServer
                 EnterSocial(s);
                 EnterProfile(s);
                 EnterTeaching(s);
+                // The auto-bet state the server keeps (an offline bet that went on while the game was closed).
+                s.Send(Require(NetRecvdSubCmd.REQ_TYPE_AUTOBET_STATE, (int)s.Account.Player.AutoBet));
             }
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, ENTER_LOBBY));
         }

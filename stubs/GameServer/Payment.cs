@@ -133,7 +133,9 @@ namespace GameServer
             r.U32(); r.I32();
             PayItem item = Shop.FirstOrDefault(x => x.Id == id && x.ProductId == r.Text(product));
             Player p = s.Account?.Player;
-            bool soldOut = item != null && item.Lucky && p.Bought.ContainsKey(id) && p.Bought[id] >= item.Frequency;
+            // The limited pack is sold out once bought Frequency times or once its time has ended.
+            bool soldOut = item != null && item.Lucky && (p.Bought.ContainsKey(id) && p.Bought[id] >= item.Frequency
+                || item.EndSeconds <= (DateTime.UtcNow - _shopOpened).TotalSeconds);
             if (p == null || item == null || soldOut)
             {
                 s.Send(new Msg(NetRecvdMainCmd.PRT_MDP_CREATE).U8(MDP_FAIL).Str(string.Empty));

@@ -197,7 +197,8 @@ namespace GameServer
             SendMail(s.Account, new Mail { Kind = MAIL_GIFT, Buttons = BTN_RECEIVE, Money = (ulong)AppraiseReward });
         }
 
-        /// <summary>Exp earned: each level's needExp (level_setting) passed is a level up, paying that level's rewardMoney.
+        /// <summary>Exp earned: each level's needExp (level_setting) passed is a level up, paying that level's rewardMoney and topping the
+        /// normal HHR free bets up to the new level's giftFreeBet.
         /// The player hears it at a table as prt 84 sub 12 (level, exp), elsewhere as prt 117 (level, exp, levelled up).</summary>
         public void AddExp(Account acc, ulong exp)
         {
@@ -212,6 +213,8 @@ namespace GameServer
                     p.Exp -= (ulong)row.GetProperty("needExp").GetInt32();
                     p.Money += row.GetProperty("rewardMoney").GetInt32();
                     p.Level++;
+                    // The new level's free bets of Happy Horse Racing's normal mode, as its level-up popup tells them.
+                    p.HhrFreeBets[0] = Math.Max(p.HhrFreeBets[0], levels[p.Level].GetProperty("giftFreeBet").GetInt32());
                 }
                 Session s = SessionOf(acc);
                 if (s == null) return;

@@ -157,13 +157,17 @@ namespace GameServer
                 return;
             }
             StopOfflineBet(s.Account.Player);
-            // A player sits at one table: a seat an older connection of the account kept goes.
+            // A player sits at one table: a seat an older connection of the account kept goes, or, at this table (a reconnect's
+            // rejoin), comes to this one with its round, stake and bets, which the next start shows again.
+            var seat = new Seat { Table = table, Stake = table.MinStake };
             foreach (Session old in Seats.Keys.Where(x => x.Account == s.Account).ToList())
             {
                 Seats[old].Timer?.Dispose();
+                if (Seats[old].Table == table) seat = Seats[old];
                 Seats.Remove(old);
             }
-            Seats[s] = new Seat { Table = table, Stake = table.MinStake };
+            seat.Waited = false;
+            Seats[s] = seat;
             s.Send(new Msg(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE).U8(table.Type));
         }
 
@@ -173,8 +177,9 @@ namespace GameServer
             Seat seat;
             if (!Seats.TryGetValue(s, out seat)) return;
             seat.Timer?.Dispose();
-            Seats.Remove(s);
+            // Still at the table: a level-up goes out as the table's receiver takes it.
             RacedExp(s, seat);
+            Seats.Remove(s);
             Player p = s.Account.Player;
             if (p.AutoBet == AutoBetState.OfflineAutoBet && seat.Round != null)
                 StartOfflineBet(p, seat);
@@ -194,20 +199,27 @@ namespace GameServer
             return round;
         }
 
-        /// <summary>cmd 48 (u8 GameStart) or action 48 (WHR): a new round at the player's table, on a timer.</summary>
+        /// <summary>cmd 48 (u8 GameStart) or action 48 (WHR): a new round at the player's table, on a timer; a round still betting or in
+        /// its red countdown (a reconnect's rejoin) goes out again with its bets and time left, and goes on to its race.</summary>
         void StartRound(Session s)
         {
             Seat seat;
             if (!Seats.TryGetValue(s, out seat) || WaitForRaceInProgress(s, seat)) return;
-            seat.Timer?.Dispose();
             Table table = seat.Table;
-            RacedExp(s, seat);
-            Round round = seat.Round = Draw(table);
-            DrawRace(round, s.Account.Player);
-            round.Stake = seat.Stake;
-            round.State = 1;
+            Round round = seat.Round;
+            bool again = round?.State == 1 || round?.State == 2;
+            double left = again ? Math.Max(0, (seat.Due - DateTime.Now)?.TotalSeconds ?? 0) : BetSeconds;
+            if (!again)
+            {
+                seat.Timer?.Dispose();
+                RacedExp(s, seat);
+                round = seat.Round = Draw(table);
+                DrawRace(round, s.Account.Player);
+                round.Stake = seat.Stake;
+                round.State = 1;
+            }
             bool whr = table.Type == WHR_TABLE;
-            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_STATE, seat.Stake));
+            s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_STATE, round.Stake));
             // The horses first: the odds' hot list names them.
             var horses = new Msg(NetRecvdMainCmd.PRT_GAMBLE_HORSEID);
             foreach (int h in round.Horses) horses.U16(h);
@@ -224,8 +236,21 @@ namespace GameServer
             s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_CAN_START));
             if (whr) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_HORSE_INFO_SESSION_TEXT).U32((uint)round.Session));
             else s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_SESSION).U32((uint)round.Session));
-            s.Send(new Msg(NetRecvdMainCmd.PRT_NOW_GAMBLE_LAST_TIME).U8(0).U8(BetSeconds));
-            Arm(s, seat, BetSeconds);
+            s.Send(new Msg(NetRecvdMainCmd.PRT_NOW_GAMBLE_LAST_TIME).U8(0).U8(round.State == 1 ? (int)Math.Ceiling(left) : 0));
+            for (int i = 0; i < round.Bets.Count; i++) s.Send(BetMsg(table, round, i));
+            if (round.State == 2)
+            {
+                s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
+                s.Send(new Msg(NetRecvdMainCmd.PRT_WILL_WIN_MONEY).U64((ulong)(round.Won - round.JackpotWon)));
+            }
+            Arm(s, seat, left);
+        }
+
+        /// <summary>The round's bet i taken: request 32, or prt 103 with the round's bets so far on WHR.</summary>
+        static Msg BetMsg(Table table, Round round, int i)
+        {
+            if (table.Type == WHR_TABLE) return new Msg(NetRecvdMainCmd.PRT_WHR_CALL_BACK_BET_DATA).U64((ulong)(round.Stake * (i + 1))).U8(round.Bets[i]);
+            return Require(NetRecvdSubCmd.REQ_TYPE_BET_DATA, round.Stake, round.Bets[i]);
         }
 
         /// <summary>The round's next step on the seat's timer after the seconds: the red countdown after the betting, the race after that.</summary>
@@ -394,8 +419,7 @@ namespace GameServer
             round.Bets.Add(bet);
             seat.Table.Jackpot += round.Stake / 100;
             Progress(s, QUEST_BET);
-            if (seat.Table.Type == WHR_TABLE) s.Send(new Msg(NetRecvdMainCmd.PRT_WHR_CALL_BACK_BET_DATA).U64((ulong)(round.Stake * round.Bets.Count)).U8(bet));
-            else s.Send(Require(NetRecvdSubCmd.REQ_TYPE_BET_DATA, round.Stake, bet));
+            s.Send(BetMsg(seat.Table, round, round.Bets.Count - 1));
             s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
         }
 

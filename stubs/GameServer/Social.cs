@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Threading;
 using Game.Net.NetCmd;
 using Game.Option.Friend;
 using Game.Option.Mail;
@@ -55,7 +56,7 @@ namespace GameServer
         public const int DAILY_GIFT = 500, MAIL_DAYS = 7;
         static readonly long[] RANK_REWARDS = { 10000, 5000, 3000, 1000 };
         // FriendPage's and MailSample's meanings: mail kinds (mail_describe destype), the friend acks (request 43).
-        public const int MAIL_GIFT = 0, MAIL_FRIEND = 15, MAIL_ASK = 23;
+        public const int MAIL_GIFT = 0, MAIL_RANK_REWARD = 3, MAIL_FRIEND = 15, MAIL_ASK = 23;
         public const int BTN_RECEIVE = 0, BTN_ACCEPT = 1, BTN_YES_NO = 2;
         const int FRIEND_OK = 0, FRIEND_INVITED = 10, FRIEND_ADDED = 11, FRIEND_SELF = 12, FRIEND_NOT_FOUND = 13;
         // PlayerFriend's cmd 46 sub-actions that name no constant.
@@ -68,6 +69,7 @@ namespace GameServer
         public DateTime WhrStart = DateTime.Now.AddMinutes(-30), WhrEnd = DateTime.Now.AddHours(2);
         public readonly Random Random = new Random();
         uint _nextMailId = 1;
+        Timer _whrEndTimer;
 
         void RegisterSocial()
         {
@@ -77,6 +79,7 @@ namespace GameServer
             Actions[NetSendSubCmd.ACT_TYPE_PLAYER_QUEST] = OnQuest;
             Actions[NetSendSubCmd.ACT_TYPE_RANKING_ACT_TYPE] = OnRank;
             Actions[NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION] = OnActivity;
+            ArmWhrEnd();
         }
 
         Session SessionOf(Account acc) { return Sessions.FirstOrDefault(x => x.Account == acc); }
@@ -423,6 +426,23 @@ namespace GameServer
             }
         }
 
+        /// <summary>The WHR league's end, on a timer at WhrEnd: each ranked player gets its rank's reward (as prt 113 shows it) as a ranking-reward
+        /// mail to claim, and the league's scores start again.</summary>
+        public void ArmWhrEnd()
+        {
+            _whrEndTimer?.Dispose();
+            _whrEndTimer = new Timer(_ =>
+            {
+                lock (this)
+                {
+                    List<Account> ranked = Ranking(null, PlayerRank.RANK_TYPE_GG).Where(a => a.Player.WhrScore > 0).ToList();
+                    for (int i = 0; i < ranked.Count; i++)
+                        SendMail(ranked[i], new Mail { Kind = MAIL_RANK_REWARD, Buttons = BTN_RECEIVE, Money = (ulong)RANK_REWARDS[Math.Min(i, RANK_REWARDS.Length - 1)] });
+                    foreach (Account a in ranked) a.Player.WhrScore = 0;
+                }
+            }, null, (long)Math.Max(0, (WhrEnd - DateTime.Now).TotalMilliseconds), Timeout.Infinite);
+        }
+
         /// <summary>prt 113: the WHR league of this period, best first, with each rank's reward.</summary>
         Msg RankSt(Account me, int type)
         {
@@ -517,9 +537,10 @@ namespace GameServer
                 int rule = Random.Next(2, 4), rate = Random.Next(5, 50);
                 int names = Table("name_auto").Count(e => e.GetProperty("type").GetInt32() == rule);
                 uint stake = (uint)(Random.Next(1, 11) * 1000);
+                int[] name = { Random.Next(names), Random.Next(names), Random.Next(names) };
                 foreach (Session s in Sessions.Where(x => x.Account != null && x.Account.Player != null))
                     s.Send(new Msg(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG).U32(stake).U8(0).U64((ulong)(stake * rate)).U8(rule)
-                        .I16(Random.Next(names)).I16(Random.Next(names)).I16(Random.Next(names)));
+                        .I16(name[0]).I16(name[1]).I16(name[2]));
             }
         }
 

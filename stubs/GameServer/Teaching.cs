@@ -20,7 +20,8 @@ namespace GameServer
         void RegisterTeaching()
         {
             Actions[NetSendSubCmd.ACT_TYPE_START_TEACHING] = OnStartTeaching;
-            Actions[NetSendSubCmd.ACT_TYPE_TEACHING_DONE] = (s, a, b) => { s.Account.Player.TeachingDone = true; EnterTeaching(s); };
+            // Done: the player's money goes out too, in place of the demo race's.
+            Actions[NetSendSubCmd.ACT_TYPE_TEACHING_DONE] = (s, a, b) => { s.Account.Player.TeachingDone = true; EnterTeaching(s); s.Send(Money(s.Account.Player)); };
         }
 
         /// <summary>At log-in and after action 67: request 51, A = 1 done, 0 not.</summary>

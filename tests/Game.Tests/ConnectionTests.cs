@@ -44,17 +44,23 @@ public class ConnectionTests
             Assert.True(run.WaitFor(() => OnServer(run, acc), 15), run.Report());
             Assert.Equal(2, WebLogIns(run));
 
-            // At a table the stored first packet logs in again, and request 5 re-enters the table for a new round.
+            // At a table, after a move too, the stored first packet logs in again, and request 5 re-enters the table, where the seat
+            // goes on with its round and bet to the race.
             run.Click("_bralenoBtn");
             run.Do("click cloneGameObjct(Clone) 1");
-            Assert.True(run.WaitFor(() => run.Scene == "gamble" && SeatOf(run, acc)?.Round != null, 15), run.Report());
+            Assert.True(run.WaitFor(() => run.Scene == "gamble" && SeatOf(run, acc)?.Round != null && Player.Instance.PlayerInfo.playerState == 1, 15), run.Report());
             Seat seat = SeatOf(run, acc);
+            Round round = seat.Round;
+            run.Click("Btn_Bet_1");
+            Assert.True(run.WaitFor(() => round.Bets.Count == 1), run.Report());
+            run.Server.Listen(GameRun.TcpPort + 1);
+            run.Server.Game.Move(acc, "127.0.0.1", GameRun.TcpPort + 1);
+            Assert.True(run.WaitFor(() => OnServer(run, acc, GameRun.TcpPort + 1)), run.Report());
             run.Server.Game.Drop(acc);
             Assert.True(run.WaitFor(() => Shows(SysMsgID.ConnectedInterruptReConnecting)), run.Report());
-            Assert.True(run.WaitFor(() => SeatOf(run, acc)?.Round != null && SeatOf(run, acc) != seat, 15), run.Report());
-            Assert.Equal(seat.Table, SeatOf(run, acc).Table);
+            Assert.True(run.WaitFor(() => OnServer(run, acc) && SeatOf(run, acc) == seat && run.Scene == "racing", 30), run.Report());
+            Assert.Equal(round, seat.Round);
             Assert.Equal(2, WebLogIns(run));
-            Assert.Equal("gamble", run.Scene);
         }
     }
 

@@ -258,6 +258,11 @@ public class RaceTests
             // The server bets each round away from the table; the lobby's button lists them.
             OfflineBet ob = acc.Player.OfflineBet;
             Assert.True(run.WaitFor(() => { lock (run.Server.Game) return ob.Results.Count >= 2; }), run.Report());
+            // The game closed and started again: the log-in tells of the offline bet.
+            run.Restart(true);
+            run.WaitForLogin();
+            run.Click("_frontendBtn");
+            run.WaitForLobby();
             run.Click("_btnOfflineBet");
             Assert.True(run.WaitFor(() => Player.Instance.PlayerOfflineBet.IsDataReady && GameRun.Label("_labelBetQ") == "1"), run.Report());
             Assert.Equal(round.Stake.ToString(), GameRun.Label("_labelStakeValue"));

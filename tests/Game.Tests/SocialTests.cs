@@ -326,7 +326,7 @@ public class SocialTests
     [Fact]
     public void TheWorldRaceEndingAtItsTableShowsTheMilestone()
     {
-        using (var run = new GameRun(s => { s.Game.BetSeconds = 5; s.Game.WhrEnd = System.DateTime.Now.AddSeconds(30); }))
+        using (var run = new GameRun(s => { s.Game.BetSeconds = 5; s.Game.WhrEnd = System.DateTime.Now.AddSeconds(30); s.Game.ArmWhrEnd(); }))
         {
             Account bob = Rider(run, "G_bob", "Bob");
             lock (run.Server.Game) bob.Player.WhrScore = 300;
@@ -341,6 +341,8 @@ public class SocialTests
             Tap(run, "_btnClose");
             Tap(run, "_middleBtn");
             Assert.True(run.WaitFor(() => run.Scene == "lobby", 15), run.Report());
+            // The league's first gets the first rank's reward by mail.
+            lock (run.Server.Game) Assert.Contains(bob.Player.Mails, m => m.Kind == GameState.MAIL_RANK_REWARD && m.Money == 10000);
         }
     }
 

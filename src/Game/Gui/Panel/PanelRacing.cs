@@ -581,7 +581,7 @@ namespace Game.Gui.Panel
 			}
 			else
 			{
-				_finalRankBanner[ShowRankCount].transform.GetChild(1).GetComponent<UILabel>().text = SysMsg.GetMsgTextByIndex(370);
+				_finalRankBanner[ShowRankCount].transform.GetChild(1).GetComponent<UILabel>().text = SysMsg.GetMsgTextByIndex(323);
 			}
 			_finalRankBanner[ShowRankCount].transform.GetChild(2).GetComponent<UILabel>().text = _rankString;
 		}
