@@ -110,10 +110,7 @@ namespace GameServer
                 else if (w.Length == 2 && w[0] == "bulletin" && int.TryParse(w[1], out n) && Table("bulletin").Any(e => e.GetProperty("id").GetInt32() == n))
                     SetBulletin(n, true);
                 else if (w.Length == 3 && w[0] == "whr" && int.TryParse(w[1], out n) && int.TryParse(w[2], out m))
-                {
                     WhrEnd = (WhrStart = DateTime.Now.AddSeconds(n)).AddSeconds(m);
-                    ArmWhrEnd();
-                }
                 else if (acc != null && w[0] == "lock")
                     acc.Locked = true;
                 else if (acc != null && w.Length == 3 && w[0] == "wheel" && int.TryParse(w[2], out n))

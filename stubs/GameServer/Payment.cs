@@ -107,13 +107,12 @@ namespace GameServer
             uint sent;
             if (_shopSent.TryGetValue(s, out sent) && sent == p.ShopVersion) return;
             _shopSent[s] = p.ShopVersion;
-            // The limited pack runs its EndSeconds from the server's start.
-            double elapsed = (DateTime.UtcNow - _shopOpened).TotalSeconds;
+            double elapsed = ShopElapsed();
             Func<string, int> len = x => Encoding.UTF8.GetByteCount(x);
             foreach (PayItem item in Shop)
             {
                 int frequency = item.Frequency - (p.Bought.ContainsKey(item.Id) ? p.Bought[item.Id] : 0);
-                if (item.Lucky && (frequency <= 0 || item.EndSeconds <= elapsed)) continue;
+                if (SoldOut(item, p)) continue;
                 bool monthActive = item.Type == PlayerPayment.PAYITEM_TYPE_MONTH && p.MonthDaysLeft > 0;
                 // As PlayerPayment.OnGetPayment reads it: the fixed fields with the string lengths (bg, name, describe, english
                 // describe, product id, icon), then the strings in the order it reads them (the bg is the item's name).
@@ -126,6 +125,15 @@ namespace GameServer
             }
         }
 
+        /// <summary>Seconds since the server's start, from which the limited pack runs its EndSeconds.</summary>
+        double ShopElapsed() { return (DateTime.UtcNow - _shopOpened).TotalSeconds; }
+
+        /// <summary>The limited pack is sold out for the player once bought Frequency times or once its time has ended.</summary>
+        bool SoldOut(PayItem item, Player p)
+        {
+            return item.Lucky && ((p.Bought.ContainsKey(item.Id) ? p.Bought[item.Id] : 0) >= item.Frequency || item.EndSeconds <= ShopElapsed());
+        }
+
         /// <summary>cmd 41: str product id, i16 item id, u32 price, i32 coins -> prt 71: u8 ack, str trade number.</summary>
         void OnTradeCreate(Session s, Req r)
         {
@@ -133,10 +141,7 @@ namespace GameServer
             r.U32(); r.I32();
             PayItem item = Shop.FirstOrDefault(x => x.Id == id && x.ProductId == r.Text(product));
             Player p = s.Account?.Player;
-            // The limited pack is sold out once bought Frequency times or once its time has ended.
-            bool soldOut = item != null && item.Lucky && (p.Bought.ContainsKey(id) && p.Bought[id] >= item.Frequency
-                || item.EndSeconds <= (DateTime.UtcNow - _shopOpened).TotalSeconds);
-            if (p == null || item == null || soldOut)
+            if (p == null || item == null || SoldOut(item, p))
             {
                 s.Send(new Msg(NetRecvdMainCmd.PRT_MDP_CREATE).U8(MDP_FAIL).Str(string.Empty));
                 return;

@@ -66,7 +66,19 @@ namespace GameServer
         /// <summary>Bulletin ids (the bulletin table's) that stand; each log-in gets them, and a change goes to everyone.</summary>
         public readonly List<int> Bulletins = new List<int> { 1 };
         /// <summary>The WHR (table 1) opens and closes at these times.</summary>
-        public DateTime WhrStart = DateTime.Now.AddMinutes(-30), WhrEnd = DateTime.Now.AddHours(2);
+        public DateTime WhrStart = DateTime.Now.AddMinutes(-30);
+        /// <summary>Setting it sets the league's end on a timer (CloseWhrLeague) at that time.</summary>
+        public DateTime WhrEnd
+        {
+            get { return _whrEnd; }
+            set
+            {
+                _whrEnd = value;
+                _whrEndTimer?.Dispose();
+                _whrEndTimer = new Timer(_ => CloseWhrLeague(), null, (long)Math.Max(0, (value - DateTime.Now).TotalMilliseconds), Timeout.Infinite);
+            }
+        }
+        DateTime _whrEnd;
         public readonly Random Random = new Random();
         uint _nextMailId = 1;
         Timer _whrEndTimer;
@@ -79,7 +91,7 @@ namespace GameServer
             Actions[NetSendSubCmd.ACT_TYPE_PLAYER_QUEST] = OnQuest;
             Actions[NetSendSubCmd.ACT_TYPE_RANKING_ACT_TYPE] = OnRank;
             Actions[NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION] = OnActivity;
-            ArmWhrEnd();
+            WhrEnd = DateTime.Now.AddHours(2);
         }
 
         Session SessionOf(Account acc) { return Sessions.FirstOrDefault(x => x.Account == acc); }
@@ -304,7 +316,7 @@ namespace GameServer
                 if (type == PlayerRank.RANK_TYPE_GG || type == PlayerRank.RANK_TYPE_GG_LAST)
                 {
                     s.Send(RankSt(s.Account, type));
-                    foreach (Account a in Ranking(s.Account, PlayerRank.RANK_TYPE_GG).Where(x => x.Player.WhrScore > 0)) s.Send(RankEx(a));
+                    foreach (Account a in League()) s.Send(RankEx(a));
                 }
                 else SendRank(s, type);
             }
@@ -419,38 +431,40 @@ namespace GameServer
                     foreach (int type in new[] { PlayerRank.RANK_TYPE_FRIEND, PlayerRank.RANK_TYPE_WORLD })
                     {
                         int rank = Ranking(a, type).IndexOf(a);
-                        if (Score(a.Player, type) > 0) a.Player.RankRewards[type + 1] = RANK_REWARDS[Math.Min(rank, RANK_REWARDS.Length - 1)];
+                        if (Score(a.Player, type) > 0) a.Player.RankRewards[type + 1] = RankReward(rank);
                     }
                 foreach (Account a in Accounts.Values.Where(x => x.Player != null))
                     a.Player.FriendScore = a.Player.WorldScore = 0;
             }
         }
 
-        /// <summary>The WHR league's end, on a timer at WhrEnd: each ranked player gets its rank's reward (as prt 113 shows it) as a ranking-reward
-        /// mail to claim, and the league's scores start again.</summary>
-        public void ArmWhrEnd()
+        /// <summary>The reward of a closed ranking's rank (0 the first).</summary>
+        static long RankReward(int rank) { return RANK_REWARDS[Math.Min(rank, RANK_REWARDS.Length - 1)]; }
+
+        /// <summary>The WHR league's ranked players (a score this period), best first.</summary>
+        List<Account> League() { return Ranking(null, PlayerRank.RANK_TYPE_GG).Where(a => a.Player.WhrScore > 0).ToList(); }
+
+        /// <summary>The WHR league's end (at WhrEnd): each ranked player gets its rank's reward (as prt 113 shows it) as a ranking-reward mail
+        /// to claim, and the league's scores start again.</summary>
+        void CloseWhrLeague()
         {
-            _whrEndTimer?.Dispose();
-            _whrEndTimer = new Timer(_ =>
+            lock (this)
             {
-                lock (this)
-                {
-                    List<Account> ranked = Ranking(null, PlayerRank.RANK_TYPE_GG).Where(a => a.Player.WhrScore > 0).ToList();
-                    for (int i = 0; i < ranked.Count; i++)
-                        SendMail(ranked[i], new Mail { Kind = MAIL_RANK_REWARD, Buttons = BTN_RECEIVE, Money = (ulong)RANK_REWARDS[Math.Min(i, RANK_REWARDS.Length - 1)] });
-                    foreach (Account a in ranked) a.Player.WhrScore = 0;
-                }
-            }, null, (long)Math.Max(0, (WhrEnd - DateTime.Now).TotalMilliseconds), Timeout.Infinite);
+                List<Account> ranked = League();
+                for (int i = 0; i < ranked.Count; i++)
+                    SendMail(ranked[i], new Mail { Kind = MAIL_RANK_REWARD, Buttons = BTN_RECEIVE, Money = (ulong)RankReward(i) });
+                foreach (Account a in ranked) a.Player.WhrScore = 0;
+            }
         }
 
         /// <summary>prt 113: the WHR league of this period, best first, with each rank's reward.</summary>
         Msg RankSt(Account me, int type)
         {
-            List<Account> ranked = Ranking(me, PlayerRank.RANK_TYPE_GG).Where(a => a.Player.WhrScore > 0).ToList();
+            List<Account> ranked = League();
             var msg = new Msg(NetRecvdMainCmd.PRT_RANKST_DATA).I16(type).I32(WhrStart.DayOfYear).U32((uint)(ranked.IndexOf(me) + 1)).U64(me.Player.WhrScore)
                 .U64(ulong.Parse(WhrStart.ToString("yyyyMMddHHmm"))).U64(ulong.Parse(WhrEnd.ToString("yyyyMMddHHmm"))).Str("WHR").I16(ranked.Count);
             for (int i = 0; i < ranked.Count; i++)
-                msg.Str(ranked[i].Gid).U32((uint)(i + 1)).U64(ranked[i].Player.WhrScore).I32((int)RANK_REWARDS[Math.Min(i, RANK_REWARDS.Length - 1)]);
+                msg.Str(ranked[i].Gid).U32((uint)(i + 1)).U64(ranked[i].Player.WhrScore).I32((int)RankReward(i));
             return msg;
         }
 

@@ -326,7 +326,7 @@ public class SocialTests
     [Fact]
     public void TheWorldRaceEndingAtItsTableShowsTheMilestone()
     {
-        using (var run = new GameRun(s => { s.Game.BetSeconds = 5; s.Game.WhrEnd = System.DateTime.Now.AddSeconds(30); s.Game.ArmWhrEnd(); }))
+        using (var run = new GameRun(s => { s.Game.BetSeconds = 5; s.Game.WhrEnd = System.DateTime.Now.AddSeconds(30); }))
         {
             Account bob = Rider(run, "G_bob", "Bob");
             lock (run.Server.Game) bob.Player.WhrScore = 300;
