@@ -70,6 +70,17 @@ namespace GameServer
             if (seat.Due != null) Arm(s, seat, (seat.Due.Value - DateTime.Now).TotalSeconds);
         }
 
+        /// <summary>A web log-in starts a new game: the seat a closed connection of the account kept for a reconnect's rejoin goes.</summary>
+        public void LeaveClosedSeats(Account acc)
+        {
+            lock (this)
+                foreach (Session old in Seats.Keys.Where(x => x.Account == acc && !Sessions.Contains(x)).ToList())
+                {
+                    Seats[old].Timer?.Dispose();
+                    Seats.Remove(old);
+                }
+        }
+
         /// <summary>Request 62 to every player, then closes them all.</summary>
         public void CloseAll()
         {

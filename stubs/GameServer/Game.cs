@@ -149,8 +149,9 @@ namespace GameServer
                 return;
             }
             s.Send(SelfData(s));
-            // A log-in at a table (after a move) is no entry to the lobby, whose messages (the settings, the tutorial) the gamble's receiver does not take.
-            if (!Seats.ContainsKey(s))
+            // A log-in at a table (after a move, or a reconnect whose rejoin takes the older connection's seat) is no entry to the lobby,
+            // whose messages (the settings, the tutorial) the gamble's receiver does not take.
+            if (!Seats.Keys.Any(x => x.Account == s.Account))
             {
                 EnterSocial(s);
                 EnterProfile(s);

@@ -106,6 +106,8 @@ namespace GameServer
                 s.Send(Require(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, p.MonthDaysLeft, p.MonthClaimed == DateTime.UtcNow.Date ? 0 : 1));
             uint sent;
             if (_shopSent.TryGetValue(s, out sent) && sent == p.ShopVersion) return;
+            // A connection's first list is a new version: the client drops what an earlier connection's list left it.
+            if (!_shopSent.ContainsKey(s)) p.ShopVersion++;
             _shopSent[s] = p.ShopVersion;
             double elapsed = ShopElapsed();
             Func<string, int> len = x => Encoding.UTF8.GetByteCount(x);

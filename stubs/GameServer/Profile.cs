@@ -9,6 +9,7 @@ using Game.Core.Web;
 using Game.Login;
 using Game.Net.NetCmd;
 using Game.Play;
+using Game.Table.Define;
 using Game.Web;
 using LitJson;
 
@@ -141,7 +142,7 @@ namespace GameServer
         }
 
         /// <summary>action 46 -> request 24: seconds until the timed reward falls due, and its money; request 57 once today's are taken.
-        /// At a table, a player of AppraiseLevel is asked once to rate the game (request 40).</summary>
+        /// At a table (not HHR's, whose receiver has no rating offer), a player of AppraiseLevel is asked once to rate the game (request 40).</summary>
         void OnRewardTime(Session s, int a, int b)
         {
             Player p = s.Account.Player;
@@ -158,7 +159,8 @@ namespace GameServer
                 if (p.RewardDue == DateTime.MinValue) NextReward(p);
                 s.Send(Require(NetRecvdSubCmd.REQ_TYPE_TIMEREWARD, Math.Max(0, (int)Math.Ceiling((p.RewardDue - DateTime.Now).TotalSeconds)), p.RewardMoney));
             }
-            if (Seats.ContainsKey(s) && p.Level >= AppraiseLevel && !p.AppraiseAsked)
+            Seat seat;
+            if (Seats.TryGetValue(s, out seat) && seat.Table.Type != TableTypeDefine.MERRY && p.Level >= AppraiseLevel && !p.AppraiseAsked)
             {
                 p.AppraiseAsked = true;
                 s.Send(Require(NetRecvdSubCmd.REQ_TYPE_SHOW_APPRAISE_PANEL, s.WebType == WEBTYPE_FACEBOOK ? APPRAISE_FACEBOOK : APPRAISE_GOOGLE));

@@ -171,7 +171,8 @@ namespace GameServer
             s.Send(new Msg(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE).U8(table.Type));
         }
 
-        /// <summary>action 9: back to the lobby (prt 11 type 0); an offline auto-bet goes on without the player.</summary>
+        /// <summary>action 9: back to the lobby (prt 11 type 0); the bets of a round not yet raced go back to the player (prt 91);
+        /// an offline auto-bet goes on without the player from the next round.</summary>
         void LeaveTable(Session s)
         {
             Seat seat;
@@ -181,6 +182,11 @@ namespace GameServer
             RacedExp(s, seat);
             Seats.Remove(s);
             Player p = s.Account.Player;
+            if (seat.Round?.State == 1 && seat.Round.Bets.Count > 0)
+            {
+                p.Money += (long)seat.Round.Stake * seat.Round.Bets.Count;
+                s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
+            }
             if (p.AutoBet == AutoBetState.OfflineAutoBet && seat.Round != null)
                 StartOfflineBet(p, seat);
             s.Send(new Msg(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE).U8(0));

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Threading;
+using Game.Gamble;
 using Game.Net.NetCmd;
 using Game.Option.Friend;
 using Game.Option.Mail;
@@ -62,6 +63,8 @@ namespace GameServer
         // PlayerFriend's cmd 46 sub-actions that name no constant.
         const int FRIEND_ADD = 2, FRIEND_ROSTER = 5, FRIEND_ADD_TEACHER = 9, FRIEND_CHECK_TEACHER = 10;
         const int QUEST_BET = 1, QUEST_WIN = 2, QUEST_INVITE = 3, NOTIFY_FRIEND = 1, NOTIFY_MAIL = 2, WHR_TABLE = 1, BIG_WIN_STAKES = 30;
+        // PlayerAward.GetDescribeContent's jackpot mode.
+        const int JP_MODE_JACKPOT = 2;
 
         /// <summary>Bulletin ids (the bulletin table's) that stand; each log-in gets them, and a change goes to everyone.</summary>
         public readonly List<int> Bulletins = new List<int> { 1 };
@@ -543,17 +546,19 @@ namespace GameServer
                     s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_AWARD_SHOW_MSG).U64(money).I16(rate).U8(jpMode).U32(stake).Str(winner.Player.Nickname));
         }
 
-        /// <summary>A made-up winner: stake, JP mode, money, and the name rule (name_auto's type 2 or 3) with three indexes the client builds the name from.</summary>
+        /// <summary>A made-up jackpot winner: stake, JP mode, money, and the name rule (name_auto's type 2 or 3) with three indexes the client builds the name from.</summary>
         public void AnnounceDummyWin()
         {
             lock (this)
             {
                 int rule = Random.Next(2, 4), rate = Random.Next(5, 50);
                 int names = Table("name_auto").Count(e => e.GetProperty("type").GetInt32() == rule);
-                uint stake = (uint)(Random.Next(1, 11) * 1000);
+                // A jackpot win at a table's stake, which the client's text shows from 5000 up.
+                int[] stakes = Tables.Values.Select(t => t.MinStake).Where(x => x >= GambleDefine.STAKE_VALUE_5000).Distinct().ToArray();
+                uint stake = (uint)stakes[Random.Next(stakes.Length)];
                 int[] name = { Random.Next(names), Random.Next(names), Random.Next(names) };
                 foreach (Session s in Sessions.Where(x => x.Account != null && x.Account.Player != null))
-                    s.Send(new Msg(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG).U32(stake).U8(0).U64((ulong)(stake * rate)).U8(rule)
+                    s.Send(new Msg(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG).U32(stake).U8(JP_MODE_JACKPOT).U64((ulong)(stake * rate)).U8(rule)
                         .I16(name[0]).I16(name[1]).I16(name[2]));
             }
         }

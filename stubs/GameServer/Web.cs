@@ -219,6 +219,7 @@ namespace GameServer
             if (acc == null || MD5Hash.Compute(acc.Gid + acc.Password) != Get(req, "5"))
                 return Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_ENCRYPT_ERR);
             acc.Authcode = Random(16);
+            _game.LeaveClosedSeats(acc);
             JsonData reply = Reply(LoginDefineRecvd.LOGIN_TYPE_GID, WebAckDefine.ACK_OK);
             reply["szWebLoginUID"] = acc.Gid;
             reply[ServerWebInfo.INFO_AUTHCODE] = acc.Authcode;

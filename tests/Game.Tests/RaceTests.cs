@@ -113,7 +113,7 @@ public class RaceTests
     [Fact]
     public void ABettingRoundTakesBetsAndStakesAndRefusesWhatTheRulesForbid()
     {
-        using (var run = new GameRun(s => s.Game.BetSeconds = 30))
+        using (var run = new GameRun(s => s.Game.BetSeconds = 60))
         {
             Account acc = run.LoginAsGuest();
             Round round = EnterTable(run, TAIWAN);
@@ -140,10 +140,11 @@ public class RaceTests
             Assert.Equal(new[] { 3 }, round.Bets);
             CloseMsg(run);
 
-            // The world race (WHR): its own start and bet packets, echoed by prt 103.
+            // The world race (WHR): its own start and bet packets, echoed by prt 103. Leaving first gives back the bet not yet raced.
             SendMoney(run, acc.Player, 100000);
             run.Click("_returnLobbyBtn");
             run.WaitForLobby();
+            Assert.True(run.WaitFor(() => GameRun.Label("_moneyLabel") == "150000"), run.Report());
             run.Click("_whrBtn");
             Round whr = WaitForRound(run, round);
             Assert.Equal(WORLD, SeatOf(run).Table.Type);
