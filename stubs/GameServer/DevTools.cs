@@ -21,7 +21,7 @@ namespace GameServer
             if (words.Length == 2 && words[0] == "money" && long.TryParse(words[1], out money) && s.Account != null && s.Account.Player != null)
             {
                 s.Account.Player.Money = money;
-                s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(money));
+                s.Send(Money(s.Account.Player));
             }
         }
     }

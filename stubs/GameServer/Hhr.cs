@@ -54,7 +54,7 @@ namespace GameServer
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_LAST_BET_QUANTITY, p.HhrFreeBets[p.HhrMode]));
             if (p.HhrConsolation > 0) s.Send(Require(NetRecvdSubCmd.REQ_TYPE_HHR_CONSOLATION_PRIZE, (int)p.HhrConsolation));
             p.HhrConsolation = 0;
-            s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
+            s.Send(Money(p));
             s.Send(new Msg(NetRecvdMainCmd.PRT_PLAYER_GAMBLE).U8(SUB_CAN_START));
         }
 

@@ -76,8 +76,6 @@ namespace GameServer
             Handlers[NetSendCmd.CMD_MDP_FINISH] = OnTradeFinish;
         }
 
-        static Msg PayMoney(Player p) { return new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money); }
-
         /// <summary>Offers the account the lucky-horse wheel for the given seconds (an operator's promotion): request 44 and 45 to it if online.</summary>
         public void OfferLuckyWheel(Account acc, int seconds)
         {
@@ -105,9 +103,10 @@ namespace GameServer
             if (p.MonthDaysLeft > 0)
                 s.Send(Require(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, p.MonthDaysLeft, p.MonthClaimed == DateTime.UtcNow.Date ? 0 : 1));
             uint sent;
-            if (_shopSent.TryGetValue(s, out sent) && sent == p.ShopVersion) return;
+            bool listed = _shopSent.TryGetValue(s, out sent);
+            if (listed && sent == p.ShopVersion) return;
             // A connection's first list is a new version: the client drops what an earlier connection's list left it.
-            if (!_shopSent.ContainsKey(s)) p.ShopVersion++;
+            if (!listed) p.ShopVersion++;
             _shopSent[s] = p.ShopVersion;
             double elapsed = ShopElapsed();
             Func<string, int> len = x => Encoding.UTF8.GetByteCount(x);
@@ -196,7 +195,7 @@ namespace GameServer
             else
             {
                 p.Money += item.Coins;
-                s.Send(PayMoney(p));
+                s.Send(Money(p));
             }
             p.Bought[item.Id] = (p.Bought.ContainsKey(item.Id) ? p.Bought[item.Id] : 0) + 1;
             p.ShopVersion++;
@@ -222,7 +221,7 @@ namespace GameServer
                 p.Money += Shop.First(x => x.Type == PlayerPayment.PAYITEM_TYPE_MONTH).Num;
                 p.MonthClaimed = DateTime.UtcNow.Date;
                 if (--p.MonthDaysLeft == 0) p.ShopVersion++;
-                s.Send(PayMoney(p));
+                s.Send(Money(p));
             }
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_GET_MONTH_ACK, ack));
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, p.MonthDaysLeft, 0));
@@ -267,7 +266,7 @@ namespace GameServer
             if (!WheelOn(s, p) || p.WheelButton != PlayerPaymentDefine.PLH_BUTTON_TYPE_GET_REWARD) return;
             p.Money += p.WheelPaid / 100 * p.WheelRate;
             p.WheelState = PlayerPaymentDefine.PLH_STATE_CLOSE;
-            s.Send(PayMoney(p));
+            s.Send(Money(p));
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLH_CAN_GET_REWARD, 0));
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLH_STATE, p.WheelState));
         }

@@ -185,7 +185,7 @@ namespace GameServer
             if (seat.Round?.State == 1 && seat.Round.Bets.Count > 0)
             {
                 p.Money += (long)seat.Round.Stake * seat.Round.Bets.Count;
-                s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
+                s.Send(Money(p));
             }
             if (p.AutoBet == AutoBetState.OfflineAutoBet && seat.Round != null)
                 StartOfflineBet(p, seat);
@@ -320,7 +320,7 @@ namespace GameServer
         {
             round.State = 3;
             s.Send(Require(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, round.State));
-            s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(s.Account.Player.Money));
+            s.Send(Money(s.Account.Player));
         }
 
         /// <summary>prt 85: the round's odds × 100 in the client's key order.</summary>
@@ -426,7 +426,7 @@ namespace GameServer
             seat.Table.Jackpot += round.Stake / 100;
             Progress(s, QUEST_BET);
             s.Send(BetMsg(seat.Table, round, round.Bets.Count - 1));
-            s.Send(new Msg(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY).I64(p.Money));
+            s.Send(Money(p));
         }
 
         /// <summary>cmd 49: u8 type, u8 bet, i32 money, f64; BetMulit changes the stake while no bet stands -> request 30.</summary>
