@@ -134,6 +134,7 @@ public class BroadcastManager : MonoBehaviour
 						//儲存資料到BroadcastStringData(靜態資料)
 						BroadCastData.myfollowHorseNumber = _followHorseName;
 						BroadCastData.myfollowHorseFristRank = _rank;
+						return;
 					}
 				}
 			}
