@@ -142,7 +142,7 @@ namespace Game.Activity
             int monthMaxDay = GetMonthMaxDay(_startMonth);
             if (rewardDay > monthMaxDay)
             {
-                month = _startMonth + 1;
+                month = _startMonth % 12 + 1;
             }
             else
             {
@@ -178,6 +178,8 @@ namespace Game.Activity
             //此日期
             int rewardMonth = CalculateRewardMonth(rewardOrder);
             int rewardDay = GetRealRewardDay(rewardOrder);
+            int nowMonthIndex = System.DateTime.Now.Year % 100 * 12 + nowMonth;
+            int rewardMonthIndex = (rewardMonth < _startMonth ? _startYear + 1 : _startYear) % 100 * 12 + rewardMonth;
 
 
             int rewardState = 0;
@@ -185,11 +187,11 @@ namespace Game.Activity
             {
                 rewardState = 1;
             }
-            else if (rewardMonth < nowMonth)//非本月過期
+            else if (rewardMonthIndex < nowMonthIndex)//非本月過期
             {
                 rewardState = 3;
             }
-            else if (rewardMonth > nowMonth)//非本月
+            else if (rewardMonthIndex > nowMonthIndex)//非本月
             {
                 rewardState = 4;
             }
