@@ -143,6 +143,11 @@ namespace Game.Core.Asset
             LoadFileState state = LoadFileState.DoLoad;
             if (GameRuntime.LoadFromAbd)
             {
+                if (!Ready)
+                {
+                    StartCoroutine(WaitReadyAndLoadObject(address, fileName, type, ext, cb, args));
+                    return;
+                }
                 realAddress = _assetBundleHolder.GetMappingPath(abdaddress);
                 // No mapping in the index means the asset is not in a bundle and is loaded from
                 // Resources with the unmapped path.
@@ -192,6 +197,15 @@ namespace Game.Core.Asset
             Enqueue(lFileAdresses, fileName, type, isFromRes, state, cb, args);
         }
 
+        private IEnumerator WaitReadyAndLoadObject(string address, string fileName, System.Type type, string ext, CbHandleFileComplete cb, object[] args)
+        {
+            while (!Ready)
+            {
+                yield return null;
+            }
+            LoadObjectRequst(address, fileName, type, ext, cb, args);
+        }
+
         /// <summary>
         /// Requests bundle downloads for every atlas, audio clip, panel and track the design table
         /// lists for the scene. args[0] must be a List&lt;string&gt; that receives each bundle key
@@ -202,7 +216,7 @@ namespace Game.Core.Asset
         {
             int needHandledNum = 0;
             List<string> needAbd;
-            if (args[1] != null)
+            if (args.Length > 1 && args[1] != null)
             {
                 needAbd = args[1] as List<string>;
             }
@@ -459,8 +473,8 @@ namespace Game.Core.Asset
         }
 
         /// <summary>
-        /// Resets the loader state and drops all queued and running work. The holder is re-fetched
-        /// first, then the lists are cleared, then all coroutines stop; callbacks of dropped
+        /// Resets the loader state and drops all queued and running work. The lists are cleared,
+        /// then all coroutines stop, then the holder is re-fetched; callbacks of dropped
         /// requests are never called.
         /// </summary>
         public void Clear()
@@ -468,14 +482,14 @@ namespace Game.Core.Asset
             _holderLoading = false;
             _holderLastUpdateTime = 0;
 
-            InitAssetBundleHolder();
-            
             _curHandlingFileUnits.Clear();
             _handlingFileUnitsQueue1.Clear();
             _handlingFileUnitsQueue2.Clear();
             _waitCbTime = 0.0f;
 
             StopAllCoroutines();
+
+            InitAssetBundleHolder();
         }
         /// <summary>
         /// awake
@@ -742,6 +756,10 @@ namespace Game.Core.Asset
                         cb(false, lAssetException);
                     }
                     yield break;
+                }
+                if (lProgress != fileloader.Progress)
+                {
+                    lWaitTime = Time.realtimeSinceStartup;
                 }
                 lProgress = fileloader.Progress;
                 yield return null;
@@ -1088,8 +1106,11 @@ namespace Game.Core.Asset
                     }
                     yield break;
                 }
+                if (unit.LastProgress != unit.CurFileLoader.Progress)
+                {
+                    unit.WaitTime = Time.realtimeSinceStartup;
+                }
                 unit.LastProgress = unit.CurFileLoader.Progress;
-                unit.WaitTime = Time.realtimeSinceStartup;
                 yield return null;
             }
 
