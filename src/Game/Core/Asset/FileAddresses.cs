@@ -62,9 +62,10 @@ namespace Game.Core.Asset
 
             if (!_addresses.Contains(address)) {
                 // A new address goes just before the last entry, so the real address stays last
-                // once it is set. With a list of [A, R], enqueuing B gives [A, B, R]. On an empty
+                // once it is set, unless that slot was already dequeued; then it goes at the
+                // current index. With a list of [A, R], enqueuing B gives [A, B, R]. On an empty
                 // list it goes at index 0.
-                _addresses.Insert(_addresses.Count == 0 ? 0 : _addresses.Count - 1, address);
+                _addresses.Insert(Math.Max(_index, _addresses.Count == 0 ? 0 : _addresses.Count - 1), address);
             }
         }
 
