@@ -81,10 +81,9 @@ namespace Game.Core.Asset
                 }
             }
 
-            // The registry key is rebuilt from loader.Path, not from the path passed in. For a
-            // cache load, Path already carries "?v=version", so the two keys differ and the lookup
-            // above may miss.
-            SetStaticDependencyLoaderAndSelf(_fileLoader, version);
+            // The registry key is the same path-and-version key used for the lookup above, so a
+            // later request for the same path and version finds this loader.
+            SetStaticDependencyLoaderAndSelf(_fileLoader, key);
         }
 
         /// <summary>
@@ -122,8 +121,7 @@ namespace Game.Core.Asset
         /// </summary>
         private static Dictionary<string, int> _dependencyLoaderCount = new Dictionary<string, int>();
         private static Dictionary<string, FileLoader> _dependencyLoaders = new Dictionary<string, FileLoader>();
-        private void SetStaticDependencyLoaderAndSelf(FileLoader loader, int version) {
-            string dependencyName = string.Format("{0}_{1}", loader.Path, version);
+        private void SetStaticDependencyLoaderAndSelf(FileLoader loader, string dependencyName) {
             if (!_dependencyLoaders.ContainsKey(dependencyName)) {
                 _dependencyLoaders[dependencyName] = loader;
             }
