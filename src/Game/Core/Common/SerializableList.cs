@@ -238,13 +238,14 @@ namespace Game.Core.Common
         }
 
         /// <summary>
-        /// In play mode, clearing before conversion leaves the lists alone, so a later access
-        /// rebuilds them with the old data.
+        /// In play mode, the real dictionary is built first and then cleared, so old data does not
+        /// return on a later access.
         /// </summary>
         public void Clear()
         {
             if (Application.isPlaying)
             {
+                ConvertRealDic();
                 if (this._realDic != null)
                 {
                     this._realDic.Clear();
