@@ -211,8 +211,10 @@ namespace Game.Core.Design
 										Log.Warn ("DesignTableManager: Check table ({0}) is not exist.", new object[]{text});
 								} else if (assetData.Uri != this._tables [text].Uri) {
 										Log.Warn ("DesignTableManager: The table ({0}) need update.", new object[]{text});
-										// The new asset replaces the cached one without changing
-										// reference counts.
+										// The new asset replaces the cached one and takes over its
+										// reference count.
+										AssetsManager.Instance.IncreaseAssetRefCount (assetData);
+										AssetsManager.Instance.DecreaseAssetRefCount (this._tables [text]);
 										this._tables [text] = assetData;
 										this._checkTableDic [text] = Time.realtimeSinceStartup;
 								}
