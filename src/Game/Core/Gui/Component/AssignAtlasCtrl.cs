@@ -206,7 +206,7 @@ namespace Game.Core.Gui.Component
 		{
 		}
 		
-		private void OnDestory()
+		private void OnDestroy()
 		{
 			if(GameRuntime.IsShuttingDown){
 				return;
@@ -227,9 +227,6 @@ namespace Game.Core.Gui.Component
             object[] cbArgs = args[2] as object[];
 			
 			if(assetData != null){
-				// The URI is recorded even when the result is ignored, so a later RemoveAtlas
-				// decreases a reference that was never increased here.
-				_assetUri = assetData.Uri;
 				GameObject go = assetData.Asset as GameObject;
 				if (go == null)
                 {
@@ -244,6 +241,7 @@ namespace Game.Core.Gui.Component
                 UIAtlas atlas = go.GetComponent<UIAtlas>();
 				
 				if(atlas != null && Ready && _curAssignData != null && _curAssignData.atlasName == atlas.name && _curAssignData.spriteName == spriteName){
+					_assetUri = assetData.Uri;
 					Atlas = atlas;
                     // With _emptySprite set, the atlas is applied but the sprite name is left as
                     // it was.
