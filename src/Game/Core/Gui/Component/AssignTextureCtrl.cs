@@ -221,12 +221,12 @@ namespace Game.Core.Gui.Component
 			_loading = false;
 			
 			if(assetData != null){
-				_assetUri = assetData.Uri;
 				Debug.Log(assetData.Asset);
                 Texture texture = assetData.Asset as Texture;
 				// Only the latest request's texture is applied, matched by name. A result arriving
-				// after _curAssignData was cleared would fail on the null reference.
-				if(texture != null && Ready && _curAssignData.textureName == texture.name){
+				// after _curAssignData was cleared is ignored.
+				if(texture != null && Ready && _curAssignData != null && _curAssignData.textureName == texture.name){
+					_assetUri = assetData.Uri;
 					Texture = texture;
 					
 					// This reference pairs with the one released in RemoveTexture.
