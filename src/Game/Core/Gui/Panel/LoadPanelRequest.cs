@@ -150,11 +150,12 @@ namespace Game.Core.Gui.Panel
 				}
 				return;
 			}
-			// A failed build only logs; Done is not called here, so the loading entry and
-			// callbacks remain pending.
+			// A failed build logs and finishes with the error, so the loading entry is removed and
+			// callbacks learn of the failure.
 			if (panelCtrl == null)
 			{
 				Log.Warn(panelException.Message);
+				Done(null, args[0] as Transform, args[1] as string, panelException);
 				return;
 			}
 			PanelBase component = panelCtrl.gameObject.GetComponent<PanelBase>();
