@@ -811,7 +811,7 @@ namespace Game.Core.Scene
 
 				// On duplicate names or types the first child in hierarchy order wins and later
 				// ones cannot be reached by that key.
-				if (!_name2SubSceneIdx.ContainsKey(subScene.SceneName))
+				if (subScene.SceneName != null && !_name2SubSceneIdx.ContainsKey(subScene.SceneName))
 				{
 					_name2SubSceneIdx.Add(subScene.SceneName, idx);
 				}
