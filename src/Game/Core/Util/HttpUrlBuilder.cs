@@ -13,15 +13,14 @@ namespace Game.Core.Util
         
         public HttpUrlBuilder(string url)
         {
-            _url = url;
+            _url = Uri.EscapeUriString(url);
             _numParams = 0;
         }
         
         public string Url
         {
-            // The whole url is escaped on read, so values added with AddEscapedParam get escaped a
-            // second time.
-            get { return Uri.EscapeUriString(_url); }
+            // Each part is escaped once when it is added, so the url is returned as stored.
+            get { return _url; }
         }
         
         public void AddParam(string k, object v)
@@ -38,7 +37,7 @@ namespace Game.Core.Util
         {
             string separator = _numParams == 0 ? "?" : "&";
             // A null v throws from ToString.
-            _url = string.Format("{0}{1}{2}={3}", _url, separator, k, escape ? UnityEngine.WWW.EscapeURL(v.ToString()) : v.ToString());
+            _url = string.Format("{0}{1}{2}={3}", _url, separator, Uri.EscapeUriString(k), escape ? UnityEngine.WWW.EscapeURL(v.ToString()) : Uri.EscapeUriString(v.ToString()));
             _numParams++;
         }
     }
