@@ -210,6 +210,12 @@ namespace Game.Core.Web
 				else
 				{
 					JSONObject js = JSONObject.Parse(w.text);
+					if (js == null)
+					{
+						SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
+						OnConnectWebTimeOut();
+						yield break;
+					}
 					string ack = js.GetString ("ack");
 					// Only "ok" reaches OnLogin; every other branch hides the loading indicator
 					// first so the message is not covered.
