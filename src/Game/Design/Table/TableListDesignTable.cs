@@ -44,48 +44,48 @@ namespace Game.Design.Table
         }
 
         /// <summary>
-        /// The presence check uses the tableType map, but the row lookup passes tableType as the
+        /// The presence check and the row lookup both use the tableType map to find the
         /// row id. A miss returns 0.
         /// </summary>
         public int GetTabelGameID(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).gameID;
+                return GetDesignData(this.tableType2IDMap[tableType]).gameID;
             return 0;
         }
 
         public int GetTablePlayArea(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).play_area;
+                return GetDesignData(this.tableType2IDMap[tableType]).play_area;
             return 0;
         }
 
         public int GetTablePlayGroup(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).group;
+                return GetDesignData(this.tableType2IDMap[tableType]).group;
             return 0;
         }
 
         public int GetTableArea(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).area;
+                return GetDesignData(this.tableType2IDMap[tableType]).area;
             return 0;
         }
 
         public int GetTableTempo(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).tempo;
+                return GetDesignData(this.tableType2IDMap[tableType]).tempo;
             return 0;
         }
 
         public int GetTableType(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).tableType;
+                return GetDesignData(this.tableType2IDMap[tableType]).tableType;
             return 0;
         }
 
@@ -99,36 +99,36 @@ namespace Game.Design.Table
                 return string.Empty;
 
             if (SingletonBase<Player>.Instance.PlayerSetting.Language == global::Game.Common.BuildLanguage.Taiwan)
-                return GetDesignData(tableType).name;
+                return GetDesignData(this.tableType2IDMap[tableType]).name;
             else
-                return GetDesignData(tableType).name_EN;
+                return GetDesignData(this.tableType2IDMap[tableType]).name_EN;
         }
 
         public int GetTableLv(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).lv;
+                return GetDesignData(this.tableType2IDMap[tableType]).lv;
             return 0;
         }
 
         public int GetInitOpen(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).initOpen;
+                return GetDesignData(this.tableType2IDMap[tableType]).initOpen;
             return 0;
         }
 
         public int GetMinStake(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).minStake;
+                return GetDesignData(this.tableType2IDMap[tableType]).minStake;
             return 0;
         }
 
         public int GetMaxStake(int tableType)
         {
             if (this.tableType2IDMap.ContainsKey(tableType))
-                return GetDesignData(tableType).maxStake;
+                return GetDesignData(this.tableType2IDMap[tableType]).maxStake;
             return 0;
         }
         #endregion
