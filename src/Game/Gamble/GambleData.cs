@@ -226,8 +226,8 @@ namespace Game.Gamble
         }
 
         /// <summary>
-        /// Turns the table's maximum stake into levels 1 to 5; any other value, including
-        /// 3,000,000, falls back to level 1.
+        /// Turns the table's maximum stake into levels 1 to 6; any other value falls back to
+        /// level 1.
         /// </summary>
         public int GetMaxBetState()
         {
@@ -245,6 +245,8 @@ namespace Game.Gamble
                     return 4;
                 case GambleDefine.STAKE_VALUE_1000000:
                     return 5;
+                case GambleDefine.STAKE_VALUE_3000000:
+                    return 6;
                 default:
                     return 1;
             }
@@ -269,6 +271,8 @@ namespace Game.Gamble
                     return 4;
                 case GambleDefine.STAKE_VALUE_1000000:
                     return 5;
+                case GambleDefine.STAKE_VALUE_3000000:
+                    return 6;
                 default:
                     return 1;
             }
