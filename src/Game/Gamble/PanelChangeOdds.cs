@@ -397,10 +397,12 @@ namespace Game.Gamble
             if(buttonObj.name == "typeButton0")
             {
                 GambleData.Instance.racingType = GambleData.RacingType.Normal;
+                _isGmModGoldHorse = false;
             }
             else if(buttonObj.name == "typeButton1")
             {
                 GambleData.Instance.racingType = GambleData.RacingType.DoubleLine;
+                _isGmModGoldHorse = false;
             }
             else if(buttonObj.name == "typeButton2")
             {
@@ -413,6 +415,7 @@ namespace Game.Gamble
             else if(buttonObj.name == "typeButton3")
             {
                 GambleData.Instance.racingType = GambleData.RacingType.DoubleOdds;
+                _isGmModGoldHorse = false;
             }
 
         }
