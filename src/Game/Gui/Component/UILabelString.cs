@@ -75,6 +75,7 @@ namespace Game.Gui.Component
             // An empty array, not null, so later string.Format calls still get an argument list.
             _strArgs = new object[0];
             _contentString = content;
+            SetTextInPlaying();
         }
 
         //清空文字
