@@ -111,6 +111,29 @@ public class RaceTests
     }
 
     [Fact]
+    public void AServersRefusalKeepsTheGoldLock()
+    {
+        using (var run = new GameRun())
+        {
+            Account acc = run.LoginAsGuest();
+            acc.Player.Level = 2;
+            acc.Player.Money = 10000;
+            run.Restart();
+            run.WaitForLogin();
+            run.Click("_frontendBtn");
+            run.WaitForLobby();
+            // The refusal's message arms the items again; a table of the player's level but over the money still asks for payment.
+            run.Server.Game.Tables[HONG_KONG].Open = false;
+            ClickTable(run, HONG_KONG);
+            Assert.True(run.WaitFor(() => Shown == Text(SysMsgID.ErrorGameArea)), run.Report());
+            CloseMsg(run);
+            ClickTable(run, KOREA);
+            Assert.True(run.WaitFor(() => Shown == Text(SysMsgID.Bet_Money_Not_enought)), run.Report());
+            Assert.Empty(run.Server.Game.Seats);
+        }
+    }
+
+    [Fact]
     public void ABettingRoundTakesBetsAndStakesAndRefusesWhatTheRulesForbid()
     {
         using (var run = new GameRun(s => s.Game.BetSeconds = 60))

@@ -343,6 +343,7 @@ namespace Game.Gui.Panel
             foreach (TableListItem item in tableItemList) {
                 RegisterEventListener(item.UIBtnComponent, item.ItemIndex, true);
             }
+            RefreshTableListItem();
             RegisterHHREvevntDelegate();
         }
 
