@@ -787,10 +787,10 @@ namespace Game.Gui.Panel
                 _lotteryParent.gameObject.SetActive(false);
                 return;
             }
-            // _list is the same list object as _racingMgr.ranking, so trimming it also shortens
-            // the ranking (and the `ranking` field). This runs after the bet rows were built,
-            // which therefore saw the full ranking.
-            List<int> _list = _racingMgr.ranking;
+            // _list is a copy of _racingMgr.ranking, so trimming it leaves the ranking (and the
+            // `ranking` field) whole. This runs after the bet rows were built, which therefore
+            // saw the full ranking.
+            List<int> _list = new List<int>(_racingMgr.ranking);
 
             // Entries are dropped from the front until the ranking is as long as the jackpot
             // numbers. The comparison below then lines up the jackpot numbers with the last
@@ -804,7 +804,7 @@ namespace Game.Gui.Panel
             {
                 _lotteryParent.GetChild(i).GetComponent<UISprite>().spriteName = string.Format("number_{0}", LotteryNum[i]);
 
-                if (LotteryNum[i] == _racingMgr.ranking[i])
+                if (LotteryNum[i] == _list[i])
                 {
                     _lotteryParent.GetChild(i).GetChild(0).gameObject.SetActive(true);
                 }
