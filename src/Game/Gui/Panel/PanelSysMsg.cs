@@ -100,6 +100,10 @@ namespace Game.Gui.Panel
 				_middleBtn.gameObject.SetActive(true);
 				_labelMsg.text = queryData.msgString;
 			}
+			else
+			{
+				_labelMsg.text = string.Empty;
+			}
 
 			if (_curQueryData.MiddleBtnStrID != 0)
 			{
@@ -136,12 +140,13 @@ namespace Game.Gui.Panel
 				return;
 			// 加个回调, 动画结束时调用但实际的关闭函数
 			EventDelegate.Add(_playTween.onFinished, () =>{
+				QueryData closingData = _curQueryData;
 				ClosePanel();
 
 				// The close callback runs after ClosePanel, so a prompt it shows from here is
 				// queued behind any that are already waiting.
-				if(_curQueryData != null && _curQueryData.CloseCb != null)
-					_curQueryData.CloseCb();
+				if(closingData != null && closingData.CloseCb != null)
+					closingData.CloseCb();
 			}, true);
 
 			_playTween.Play(false);
