@@ -599,7 +599,11 @@ namespace Game.Net.NetReceiver
             // A 64-bit JP amount is truncated to int to fit the jpmoney field.
             int Jpmoney = (int)prt.readC_DWORDLONG();
             SingletonBase<GambleData>.Instance.jpmoney = Jpmoney;
-            GetPanelBetUICtrl().ShowTheJpMoney();
+            PanelBetUICtrl _ptPanel = GetPanelBetUICtrl();
+            if (_ptPanel != null)
+            {
+                _ptPanel.ShowTheJpMoney();
+            }
         }
 
         /// <summary>
