@@ -102,8 +102,8 @@ namespace Game.Option.Friend
                         }
 
                     });
-                    // The texture object is not switched on here, so the picture only shows if it
-                    // is already active.
+                    // The texture object is switched on here, so the picture shows once it arrives.
+                    _headTexture.gameObject.SetActive(true);
                     _headSprite.gameObject.SetActive(false);
                 }
                 else if (_headIconID == 0)
