@@ -119,14 +119,19 @@ namespace Game.Option.Mail
             _describeLabel.text = string.Empty;
 
             string gid = _mailData.FromGid;
-            // The text stays empty until the sender's data is cached, even for description types
-            // that never use the nickname.
-            while (!SingletonBase<Player>.Instance.PlayerFriend.GetFriendData().ContainsKey(gid))
+            // Only description types that use the nickname wait until the sender's data is cached.
+            switch (_mailData.DescriptionType)
             {
-                yield return null;
+                case 0: case 1: case 2: case 3: case 15: case 16: case 17: case 19:
+                case 20: case 22: case 23: case 24: case 26: case 27:
+                    while (!SingletonBase<Player>.Instance.PlayerFriend.GetFriendData().ContainsKey(gid))
+                    {
+                        yield return null;
+                    }
+                    break;
             }
 
-            FriendData _friendData = SingletonBase<Player>.Instance.PlayerFriend.GetFriendData()[gid];
+            FriendData _friendData = SingletonBase<Player>.Instance.PlayerFriend.GetFriendData().ContainsKey(gid) ? SingletonBase<Player>.Instance.PlayerFriend.GetFriendData()[gid] : default(FriendData);
 
             // The template comes from the design table by description type, and each case must
             // pass the arguments that template's placeholders expect, in that order.
@@ -153,9 +158,11 @@ namespace Game.Option.Mail
                     break;
                 case 5:
                     _describeLabel.text = string.Format(detail, SetGameTypeName(_mailData.Param3),_mailData.Param2, _mailData.Money); 
-                    // Type 5 forces the confirmation button; UpdateBtn only sees this if the
-                    // switch runs before that coroutine reads BtnType.
+                    // Type 5 forces the confirmation button; UpdateBtn is restarted so it reads
+                    // the new BtnType.
                     _mailData.BtnType = 3;
+                    StopCoroutine("UpdateBtn");
+                    StartCoroutine("UpdateBtn");
                     break;
                 case 6:
                 case 34:
@@ -322,7 +329,7 @@ namespace Game.Option.Mail
 
         IEnumerator UpdateTime()
         {
-            // Starting at 0 keeps Update ticking down and showing the label while the deadline is
+            // Starting at 0 lets Update tick past zero and hide the label while the deadline is
             // not yet known.
             timer = 0;
             while (_mailData == null || SingletonBase<Player>.Instance.PlayerSession.ServerTime <= 0)
@@ -330,20 +337,28 @@ namespace Game.Option.Mail
                 yield return null;
             }
 
-            // Unsigned subtraction: a deadline already past wraps to a huge value instead of going
-            // negative, so the label shows a very long time.
-            ulong _timeLeft = _mailData.Deadtime - SingletonBase<Player>.Instance.PlayerSession.ServerTime;
+            // Signed subtraction: a deadline already past gives a negative value, so the label
+            // stays hidden.
+            long _timeLeft = (long)_mailData.Deadtime - (long)SingletonBase<Player>.Instance.PlayerSession.ServerTime;
             timer = Convert.ToSingle(_timeLeft);
+            if (timer < 0)
+            {
+                _timeLabel.gameObject.SetActive(false);
+            }
         }
 
         void Update()
         {
-            // Once the timer passes below zero the label is no longer updated but stays visible
-            // with its last text.
+            // Once the timer passes below zero the label is hidden and no longer updated.
             if (timer >= 0)
             {
                 _timeLabel.gameObject.SetActive(true);
                 timer -= Time.deltaTime;
+                if (timer < 0)
+                {
+                    _timeLabel.gameObject.SetActive(false);
+                    return;
+                }
                 // Splits seconds into days, hours, minutes and seconds, e.g. 90061 s gives 1 d 1 h
                 // 1 min 1 s.
                 _timeLabel.text = string.Format(SysMsg.GetMsgText(SysMsgID.FRIEND_TIMER), 
