@@ -216,6 +216,7 @@ namespace Game.Scene
 			
 			if (null != _panelMaintenance)
 			{
+				SetPanelEventListener(false);
 				_panelMaintenance.SetActive(false);
 			}
 		}
