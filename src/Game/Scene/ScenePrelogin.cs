@@ -154,7 +154,7 @@ namespace Game.Scene
                     linkUrl = "https://play.google.com/store/apps/details?id=APP_PACKAGE_ID";
                     break;
                 case APK_MODE.MyCard:
-                    linkUrl = "http://download.example/webimage/mhr/mhr.apk";
+                    linkUrl = "https://download.example/webimage/mhr/mhr.apk";
                     break;
                 case APK_MODE.IOS:
                     linkUrl = "https://itunes.apple.com/tw/app/quan-min-sai-ma3d/idAPP_STORE_ID?mt=8";
@@ -737,10 +737,13 @@ namespace Game.Scene
         //cb to count finished abd
         private void CbDownloadNeededAbd(object obj, AssetException exception, object[] args)
         {
-            // A failed load is skipped without raising count, so Progress stays below 1 and
-            // LoadProgressEnumerator keeps waiting.
+            // A failed load is logged and shows a message whose callback closes the app, since
+            // Progress can no longer reach 1.
             if (exception != null)
             {
+                Log.Error("{0}", exception.ToString());
+                var msg = InternalMsgDefine.Msg[(int)Loc.Loc_Prelogin][(int)PreloginMsg.CheckNetworkFail];
+                SceneManager.Instance.ShowInternalMsg(msg, 0.0f, ForcedClosedApp);
                 return;
             }
             
