@@ -117,7 +117,8 @@ namespace Game.Scene
             while (!PanelManager.Instance.PanelIsExist("panel_teaching"))
             {
                 // panel module bug 重複loading 導致panel數量增加 強制移除
-                GameObject.Destroy(GameObject.FindObjectOfType(typeof(PanelTeaching)));
+                var strayPanel = GameObject.FindObjectOfType(typeof(PanelTeaching)) as PanelTeaching;
+                if (strayPanel != null) GameObject.Destroy(strayPanel.gameObject);
                 PanelManager.Instance.LoadPanelAndActive("panel_teaching", ancCenter);
                 yield return null;
             }
