@@ -14,6 +14,7 @@ namespace Game.Scene.SubScene
 	public class SubSceneActivity : SceneBase
 	{
         public Transform Anchor;
+        private Coroutine showPanelCoroutine;
 		
 		protected override void OnSceneAwake()
 		{
@@ -31,7 +32,7 @@ namespace Game.Scene.SubScene
 		protected override void OnSceneEnabled()
 		{
             Progress = 0;
-            StartCoroutine(StartShowPanel());
+            showPanelCoroutine = StartCoroutine(StartShowPanel());
             StartCoroutine(ShowPanelWhenWaitTooLong());
 		}
 		
@@ -42,7 +43,12 @@ namespace Game.Scene.SubScene
                 SingletonBase<PanelManager>.Instance.SetPanelActive("panel_activity", false);
             }
 
-            StopCoroutine(StartShowPanel());
+            if (showPanelCoroutine != null)
+            {
+                StopCoroutine(showPanelCoroutine);
+                showPanelCoroutine = null;
+                SceneManager.Instance.ShowHorseLoading(LoadingType.normal, false);
+            }
 		}
 		
 		protected override void OnSceneDestroy()
@@ -80,6 +86,7 @@ namespace Game.Scene.SubScene
             
             SceneManager.Instance.ShowHorseLoading(LoadingType.normal, false);
             PanelManager.Instance.SetPanelActive("panel_activity",true);
+            showPanelCoroutine = null;
 
 
         }
