@@ -9,6 +9,7 @@ namespace Game.Scene.SubScene{
 	/// </summary>
 	public class SubScenePaymentLuckyHorse: Game.Core.Scene.SceneBase {
         public Transform Anchor;
+        private Coroutine showPanelRoutine;
         protected override void OnSceneAwake() {
             this.SceneName = "payment_luck_horse";
         }
@@ -37,7 +38,7 @@ namespace Game.Scene.SubScene{
                 // For any other PLHState, nothing is sent and the panel is not shown.
                 return;
             }
-            StartCoroutine(StartShowPanel());
+            showPanelRoutine = StartCoroutine(StartShowPanel());
         }
 
         protected override void OnSceneDisabled() {
@@ -46,7 +47,12 @@ namespace Game.Scene.SubScene{
             {
                 menu.SetPanelActive("panel_payment_lucky_horse", false);
             }
-            StopCoroutine(StartShowPanel());
+            if (showPanelRoutine != null)
+            {
+                StopCoroutine(showPanelRoutine);
+                showPanelRoutine = null;
+                Game.Core.Common.SingletonBase<Game.Core.Scene.SceneManager>.Instance.ShowHorseLoading(Game.Core.Scene.LoadingType.normal, false);
+            }
         }
 
         protected override void OnSceneDestroy () {
@@ -77,6 +83,7 @@ namespace Game.Scene.SubScene{
             }
             Game.Core.Common.SingletonBase<Game.Core.Scene.SceneManager>.Instance.ShowHorseLoading(Game.Core.Scene.LoadingType.normal, false);
             menu.SetPanelActive("panel_payment_lucky_horse", true);
+            showPanelRoutine = null;
         }
 
     }
