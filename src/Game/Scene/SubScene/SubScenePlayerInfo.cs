@@ -9,6 +9,7 @@ namespace Game.Scene.SubScene{
 	/// </summary>
 	public class SubScenePlayerInfo: Game.Core.Scene.SceneBase {
         public Transform Anchor;
+        private Coroutine showPanelRoutine;
         protected override void OnSceneAwake() {
             this.SceneName = "player_info";
         }
@@ -25,7 +26,7 @@ namespace Game.Scene.SubScene{
             // StartShowPanel.
             Progress = 0;
             Game.Core.Common.SingletonBase<Game.Net.Gamble.GambleSendAgent>.Instance.AskShowPlayerInfoPanel();
-            StartCoroutine(StartShowPanel());
+            showPanelRoutine = StartCoroutine(StartShowPanel());
         }
 
         protected override void OnSceneDisabled() {
@@ -34,7 +35,12 @@ namespace Game.Scene.SubScene{
             {
                 menu.SetPanelActive("panel_player_info", false);
             }
-            StopCoroutine(StartShowPanel());
+            if (showPanelRoutine != null)
+            {
+                StopCoroutine(showPanelRoutine);
+                showPanelRoutine = null;
+                Game.Core.Common.SingletonBase<Game.Core.Scene.SceneManager>.Instance.ShowHorseLoading(Game.Core.Scene.LoadingType.normal, false);
+            }
         }
 
         protected override void OnSceneDestroy () {
@@ -62,6 +68,7 @@ namespace Game.Scene.SubScene{
             }
             Game.Core.Common.SingletonBase<Game.Core.Scene.SceneManager>.Instance.ShowHorseLoading(Game.Core.Scene.LoadingType.normal, false);
             menu.SetPanelActive("panel_player_info", true);
+            showPanelRoutine = null;
         }
 	}
 }
