@@ -11,6 +11,8 @@ namespace Game.Scene.SubScene{
 	public class SubSceneQuest: Game.Core.Scene.SceneBase {
 		[SerializeField]
 		private Transform _anchor = null;
+		
+		private Coroutine _openQuestRoutine = null;
         
 		protected override void OnSceneAwake() {
 		    this.SceneName = "quest";
@@ -24,7 +26,7 @@ namespace Game.Scene.SubScene{
 		}
         
 		protected override void OnSceneEnabled() {
-			StartCoroutine(OpenQuest());
+			_openQuestRoutine = StartCoroutine(OpenQuest());
 			// The open action is sent after the coroutine starts, and the close action is always
 			// sent on disable, so each open is matched by a close.
 			Game.Core.Common.SingletonBase<Game.Play.Player>.Instance.PlayerQuest.SendQuestAction(
@@ -32,7 +34,11 @@ namespace Game.Scene.SubScene{
 		}
         
 		protected override void OnSceneDisabled() {
-			StopCoroutine(OpenQuest());
+			if ( _openQuestRoutine != null ) {
+				StopCoroutine(_openQuestRoutine);
+				_openQuestRoutine = null;
+				Game.Core.Common.SingletonBase<Game.Core.Scene.SceneManager>.Instance.ShowHorseLoading( Game.Core.Scene.LoadingType.normal, false );
+			}
 			Game.Core.Common.SingletonBase<Game.Play.Player>.Instance.PlayerQuest.SendQuestAction(
                 Game.Play.Quest.PlayerQuest.ACT_TYPE_CLOSE, 0);
 			
@@ -61,6 +67,7 @@ namespace Game.Scene.SubScene{
             
 			Game.Core.Common.SingletonBase<Game.Core.Scene.SceneManager>.Instance.ShowHorseLoading( Game.Core.Scene.LoadingType.normal, false );
 			menu.SetPanelActive("panel_quest", true);
+			_openQuestRoutine = null;
 		}
 	}
 }
