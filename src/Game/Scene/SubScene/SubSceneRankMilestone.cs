@@ -26,6 +26,7 @@ namespace Game.Scene.SubScene{
 		}
         
 		protected override void OnSceneDisabled() {
+			StopCoroutine("Waiting");
 			var menu = Game.Core.Common.SingletonBase<Game.Core.Gui.Panel.PanelManager>.Instance;
 			if ( menu.PanelIsExist("panel_rankmilestone") ) {
 				menu.SetPanelActive("panel_rankmilestone", false);
