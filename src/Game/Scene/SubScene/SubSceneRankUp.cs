@@ -77,10 +77,11 @@ namespace Game.Scene.SubScene
         {
             RankUpData rankUpData = SingletonBase<Player>.Instance.PlayerRank.rankUpData;
 
-            // With no rank-up data the coroutine ends without hiding the loading screen opened in
-            // TryOpenPanel.
+            // With no rank-up data the sub scene is cancelled, which hides the loading screen opened
+            // in TryOpenPanel.
             if (rankUpData == null)
             {
+                CancelOpenSubScene();
                 yield break;
             }
 
