@@ -35,9 +35,9 @@ namespace Game.Scene.SubScene
         protected override void OnSceneEnabled()
         {
             SendGetVipInfoCmd();
-            // Started from the IEnumerator, not by name, so the
-            // StopCoroutine("WaitDataFromServer") in OnSceneDisabled may not stop it.
-            StartCoroutine(WaitDataFromServer());
+            // Started by name, so the
+            // StopCoroutine("WaitDataFromServer") in OnSceneDisabled stops it.
+            StartCoroutine("WaitDataFromServer");
         }
 
         protected override void OnSceneDisabled()
