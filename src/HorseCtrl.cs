@@ -116,6 +116,7 @@ public class HorseCtrl : MonoBehaviour
 
     void StraightLineAni()
     {
+        _animator.SetBool("Run_02", false);
         _animator.SetBool("Run", true);
     }
     void CornerAni()
