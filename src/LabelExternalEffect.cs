@@ -136,7 +136,7 @@ public class LabelExternalEffect : MonoBehaviour
                         processString = processString.Substring(0, processString.Length - 4);
                         secondSymbole = "E";
                     }
-                    else if (secondSymbole.Equals("E"))
+                    else
                     {
                         // "E" is the largest unit here, so longer numbers stay as they are after
                         // it.
@@ -172,7 +172,7 @@ public class LabelExternalEffect : MonoBehaviour
                         processString = processString.Substring(0, processString.Length - 3);
                         secondSymbole = "B";
                     }
-                    else if (secondSymbole.Equals("B"))
+                    else
                     {
                         // "B" is the largest unit, so the loop stops there.
                         break;
