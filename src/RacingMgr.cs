@@ -777,12 +777,18 @@ public class RacingMgr : MonoBehaviour
 			countdown--;
 		}
 		
-		_racingSound.PlaygunSound();
+		if (_racingSound != null)
+		{
+			_racingSound.PlaygunSound();
+		}
 		
 		yield return new WaitForSeconds(0.1f);
 		
-		_racingSound.MusicStart();
-		_racingSound.PlaycheerSound();
+		if (_racingSound != null)
+		{
+			_racingSound.MusicStart();
+			_racingSound.PlaycheerSound();
+		}
 		
 		InitRacingData();
 
