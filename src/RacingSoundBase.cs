@@ -127,8 +127,7 @@ public abstract class RacingSoundBase : MonoBehaviour
 	public AudioClip sound6_5_HighestOddWinner;
 
 	/// <summary>
-	/// Filled by load callbacks; a name stays absent if its load failed, which keeps InitAudio
-	/// waiting forever.
+	/// Filled by load callbacks; a name whose load failed holds a null clip.
 	/// </summary>
 	protected Dictionary<string, AudioClip> clipName2Clip = new Dictionary<string, AudioClip>();
 
@@ -393,8 +392,8 @@ public abstract class RacingSoundBase : MonoBehaviour
 	public static bool isReady { get; private set; }
 
 	/// <summary>
-	/// Every name here must be loaded before InitAudio continues; adding a name without a matching
-	/// file blocks isReady.
+	/// Every name here must finish loading, or fail, before InitAudio continues; a name without a
+	/// matching file gets a null clip.
 	/// </summary>
 	protected string[] RacingAudio = 
 	{
@@ -534,10 +533,15 @@ public abstract class RacingSoundBase : MonoBehaviour
 	private void CbLoadAudioFinish(AssetData assetData, AssetException exception, object[] args)
 	{
 		
-		// A failed load is only logged, so its name never enters clipName2Clip.
+		// A failed load is logged and its name is stored with a null clip, which playback skips.
 		if (exception != null)
 		{
 			Debug.LogWarning(string.Format("{0}", exception.Message));
+			string failedName = args[0] as string;
+			if (failedName != null && !clipName2Clip.ContainsKey(failedName))
+			{
+				clipName2Clip.Add(failedName, null);
+			}
 			return;
 		}
 
