@@ -29,9 +29,13 @@ public class RankingSample : MonoBehaviour
         SetBg (index);
         RankStData rankStData = SingletonBase<Game.Play.Player>.Instance.PlayerRank.GetRankStData (PlayerRank.RANK_TYPE_GG);
         // Falls back to last season's ladder when the current one is missing; if both are missing,
-        // rankStData is null at the Count check.
+        // the row is blanked.
         if (rankStData == null) {
             rankStData = SingletonBase<Game.Play.Player>.Instance.PlayerRank.GetRankStData (PlayerRank.RANK_TYPE_GG_LAST);
+        }
+        if (rankStData == null) {
+            SetEmpty ();
+            return;
         }
         // Rows past the ladder length are blanked, not hidden, so the scroll view can keep a fixed
         // pool of rows.
