@@ -57,6 +57,7 @@ public class ReportManager : SingletonBase<ReportManager> {
         if(!string.IsNullOrEmpty(data.error))
         {
             Debug.LogError("get Uj Token failed : " + data.error);
+            OnDestroyWebView();
             yield break;
         }
 
@@ -108,6 +109,7 @@ public class ReportManager : SingletonBase<ReportManager> {
             else
             {
 				Debug.LogError("UjToken code : " + code + " / errormsg : " + recv);
+				OnDestroyWebView();
             }
         }
 
