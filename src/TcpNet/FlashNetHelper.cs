@@ -389,11 +389,12 @@ namespace TcpNet
 			{
 				
 			}
+			int end = i;
 			for (; i < length ; ++i)
 			{
 				bytes[i] = 0; 
 			}
-			return (Encoding.Default.GetString(bytes));
+			return (Encoding.GetEncoding(charSet).GetString(bytes, 0, end));
 		}
 
 		private bool CheckReadLength(int nSize)
@@ -538,7 +539,7 @@ namespace TcpNet
             {
                 IntPtr ptr = Marshal.AllocHGlobal(nStructSize);
 
-                Marshal.StructureToPtr(obj, ptr, true);
+                Marshal.StructureToPtr(obj, ptr, false);
 
                 Marshal.Copy(ptr, byteData, nStartIndex, nStructSize);
 
