@@ -96,7 +96,7 @@ namespace TcpNet
 
         public override void decrypt(MemoryStream data, uint len)
         {
-            base.decrypt(data, len);
+            base.encrypt(data, len);
 
             advanceKey(len);
         }
