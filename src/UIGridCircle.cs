@@ -171,8 +171,8 @@ public class UIGridCircle : UIWidgetContainer
         }
 
         // Integer halving: with 5 children at most 2 per side, and cell size is stretched to
-        // spread them over the span. With fewer than 2 children this divides by zero.
-        if (viewobjnum > listmax/2)
+        // spread them over the span. With fewer than 2 children the cell size is left as it is.
+        if (viewobjnum > listmax/2 && listmax >= 2)
         {
             viewobjnum = Mathf.FloorToInt(listmax / 2);
             cellSize = DisplayAngleNum / (TempTranList.Count / 2);
