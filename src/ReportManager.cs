@@ -66,6 +66,11 @@ public class ReportManager : SingletonBase<ReportManager> {
         Debug.Log("UjReportMP recv : " + recv);
 
         JSONObject json = JSONObject.Parse(recv);
+        if (json == null)
+        {
+            OnDestroyWebView();
+            yield break;
+        }
 
         if(platform_id == 0)
         {

@@ -78,6 +78,12 @@ namespace Game.Login
             {
                 var strText = www.text;
                 JSONObject json = JSONObject.Parse((string)strText);
+                if (json == null)
+                {
+                    SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);
+                    webMgr.OnConnectWebTimeOut();
+                    yield break;
+                }
                 int protocol = (int)json.GetNumber(ReplyID.PROTOCOL);
                 // Only a session-key reply continues the login. Any other protocol id is logged
                 // and the login stops here.

@@ -233,7 +233,7 @@ namespace Game.Scene
             {
                 string str = www.text;
                 JSONObject jsonObj = JSONObject.Parse(str);
-                var protocol = (int)jsonObj.GetNumber("replyID");
+                var protocol = jsonObj == null ? 0 : (int)jsonObj.GetNumber("replyID");
                 if (protocol == PROTOCOL_ASK_PATCH_REP)
                 {
                     ConfigManager.Instance.GetConfigPatchInstance().PatchIP = (string)jsonObj.GetString("host");
@@ -451,7 +451,7 @@ namespace Game.Scene
 
             string strText = www.text;
             JSONObject jsonObj = JSONObject.Parse(strText);
-            int protocol = (int)jsonObj.GetNumber("replyID");
+            int protocol = jsonObj == null ? 0 : (int)jsonObj.GetNumber("replyID");
 
 
             if (protocol == PROTOCOL_REP)
@@ -538,7 +538,7 @@ namespace Game.Scene
             {
                 string str = www.text;
                 JSONObject jsonObj = JSONObject.Parse(str);
-                var protocol = (int)jsonObj.GetNumber("replyID");
+                var protocol = jsonObj == null ? 0 : (int)jsonObj.GetNumber("replyID");
                 if (protocol == PROTOCOL_ASK_APP_REP)
                 {
                     // An ack of 0 means the app version is refused. The message's callback opens

@@ -434,6 +434,11 @@ namespace Game.Core.Web
 				{
 					string strData = w.text;
 					JSONObject js = JSONObject.Parse(strData);
+					if (js == null)
+					{
+						SingletonBase<SceneManager>.Instance.ShowInfoMsg(SysMsgID.ConnectionTimeOut, 0.0f, null);
+						yield break;
+					}
 					int replyID = (int)js.GetNumber("replyID");
 					string uid = js.GetString("uid");
 					// A reply that is not LINK is shown as a connection timeout, even when the
