@@ -78,7 +78,7 @@ namespace Game.Core.Web
                         url = "https://play.google.com/store/apps/details?id=APP_PACKAGE_ID";
                         break;
                     case APK_MODE.MyCard:
-                        url = "http://download.example/webimage/mhr/mhr.apk";
+                        url = "https://download.example/webimage/mhr/mhr.apk";
                         break;
                     case APK_MODE.IOS:
                         url = "https://itunes.apple.com/tw/app/quan-min-sai-ma3d/idAPP_STORE_ID?mt=8";
