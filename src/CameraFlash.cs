@@ -54,7 +54,10 @@ public class CameraFlash : MonoBehaviour
 
 	IEnumerator co_FinalFlash(RacingMgr.ReplayReady _replay)
 	{
-		_racingSound.PlayShutterSound();
+		if (_racingSound != null)
+		{
+			_racingSound.PlayShutterSound();
+		}
 
 		StartFlash(null);
 		

@@ -101,7 +101,10 @@ namespace Game.Scene
         {
             // Delays the shot by 1.4 s after the panel appears.
             yield return new WaitForSeconds(1.4f);
-            _racingSound.PlayStartShotMusic();
+            if (_racingSound != null)
+            {
+                _racingSound.PlayStartShotMusic();
+            }
         }
 
         /// <summary>
