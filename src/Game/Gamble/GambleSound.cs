@@ -124,7 +124,7 @@ namespace Game.Gamble
 		
 		public void StartGambleSound()
 		{
-			if( GameRuntime.LoadFromAbd)
+			if( GameRuntime.LoadFromAbd && gambleStartSound != null)
 				AudioSource.PlayClipAtPoint(gambleStartSound, Vector3.zero, _soundEffectVolume);
 		}
 		
@@ -132,7 +132,8 @@ namespace Game.Gamble
 		{
 			if( GameRuntime.LoadFromAbd)
 			{
-				AudioSource.PlayClipAtPoint(readytenSound01, Vector3.zero, _soundEffectVolume);
+				if(readytenSound01 != null)
+					AudioSource.PlayClipAtPoint(readytenSound01, Vector3.zero, _soundEffectVolume);
 				// The loop clip runs on its own source and is stopped by the coroutine after 10
 				// seconds, so the loop never outlasts the countdown.
 				_tenSecSoundAudio.audio.clip = readytenSoundLoop;
@@ -172,12 +173,13 @@ namespace Game.Gamble
 		private IEnumerator SetlastSowoddsSound2()
 		{
 			yield return new WaitForSeconds(.5f);
-			AudioSource.PlayClipAtPoint(lastSowodds, Vector3.zero, _soundEffectVolume);
+			if(lastSowodds != null)
+				AudioSource.PlayClipAtPoint(lastSowodds, Vector3.zero, _soundEffectVolume);
 		}
 		
 		public void PlayAddBetSound()
 		{
-			if( GameRuntime.LoadFromAbd)
+			if( GameRuntime.LoadFromAbd && addBet != null)
 				AudioSource.PlayClipAtPoint(addBet, Vector3.zero, _soundEffectVolume);
 		}
 		
@@ -191,10 +193,12 @@ namespace Game.Gamble
 				switch(num)
 				{
 					case 0:
-						AudioSource.PlayClipAtPoint(openHorseInfo01, Vector3.zero, _soundEffectVolume);
+						if(openHorseInfo01 != null)
+							AudioSource.PlayClipAtPoint(openHorseInfo01, Vector3.zero, _soundEffectVolume);
 						break;
 					case 1:
-						AudioSource.PlayClipAtPoint(openHorseInfo02, Vector3.zero, _soundEffectVolume);
+						if(openHorseInfo02 != null)
+							AudioSource.PlayClipAtPoint(openHorseInfo02, Vector3.zero, _soundEffectVolume);
 						break;
 				}
 			}
@@ -203,7 +207,7 @@ namespace Game.Gamble
 		
 		public void ClickNomalButton()
 		{
-			if( GameRuntime.LoadFromAbd)
+			if( GameRuntime.LoadFromAbd && nomalButtonSound != null)
 				AudioSource.PlayClipAtPoint(nomalButtonSound, Vector3.zero, _soundEffectVolume);
 		}
 		
@@ -276,13 +280,16 @@ namespace Game.Gamble
 		
 		/// <summary>
 		/// The first result for a name wins, and later duplicates are ignored. On an exception
-		/// nothing is stored for that name.
+		/// the name is stored with a null clip, which playback skips.
 		/// </summary>
 		private void CbLoadAudioFinish(AssetData assetData, AssetException exception, params object[] args)
 		{
 			if(exception != null)
 			{
 				Debug.LogWarning(string.Format("{0}", exception.Message));
+				string failedID = args[0] as string;
+				if(failedID != null && !clipName2Clip.ContainsKey(failedID))
+					clipName2Clip.Add(failedID, null);
 				return;
 			}
 			string instantiateID = args[0] as string;
