@@ -83,7 +83,8 @@ namespace Game.Gui.Panel
         /// </summary>
         IEnumerator UpdatePanel()
         {
-            _myRankLabel.text = Player.Instance.PlayerRank.GetRankStData(PlayerRank.RANK_TYPE_GG).myRank.ToString();
+            RankStData rankStData = Player.Instance.PlayerRank.GetRankStData(PlayerRank.RANK_TYPE_GG);
+            _myRankLabel.text = rankStData == null ? "???" : rankStData.myRank.ToString();
             _nickNameLabel.text = Player.Instance.PlayerInfo.nickname;
             //头像
             while (_headSprite.atlas == null)
