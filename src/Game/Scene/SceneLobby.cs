@@ -446,6 +446,7 @@ namespace Game.Scene
 
             if (_panelLobby != null)
             {
+                SetPanelEventListener(false);
                 _panelLobby.SetActive(false);
             }
         }

@@ -436,6 +436,7 @@ namespace Game.Scene
 			
 			if (null != _panelLogin)
 			{
+				SetPanelEventListener(false);
 				_panelLogin.SetActive(false);
 			}
 		}

@@ -339,6 +339,7 @@ namespace Game.Scene.SubScene
             // 存在该界面就关闭它。
             if (_panelAccountNaming != null)
             {
+                SetPanelEventListener(false);
                 _panelAccountNaming.SetActive(false);
             }
         }

@@ -336,6 +336,7 @@ namespace Game.Scene.SubScene
             // 存在该界面就关闭它。
             if (_panelAccountRecord != null)
             {
+                SetPanelEventListener(false);
                 _panelAccountRecord.SetActive(false);
             }
         }
