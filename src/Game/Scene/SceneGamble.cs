@@ -139,7 +139,8 @@ namespace Game.Scene
             {
                 // Any PanelBetUICtrl left from an earlier attempt is destroyed before each retry
                 // so only one bet panel controller ends up in the scene.
-                UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType(typeof(PanelBetUICtrl)));
+                var strayPanel = UnityEngine.Object.FindObjectOfType(typeof(PanelBetUICtrl)) as PanelBetUICtrl;
+                if (strayPanel != null) UnityEngine.Object.Destroy(strayPanel.gameObject);
                 SingletonBase<PanelManager>.Instance.LoadPanelAndActive("panel_bet", ancCenter);
                 yield return new WaitForSeconds(0.2f);
             }
@@ -148,7 +149,8 @@ namespace Game.Scene
             {
                 while (!SingletonBase<PanelManager>.Instance.PanelIsExist("panel_gm_ctrl"))
                 {
-                    UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType(typeof(PanelChangeOdds)));
+                    var strayPanel = UnityEngine.Object.FindObjectOfType(typeof(PanelChangeOdds)) as PanelChangeOdds;
+                    if (strayPanel != null) UnityEngine.Object.Destroy(strayPanel.gameObject);
                     SingletonBase<PanelManager>.Instance.LoadPanelAndActive("panel_gm_ctrl", ancCenter);
                     yield return new WaitForSeconds(0.2f);
                 }

@@ -127,7 +127,8 @@ namespace Game.Scene
             // again so only one survives.
             while (!SingletonBase<PanelManager>.Instance.PanelIsExist("panel_hhr_bet"))
             {
-                    UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType(typeof(PanelHHRBet)));
+                    var strayPanel = UnityEngine.Object.FindObjectOfType(typeof(PanelHHRBet)) as PanelHHRBet;
+                    if (strayPanel != null) UnityEngine.Object.Destroy(strayPanel.gameObject);
                     SingletonBase<PanelManager>.Instance.LoadPanelAndActive("panel_hhr_bet", ancCenter);
                     yield return null;
             }
