@@ -422,7 +422,7 @@ namespace TcpNet
                 {
                     _bFirstPacket = true;
                     byte[] buffer = packet.GetData();
-                    int dwCmdSize = (int)buffer.Length;
+                    int dwCmdSize = buffer.Length;
                     nProcess += packet.GetPacketSize();
 
                     // packSize is dwCmdSize cast to ushort, so the loop subtracts the low 16 bits

@@ -76,8 +76,7 @@ namespace Game.Login
             }
             else
             {
-                var strText = www.text;
-                JSONObject json = JSONObject.Parse((string)strText);
+                JSONObject json = JSONObject.Parse(www.text);
                 if (json == null)
                 {
                     SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, false);

@@ -42,12 +42,12 @@ namespace Game.Scene
 
         public void HandledTableListCmd(TcpNet.FlashResponseBase prt)
         {
-            int num = prt.readC_BYTE();
+            int tableCount = prt.readC_BYTE();
             
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < tableCount; i++)
             {
-                int num2 = prt.readC_BYTE();
-                _panelLobby.DeployTableList(num2);
+                int tableType = prt.readC_BYTE();
+                _panelLobby.DeployTableList(tableType);
             }
 
             _panelLobby.CloneTableListItem();
@@ -279,21 +279,21 @@ namespace Game.Scene
 
         Action GetShowPaymentDelegate()
         {
-            Action tempSssD = delegate()
+            Action showPayment = delegate()
             {
                 SingletonBase<SceneManager>.Instance.CurScene.Switch2SubScene("payment");
-                var tempDG = SingletonBase<PanelManager>.Instance.GetPanel("panel_lobby") as Gui.Panel.PanelLobby;
-                if (tempDG == null)
+                var lobbyPanel = SingletonBase<PanelManager>.Instance.GetPanel("panel_lobby") as Gui.Panel.PanelLobby;
+                if (lobbyPanel == null)
                     return;
-                tempDG.RefreshTableListItem();
+                lobbyPanel.RefreshTableListItem();
             };
-            return tempSssD;
+            return showPayment;
         }
 
         private void OnTableItemClick(Gui.Panel.PanelLobbyEvent e)
         {
             var table = SingletonBase<DesignTableManager>.Instance.GetDesignTable<TableListDesignTable>();
-            if ((long)(ulong)Player.Instance.PlayerInfo.lv >= table.GetTableLv(e.EventType))
+            if (Player.Instance.PlayerInfo.lv >= table.GetTableLv(e.EventType))
             {
                 SingletonBase<SceneManager>.Instance.ShowHorseLoading(LoadingType.normal, true);
                 if (!Player.Instance.PlayerTeaching.isTeachingDone)
@@ -308,7 +308,7 @@ namespace Game.Scene
             }
             else
             {
-                Action tempSssD = delegate()
+                Action resetTableListener = delegate()
                 {
                     if (_panelLobby.isActiveAndEnabled)
                     {
@@ -316,7 +316,7 @@ namespace Game.Scene
                     }
                 };
                 float time = 0f;
-                SingletonBase<SceneManager>.Instance.ShowInfoMsg(SysMsgID.EnterFailLevelNotEnough, time, tempSssD);
+                SingletonBase<SceneManager>.Instance.ShowInfoMsg(SysMsgID.EnterFailLevelNotEnough, time, resetTableListener);
             }
         }
 
@@ -368,8 +368,8 @@ namespace Game.Scene
         private void SendGetVipInfoCmd()
         {
             int num = 0;
-            TcpNet.FlashRequestWithStr flashRequestWithStr = new TcpNet.FlashRequestWithStr(6u);
-            flashRequestWithStr.writeShort(49);
+            TcpNet.FlashRequestWithStr flashRequestWithStr = new TcpNet.FlashRequestWithStr(Net.NetCmd.NetSendCmd.CMD_ACTION);
+            flashRequestWithStr.writeShort(Net.NetCmd.NetSendSubCmd.ACT_TYPE_GET_VIP_INFO);
             flashRequestWithStr.writeInt(num);
             flashRequestWithStr.writeInt(num);
             Core.Common.SingletonBase<Core.TcpNet.NetAgent>.Instance.Send(flashRequestWithStr.getPacketData());

@@ -236,10 +236,10 @@ namespace Game.Scene
                 var protocol = jsonObj == null ? 0 : (int)jsonObj.GetNumber("replyID");
                 if (protocol == PROTOCOL_ASK_PATCH_REP)
                 {
-                    ConfigManager.Instance.GetConfigPatchInstance().PatchIP = (string)jsonObj.GetString("host");
+                    ConfigManager.Instance.GetConfigPatchInstance().PatchIP = jsonObj.GetString("host");
                     ConfigManager.Instance.GetConfigPatchInstance().PatchPort = (int)jsonObj.GetNumber("port");
 
-                    ConfigManager.Instance.GetConfigPatchInstance().FrontendIP = (string)jsonObj.GetString("frontend_host");
+                    ConfigManager.Instance.GetConfigPatchInstance().FrontendIP = jsonObj.GetString("frontend_host");
                     ConfigManager.Instance.GetConfigPatchInstance().FrontendPort = (int)jsonObj.GetNumber("frontend_port");
                 }
             }

@@ -51,11 +51,11 @@ namespace Game.Core.Web
 		/// Builds a message argument list of 0, the id and false, but the list is never used after
 		/// that.
 		/// </summary>
-		private void LoginInfoFail ( int str1)
+		private void LoginInfoFail ( int msgId)
 		{
 			ArrayList sysMsg= new ArrayList();
-			sysMsg.Add ((int)0);
-			sysMsg.Add ((int)str1);
+			sysMsg.Add (0);
+			sysMsg.Add (msgId);
 			sysMsg.Add (false);
 		}
 

@@ -162,7 +162,7 @@ namespace Game.Play.AutoBet
 			// The enum value is sent as the request parameter, so the enum order must match the
 			// server.
 			int openPanel = (int)autoBetState;
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_CHANGE_AUTO_BET_STATE, openPanel, 0);
+			SingletonBase<CommonSendAgent>.Instance.RequestAction (NetSendSubCmd.ACT_TYPE_CHANGE_AUTO_BET_STATE, openPanel, 0);
 		}
 
 		//For other players who see this player on scene

@@ -131,7 +131,7 @@ namespace Game.Play.Info
         public void HandlerPlayerSelfInfo(FlashResponseBase prt)
 		{
 			SingletonBase<Player>.Instance.PlayerInfo.netId = prt.readC_DWORD();				// 創立時順號(e.g. 1)
-			SingletonBase<Player>.Instance.PlayerInfo.gameState = (int)prt.readUnsignedByte();	// 狀態(e.g. 0 || 1)
+			SingletonBase<Player>.Instance.PlayerInfo.gameState = prt.readUnsignedByte();	// 狀態(e.g. 0 || 1)
 			SingletonBase<Player>.Instance.PlayerAcc.accId = prt.readC_DWORD();					// 流通玩家登入順號
 			SingletonBase<Player>.Instance.PlayerWeb.WebType = prt.readC_WORD();				// C_WORD | 註明玩家 Web Type(Server 和 Client 端對應 字典 case 至第三方 Web Site)
 

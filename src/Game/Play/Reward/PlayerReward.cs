@@ -40,11 +40,11 @@ namespace Game.Play.Reward
 		{
 			switch(prtType)
 			{
-			case (int)ServerPacketTypeDefine.S_A_PLAYER_TIME_REWARD:
+			case ServerPacketTypeDefine.S_A_PLAYER_TIME_REWARD:
 				CanGetReward(prt);
 				break;
 
-			case (int)ServerPacketTypeDefine.PLAYER_TIME_REARD_CAN_NOT_GET:
+			case ServerPacketTypeDefine.PLAYER_TIME_REARD_CAN_NOT_GET:
 				CanNotGetReward(prt);
 				break;
 			}

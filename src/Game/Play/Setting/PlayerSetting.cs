@@ -80,8 +80,8 @@ namespace Game.Play.Setting
 			FlashRequestWithStr frws = new FlashRequestWithStr((uint)NetSendCmd.CMD_PLAYER_SETTING);
 			// Volumes go out as percentages. For example, 0.75 is sent as 75. Convert.ToUInt16
 			// rounds and throws on a negative volume.
-			frws.writeShort((UInt16)System.Convert.ToUInt16(musicVolume*100));
-			frws.writeShort((UInt16)System.Convert.ToUInt16(soundEffectVolume*100));
+			frws.writeShort(System.Convert.ToUInt16(musicVolume*100));
+			frws.writeShort(System.Convert.ToUInt16(soundEffectVolume*100));
 			frws.writeShort((UInt16)0);
 			Game.Core.Common.SingletonBase<Game.Core.TcpNet.NetAgent>.Instance.Send(frws.getPacketData());
 		}

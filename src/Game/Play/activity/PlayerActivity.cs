@@ -40,17 +40,17 @@ namespace Game.Play.activity
 		public void TryToOpenActivity ()
 		{
 			// All requests use one action; the third argument selects open, switch or claim.
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, 0, PlayerActivityDefine.ACTIVITY_ACTTYPE_OPEN);		
+			SingletonBase<CommonSendAgent>.Instance.RequestAction (NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, 0, PlayerActivityDefine.ACTIVITY_ACTTYPE_OPEN);		
 		}
 
 		public void TryToAskActivityRewards (int activityId)
 		{
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, activityId, PlayerActivityDefine.ACTIVITY_ACTTYPE_SWITCH);		
+			SingletonBase<CommonSendAgent>.Instance.RequestAction (NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, activityId, PlayerActivityDefine.ACTIVITY_ACTTYPE_SWITCH);		
 		}
 
 		public void TryToGetActivityRewards (int rewardId)
 		{
-			SingletonBase<CommonSendAgent>.Instance.RequestAction ((int)NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, rewardId, PlayerActivityDefine.ACTIVITY_ACTTYPE_TRY_GET_SINGLE);		
+			SingletonBase<CommonSendAgent>.Instance.RequestAction (NetSendSubCmd.ACT_TYPE_ACTIVITY_ACTION, rewardId, PlayerActivityDefine.ACTIVITY_ACTTYPE_TRY_GET_SINGLE);		
 		}
 
 		/// <summary>

@@ -97,10 +97,10 @@ namespace Game.Core.Gui.Panel
 			}
 			// Raises the panel's depth just enough to sit above the current top of the same layer
 			// before it is recorded as the new top.
-			int num = CalculateTopPanelDepthAdjustment(layer, panel);
-			if (num > 0)
+			int depthShift = CalculateTopPanelDepthAdjustment(layer, panel);
+			if (depthShift > 0)
 			{
-				NGUITools.AdjustDepth(panel.gameObject, num);
+				NGUITools.AdjustDepth(panel.gameObject, depthShift);
 			}
 			_layerActivePanels[layer].Add(panel);
 		}
@@ -167,8 +167,7 @@ namespace Game.Core.Gui.Panel
 			{
 				panelGo.layer = parent.layer;
 				Transform[] componentsInChildren = panelGo.GetComponentsInChildren<Transform>(true);
-				Transform[] array = componentsInChildren;
-				foreach (Transform transform in array)
+				foreach (Transform transform in componentsInChildren)
 				{
 					if (!(panelGo.transform == transform))
 					{
@@ -326,28 +325,27 @@ namespace Game.Core.Gui.Panel
 		/// </summary>
 		private int CalculateTopPanelDepthAdjustment(int layer, PanelBase topPanel)
 		{
-			int num = 0;
+			int maxDepth = 0;
 			// Empty or unknown layer needs no shift.
 			if (!_layerActivePanels.ContainsKey(layer) || _layerActivePanels[layer].Count == 0)
 			{
-				return num;
+				return maxDepth;
 			}
-			int num2 = _layerActivePanels[layer].Count - 1;
-			PanelBase panelBase = _layerActivePanels[layer][num2];
-			UIPanel component = panelBase.gameObject.GetComponent<UIPanel>();
-			num = component.depth;
+			int topIndex = _layerActivePanels[layer].Count - 1;
+			PanelBase panelBase = _layerActivePanels[layer][topIndex];
+			UIPanel topUIPanel = panelBase.gameObject.GetComponent<UIPanel>();
+			maxDepth = topUIPanel.depth;
 			UIPanel[] componentsInChildren = panelBase.gameObject.GetComponentsInChildren<UIPanel>(true);
-			UIPanel[] array = componentsInChildren;
-			foreach (UIPanel uIPanel in array)
+			foreach (UIPanel child in componentsInChildren)
 			{
-				if (uIPanel.depth > num)
+				if (child.depth > maxDepth)
 				{
-					num = uIPanel.depth;
+					maxDepth = child.depth;
 				}
 			}
-			UIPanel component2 = topPanel.gameObject.GetComponent<UIPanel>();
+			UIPanel newUIPanel = topPanel.gameObject.GetComponent<UIPanel>();
 			// Equal depths still get a shift of 1.
-			return (num < component2.depth) ? 0 : (num - component2.depth + 1);
+			return (maxDepth < newUIPanel.depth) ? 0 : (maxDepth - newUIPanel.depth + 1);
 		}
 
 		/// <summary>
