@@ -21,6 +21,7 @@ using System.Collections.Generic;
 using TitanUtil;
 using UnityEngine;
 using Game.Core.TcpNet;
+using Game.Net.NetCmd;
 
 namespace Game.Net.NetReceiver
 {
@@ -100,83 +101,83 @@ namespace Game.Net.NetReceiver
 
             // Request type 18 selects the request family used by SetReqFunc below. Handlers keyed
             // by command id are registered with SetNetCbFun.
-            SetReqType(18);
+            SetReqType(NetRecvdMainCmd.PRT_REQUIRE);
             //Q字头1
-            SetNetCbFun(50, (ResponseFun)this.HandlerLifePacket);
-            SetNetCbFun(81, (ResponseFun)this.OnHeartBeatReply);
-            SetNetCbFun(91, (ResponseFun)this.OnPlayerMoney);
+            SetNetCbFun(NetRecvdMainCmd.PRT_NOT_DO_ANY_THING, HandlerLifePacket);
+            SetNetCbFun(NetRecvdMainCmd.PRT_HEARTBEAT_REP, OnHeartBeatReply);
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY, OnPlayerMoney);
             // Several command ids share one dispatcher, which routes by a sub-command byte inside
             // the packet.
-            SetNetCbFun(83, (ResponseFun)this.DismantlingPacketByType);
-            SetNetCbFun(84, (ResponseFun)this.DismantlingPacketByType);
-            SetNetCbFun(85, (ResponseFun)this.OnGambleOdds);
-            SetNetCbFun(88, (ResponseFun)this.DismantlingPacketByType);
-            SetNetCbFun(89, (ResponseFun)this.DismantlingPacketByType);
-            SetNetCbFun(90, (ResponseFun)this.DismantlingPacketByType);
-            SetNetCbFun(92, (ResponseFun)this.DismantlingPacketByType);
-            SetNetCbFun(94, (ResponseFun)this.OnGambleHorseId);
-            SetNetCbFun(95, (ResponseFun)this.OnShowGambleNowTime);
-            SetNetCbFun(97, (ResponseFun)this.OnAutoBet);
-            SetNetCbFun(98, (ResponseFun)this.OnSetRacingData);
-            SetNetCbFun(99, (ResponseFun)this.OnSetRacingFinalData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE, DismantlingPacketByType);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_EX, DismantlingPacketByType);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_ODDS, OnGambleOdds);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK, DismantlingPacketByType);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY, DismantlingPacketByType);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_RANK_HISTORY, DismantlingPacketByType);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_INFO_PANEL, DismantlingPacketByType);
+            SetNetCbFun(NetRecvdMainCmd.PRT_GAMBLE_HORSEID, OnGambleHorseId);
+            SetNetCbFun(NetRecvdMainCmd.PRT_NOW_GAMBLE_LAST_TIME, OnShowGambleNowTime);
+            SetNetCbFun(NetRecvdMainCmd.PRT_AUTO_BET_DATA, OnAutoBet);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS, OnSetRacingData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RACING_END_DATAS, OnSetRacingFinalData);
             //Q字头2
-            SetNetCbFun(35, (ResponseFun)this.OnPayment);
-            SetNetCbFun(71, (ResponseFun)this.OnMobileDevicePaymentCreate);
-            SetNetCbFun(72, (ResponseFun)this.OnMobileDevicePaymentFinish);
-            SetNetCbFun(100, (ResponseFun)this.OnShowWHRHorseInfoSessionText);
-            SetNetCbFun(101, (ResponseFun)this.OnUpdateWHRJpMoney);
-            SetNetCbFun(103, (ResponseFun)this.OnWHRCallBackBetData);
-            SetNetCbFun(6, (ResponseFun)this.OnChangeGameTableCmd);
-            SetNetCbFun(11, (ResponseFun)this.OnEnterGameTableTypeCmd);
-            SetNetCbFun(104, (ResponseFun)this.OnVipInfo);
-            SetNetCbFun(102, (ResponseFun)this.OnWillWinMoney);
-            SetNetCbFun(106, (ResponseFun)this.OnAwardShowMsg);
-            SetNetCbFun(105, (ResponseFun)this.OnPlayerQuest);
-            SetNetCbFun(82, (ResponseFun)this.OnRankData);
-            SetNetCbFun(63, (ResponseFun)this.OnRankExData);
-            SetNetCbFun(66, (ResponseFun)this.OnRankOvertake);
-            SetNetCbFun(111, (ResponseFun)this.OnMyRankOvertake);             
-            SetNetCbFun(25, (ResponseFun)this.OnFriendShare);
-            SetNetCbFun(113, (ResponseFun)this.OnRankStData);
-            SetNetCbFun(118, (ResponseFun)this.OnShowDummyAwradMsg);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PAYMENT, OnPayment);
+            SetNetCbFun(NetRecvdMainCmd.PRT_MDP_CREATE, OnMobileDevicePaymentCreate);
+            SetNetCbFun(NetRecvdMainCmd.PRT_MDP_FINISH, OnMobileDevicePaymentFinish);
+            SetNetCbFun(NetRecvdMainCmd.PRT_WHR_HORSE_INFO_SESSION_TEXT, OnShowWHRHorseInfoSessionText);
+            SetNetCbFun(NetRecvdMainCmd.PRT_WHR_JP_MONEY, OnUpdateWHRJpMoney);
+            SetNetCbFun(NetRecvdMainCmd.PRT_WHR_CALL_BACK_BET_DATA, OnWHRCallBackBetData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_CHANGEGAMETABLE, OnChangeGameTableCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE, OnEnterGameTableTypeCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_VIP_INFO, OnVipInfo);
+            SetNetCbFun(NetRecvdMainCmd.PRT_WILL_WIN_MONEY, OnWillWinMoney);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_AWARD_SHOW_MSG, OnAwardShowMsg);
+            SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_QUEST, OnPlayerQuest);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SEND_FRIENDLIST_RANK, OnRankData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANK_INFO, OnRankExData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANK_OVERTAKE, OnRankOvertake);
+            SetNetCbFun(NetRecvdMainCmd.PRT_MYRANK_OVERTAKE, OnMyRankOvertake);             
+            SetNetCbFun(NetRecvdMainCmd.PRT_FRIEND_SHARE, OnFriendShare);
+            SetNetCbFun(NetRecvdMainCmd.PRT_RANKST_DATA, OnRankStData);
+            SetNetCbFun(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG, OnShowDummyAwradMsg);
             //未字符异动        
-            SetNetCbFun(2, (ResponseFun)this.HanderPlayerSelfDataCmd);
-            SetNetCbFun(74, (ResponseFun)this.HandlerLocaleCmd);
-            SetNetCbFun(9, (ResponseFun)this.HandlerAjustSvrTimeCmd);
-            SetNetCbFun(87, (ResponseFun)this.OnSignInfo);
-            SetNetCbFun(20, (ResponseFun)this.HandlerUpdatePlayerDataCmd);            
-            SetNetCbFun(93, (ResponseFun)this.HandlerOnGetRecmdFriend);
-            SetNetCbFun(39, (ResponseFun)this.OnBindTokenRep);
-            SetNetCbFun(114, (ResponseFun)this.OnWHRStartEndDelayTime);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SELF, HanderPlayerSelfDataCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_LOGIN_EXTRA_INFO, HandlerLocaleCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SERVER_TIME, HandlerAjustSvrTimeCmd);
+            SetNetCbFun(NetRecvdMainCmd.PRT_SIGN_INFO, OnSignInfo);
+            SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_DATA, HandlerUpdatePlayerDataCmd);            
+            SetNetCbFun(NetRecvdMainCmd.PRT_RECMD_FRIEND, HandlerOnGetRecmdFriend);
+            SetNetCbFun(NetRecvdMainCmd.PRT_GET_BIND_TOKEN, OnBindTokenRep);
+            SetNetCbFun(NetRecvdMainCmd.PRT_WHR_OPEN_TIME, OnWHRStartEndDelayTime);
             //--------------
-            SetReqFunc(24, new OnReqFunc(OnTimeReward));
-            SetReqFunc(25, new OnReqFunc(OnRacingRemain));
-            SetReqFunc(26, new OnReqFunc(OnBulletin));
-            SetReqFunc(28, new OnReqFunc(OnSmallPhotoShow));
-            SetReqFunc(29, new OnReqFunc(OnPlayerState));
-            SetReqFunc(30, new OnReqFunc(OnplayerBetState));
-            SetReqFunc(31, new OnReqFunc(OnCheckAutoBetEnableState));
-            SetReqFunc(32, new OnReqFunc(OnAddBet));
-            SetReqFunc(33, new OnReqFunc(OnOptionNews));
-            SetReqFunc(40, new OnReqFunc(OnShowAppraisePanel));
-            SetReqFunc(42, new OnReqFunc(OnShowPLHPanel));
-            SetReqFunc(44, new OnReqFunc(OnChangePLHState));
-            SetReqFunc(45, new OnReqFunc(OnPLHLastTime));
-            SetReqFunc(47, new OnReqFunc(OnCallBackShowRewardRate));
-            SetReqFunc(46, new OnReqFunc(OnPaymentDoneShowMsg));
-            SetReqFunc(48, new OnReqFunc(OnPLHCallBackGetRewardDone));
-            SetReqFunc(13, new OnReqFunc(OnLoginAck));
-            SetReqFunc(52, new OnReqFunc(OnQuestAck));
-            SetReqFunc(57, new OnReqFunc(OnCloseTimeReward));
-            SetReqFunc(59, new OnReqFunc(OnShowSysMsg));
-            SetReqFunc(60, new OnReqFunc(OnServerWillCloseCanNotBetMsg));
-            SetReqFunc(56, new OnReqFunc(OnActivityNotify));
-            SetReqFunc(53, new OnReqFunc(OnMonthInfo));
-            SetReqFunc(62, new OnReqFunc(OnServerCloseKick));
-            SetReqFunc(64, new OnReqFunc(OnGMKickToLogin));
-            SetReqFunc(65, new OnReqFunc(OnAutoBetState));
-            SetReqFunc(5, new OnReqFunc(HandlerEnterProc));
-            SetReqFunc(34, new OnReqFunc(OnRankRewardAck));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIMEREWARD, new OnReqFunc(OnTimeReward));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_RACING_REMAIN, new OnReqFunc(OnRacingRemain));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BULLETIN, new OnReqFunc(OnBulletin));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PHOTO_NUMBER, new OnReqFunc(OnSmallPhotoShow));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, new OnReqFunc(OnPlayerState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BET_STATE, new OnReqFunc(OnplayerBetState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_AUTO_BET_ENABLE_STATE, new OnReqFunc(OnCheckAutoBetEnableState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BET_DATA, new OnReqFunc(OnAddBet));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_OPTION_NEWS, new OnReqFunc(OnOptionNews));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SHOW_APPRAISE_PANEL, new OnReqFunc(OnShowAppraisePanel));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_SHOW_PANEL, new OnReqFunc(OnShowPLHPanel));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_STATE, new OnReqFunc(OnChangePLHState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_LAST_TIME, new OnReqFunc(OnPLHLastTime));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_SHOW_REWARD_RATE, new OnReqFunc(OnCallBackShowRewardRate));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_PAYMENT_VALUE, new OnReqFunc(OnPaymentDoneShowMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_CAN_GET_REWARD, new OnReqFunc(OnPLHCallBackGetRewardDone));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, new OnReqFunc(OnLoginAck));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_QUEST_REWARD_RESPONSE, new OnReqFunc(OnQuestAck));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIME_REWARD_CLOSE, new OnReqFunc(OnCloseTimeReward));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_CLIENT_SYS_MSG, new OnReqFunc(OnShowSysMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_WILL_CLOSE_CAN_NOT_BET, new OnReqFunc(OnServerWillCloseCanNotBetMsg));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ACTIVITY_NOTIFY, new OnReqFunc(OnActivityNotify));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, new OnReqFunc(OnMonthInfo));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_CLOSE_KICK, new OnReqFunc(OnServerCloseKick));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_KICK_TO_LOGIN, new OnReqFunc(OnGMKickToLogin));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_AUTOBET_STATE, new OnReqFunc(OnAutoBetState));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, new OnReqFunc(HandlerEnterProc));
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_RANK_REWARD_ACK, new OnReqFunc(OnRankRewardAck));
         }
         //=================================================
         private void HandlerLifePacket(FlashResponseBase prt)
@@ -877,7 +878,7 @@ namespace Game.Net.NetReceiver
             prt.readC_WORD();
             uint ipStr_Len = (uint)prt.readC_StringLen();
             int port = prt.readC_WORD();
-            int authCode_Len = (int)prt.readC_StringLen();
+            int authCode_Len = prt.readC_StringLen();
 
             string ip = prt.readUTFBytes((int)ipStr_Len);
             string authCode = prt.readUTFBytes(authCode_Len);            
@@ -908,7 +909,7 @@ namespace Game.Net.NetReceiver
                 if (SingletonBase<Player>.Instance.PlayerWeb.WebType == 2)
                 {
                     int deviceTypeMask = GameDevice.GetLoginDeviceType();
-                    request = new FlashRequestWithStr(3);
+                    request = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR_BY_EXTERNAL_ACC);
                     request.writeString(SingletonBase<Player>.Instance.PlayerAcc.InGameAccount.ToString());
                     request.writeString("1.0.0.0");
                     request.writeString(authCode);
@@ -923,7 +924,7 @@ namespace Game.Net.NetReceiver
                 else
                 {
                     int deviceTypeMask = GameDevice.GetLoginDeviceType();
-                    request = new FlashRequestWithStr(2);
+                    request = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR);
                     request.writeShort(SingletonBase<Player>.Instance.PlayerWeb.WebType);
                     request.writeString(SingletonBase<Player>.Instance.PlayerInfo.uid);
                     request.writeString("1.0.0.0");
@@ -978,7 +979,7 @@ namespace Game.Net.NetReceiver
                         {
                             Player.Instance.PlayerLobby.isNeedShowNoRankMsg = true;
                             Player.Instance.PlayerInfo.money = 0;
-                            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+                            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
                         }
                         else
                         {

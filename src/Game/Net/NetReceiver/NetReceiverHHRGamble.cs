@@ -237,8 +237,8 @@ namespace Game.Net.NetReceiver
                 // stored.
                 strIngameRank = strIngameRank + tmpInGameRank + ",";
             }
-            int currRacingType = (int)prt.readByte();
-            int currLotteryType = (int)prt.readByte();
+            int currRacingType = prt.readByte();
+            int currLotteryType = prt.readByte();
             gambleData.SetRacingType(currRacingType); 
             gambleData.SetLotteryType(currLotteryType);
 
@@ -255,7 +255,7 @@ namespace Game.Net.NetReceiver
             playerInfo.maxWinJpMoney = prt.readC_DWORDLONG();
             playerInfo.friendRank = (int)prt.readC_DWORD();
             playerInfo.worldRank = (int)prt.readC_DWORD();
-            playerInfo.PhotoNum = (int)prt.readByte();
+            playerInfo.PhotoNum = prt.readByte();
             SceneManager.Instance.CurScene.SubSceneIsDone(SceneNameDefine.SUB_SCENE_PLAYERINFO);
         }
 
@@ -510,7 +510,7 @@ namespace Game.Net.NetReceiver
                         int deviceMcc = (int)Game.Device.GameDevice.GameDeviceMCC.mcc_unknow;                        
                         int deviceMnc = (int)Game.Device.GameDevice.GameDeviceMNC.mnc_unknow;
                         int integ = (int)Game.Device.GameDevice.GameDeviceInteg.integ_unknow;
-                        int devicetype = (int)Game.Device.GameDevice.GetLoginDeviceType();
+                        int devicetype = Game.Device.GameDevice.GetLoginDeviceType();
 
                         flashRequestWithStr.writeInt(deviceMcc);
                         flashRequestWithStr.writeInt(deviceMnc);
@@ -530,7 +530,7 @@ namespace Game.Net.NetReceiver
                         int mcc = (int)Game.Device.GameDevice.GameDeviceMCC.mcc_unknow;
                         int mnc = (int)Game.Device.GameDevice.GameDeviceMNC.mnc_unknow;
                         int inte = (int)Game.Device.GameDevice.GameDeviceInteg.integ_unknow;
-                        int deviceType = (int)Game.Device.GameDevice.GetLoginDeviceType();
+                        int deviceType = Game.Device.GameDevice.GetLoginDeviceType();
 
                         flashRequestWithStr.writeInt(mcc);
                         flashRequestWithStr.writeInt(mnc);

@@ -21,6 +21,7 @@ namespace Game.Net.NetReceiver
 	using Gui.Panel;
 	using Game.Option.Sign;
 	using Payment;
+	using Game.Net.NetCmd;
 
 	public class NetReceiverLobby : NetReceiverBase
 	{
@@ -96,78 +97,78 @@ namespace Game.Net.NetReceiver
 			_isShowReConnectMessage = true;
 			// The codes below come in two groups. SetNetCbFun handlers read their own packet body.
 			// SetReqFunc handlers only receive the two ints valueA and valueB.
-			SetReqType(18);
+			SetReqType(NetRecvdMainCmd.PRT_REQUIRE);
 
-			SetNetCbFun(50, HandlerLifePacket);
-			SetNetCbFun(81, HandlerHeartbeatCmd);
-			SetNetCbFun(2, HanderPlayerSelfDataCmd);
-			SetNetCbFun(10, OnUpdateGameTalbeListCmd);
-			SetNetCbFun(6, OnChangeGameTableCmd);
-			SetNetCbFun(11, OnEnterGameTableTypeCmd);
-			SetNetCbFun(91, OnPlayerMoney);			
-			SetNetCbFun(82, OnRankData);
-			SetNetCbFun(63, OnRankExData);
-			SetNetCbFun(61, OnFriendRoster);
-			SetNetCbFun(25, OnFriendShare);
-			SetNetCbFun(43, OnFriendShareFail);
-			SetNetCbFun(86, OnMail);
-			SetNetCbFun(87, OnSignInfo);
-			SetNetCbFun(92, GetPlayerInfoAndShow);
-			SetNetCbFun(93, HandlerOnGetRecmdFriend);
-			SetNetCbFun(96, HandlerOnGetPlayerSetting);
-			SetNetCbFun(35, OnPayment);
-			SetNetCbFun(71, OnMobileDevicePaymentCreate);
-			SetNetCbFun(72, OnMobileDevicePaymentFinish);
-			SetNetCbFun(104, OnVipInfo);							
-			SetNetCbFun(74, HandlerLocaleCmd);
-			SetNetCbFun(9, HandlerAjustSvrTimeCmd);
-			SetNetCbFun(39, OnBindTokenRep);
-			SetNetCbFun(105, OnPlayerQuest);
+			SetNetCbFun(NetRecvdMainCmd.PRT_NOT_DO_ANY_THING, HandlerLifePacket);
+			SetNetCbFun(NetRecvdMainCmd.PRT_HEARTBEAT_REP, HandlerHeartbeatCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_SELF, HanderPlayerSelfDataCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_GAMETABLELIST, OnUpdateGameTalbeListCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_CHANGEGAMETABLE, OnChangeGameTableCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE, OnEnterGameTableTypeCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY, OnPlayerMoney);			
+			SetNetCbFun(NetRecvdMainCmd.PRT_SEND_FRIENDLIST_RANK, OnRankData);
+			SetNetCbFun(NetRecvdMainCmd.PRT_RANK_INFO, OnRankExData);
+			SetNetCbFun(NetRecvdMainCmd.PRT_FRIEND_ROSTER, OnFriendRoster);
+			SetNetCbFun(NetRecvdMainCmd.PRT_FRIEND_SHARE, OnFriendShare);
+			SetNetCbFun(NetRecvdMainCmd.PRT_GET_FRIEND_SHARE_FAIL, OnFriendShareFail);
+			SetNetCbFun(NetRecvdMainCmd.PRT_SEND_MAIL, OnMail);
+			SetNetCbFun(NetRecvdMainCmd.PRT_SIGN_INFO, OnSignInfo);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_INFO_PANEL, GetPlayerInfoAndShow);
+			SetNetCbFun(NetRecvdMainCmd.PRT_RECMD_FRIEND, HandlerOnGetRecmdFriend);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_SETTING, HandlerOnGetPlayerSetting);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PAYMENT, OnPayment);
+			SetNetCbFun(NetRecvdMainCmd.PRT_MDP_CREATE, OnMobileDevicePaymentCreate);
+			SetNetCbFun(NetRecvdMainCmd.PRT_MDP_FINISH, OnMobileDevicePaymentFinish);
+			SetNetCbFun(NetRecvdMainCmd.PRT_VIP_INFO, OnVipInfo);							
+			SetNetCbFun(NetRecvdMainCmd.PRT_LOGIN_EXTRA_INFO, HandlerLocaleCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_SERVER_TIME, HandlerAjustSvrTimeCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_GET_BIND_TOKEN, OnBindTokenRep);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_QUEST, OnPlayerQuest);
 			SetNetCbFun(84, OnTimeRewardMsg);
-			SetNetCbFun(106, OnAwardShowMsg);
-			SetNetCbFun(20, HandlerUpdatePlayerDataCmd);
-			SetNetCbFun(107, OnPlayerActivity);
-			SetNetCbFun(108, OnPlayerActivityRewardEx);
-			SetNetCbFun(66, OnRankOvertake);
-			SetNetCbFun(111, OnMyRankOvertake);
-			SetNetCbFun(113, OnRankStData);
-			SetNetCbFun(114, OnWHRStartEndDelayTime);
-			SetNetCbFun(115, OnOfflineBetData);
-			SetNetCbFun(116, OnObRacingResult);
-			SetNetCbFun(117, OnObLvExpChange);
-			SetNetCbFun(118, OnShowDummyAwradMsg);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_AWARD_SHOW_MSG, OnAwardShowMsg);
+			SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_DATA, HandlerUpdatePlayerDataCmd);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_ACTIVITY, OnPlayerActivity);
+			SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_ACTIVITY_EX, OnPlayerActivityRewardEx);
+			SetNetCbFun(NetRecvdMainCmd.PRT_RANK_OVERTAKE, OnRankOvertake);
+			SetNetCbFun(NetRecvdMainCmd.PRT_MYRANK_OVERTAKE, OnMyRankOvertake);
+			SetNetCbFun(NetRecvdMainCmd.PRT_RANKST_DATA, OnRankStData);
+			SetNetCbFun(NetRecvdMainCmd.PRT_WHR_OPEN_TIME, OnWHRStartEndDelayTime);
+			SetNetCbFun(NetRecvdMainCmd.PRT_OFFLINE_BET_DATAS, OnOfflineBetData);
+			SetNetCbFun(NetRecvdMainCmd.PRT_OB_RACING_RESULT, OnObRacingResult);
+			SetNetCbFun(NetRecvdMainCmd.PRT_OB_LV_EXP_CHANGE, OnObLvExpChange);
+			SetNetCbFun(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG, OnShowDummyAwradMsg);
 
-			SetReqFunc(26, OnBulletin);
-			SetReqFunc(28, OnSmallPhotoShow);
-			SetReqFunc(33, OnOptionNews);
-			SetReqFunc(34, OnRankRewardAck);
-			SetReqFunc(24, OnTimeReward);
-			SetReqFunc(41, OnIsNickNameCanUse);
-			SetReqFunc(43, OnFriendAck);
-			SetReqFunc(42, OnShowPLHPanel);
-			SetReqFunc(44, OnChangePLHState);
-			SetReqFunc(45, OnPLHLastTime);
-			SetReqFunc(47, OnCallBackShowRewardRate);
-			SetReqFunc(46, OnPaymentDoneShowMsg);
-			SetReqFunc(48, OnPLHCallBackGetRewardDone);
-			SetReqFunc(50, OnIsShowHHRRedPoint);
-			SetReqFunc(38, OnGetMailResponseAck);
-			SetReqFunc(51, OnTeachingIsDone);			
-			SetReqFunc(13, OnLoginAck);			
-			SetReqFunc(52, OnQuestAck);			
-			SetReqFunc(54, OnMonthCakeAck);	
-			SetReqFunc(56, OnActivityNotify);			
-			SetReqFunc(53, OnMonthInfo);
-			SetReqFunc(57, OnCloseTimeReward);
-			SetReqFunc(58, OnAddTeacherDone);		
-			SetReqFunc(59, OnShowSysMsg);
-			SetReqFunc(29, OnPlayerState);
-			SetReqFunc(61, OnEnterTableRep);
-			SetReqFunc(55, OnApprenticeQuantity);
-			SetReqFunc(62, OnServerCloseKick);
-			SetReqFunc(65, OnAutoBetState);
-			SetReqFunc(66, OnDailyGiftAmount);
-			SetReqFunc(64, OnGMKickToLogin);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BULLETIN, OnBulletin);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PHOTO_NUMBER, OnSmallPhotoShow);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_OPTION_NEWS, OnOptionNews);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_RANK_REWARD_ACK, OnRankRewardAck);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIMEREWARD, OnTimeReward);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_NICKNAME_IS_CAN_USE, OnIsNickNameCanUse);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_FRIEND_ACK, OnFriendAck);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_SHOW_PANEL, OnShowPLHPanel);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_STATE, OnChangePLHState);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_LAST_TIME, OnPLHLastTime);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_SHOW_REWARD_RATE, OnCallBackShowRewardRate);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_PAYMENT_VALUE, OnPaymentDoneShowMsg);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_CAN_GET_REWARD, OnPLHCallBackGetRewardDone);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_IS_SHOW_RED_PROMET, OnIsShowHHRRedPoint);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_MAIL_RESPONSE, OnGetMailResponseAck);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TEACHING_IS_DONE, OnTeachingIsDone);			
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, OnLoginAck);			
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_QUEST_REWARD_RESPONSE, OnQuestAck);			
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_GET_MONTH_ACK, OnMonthCakeAck);	
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ACTIVITY_NOTIFY, OnActivityNotify);			
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, OnMonthInfo);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIME_REWARD_CLOSE, OnCloseTimeReward);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ADD_TEACHER_OK, OnAddTeacherDone);		
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_CLIENT_SYS_MSG, OnShowSysMsg);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, OnPlayerState);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ENTER_TABLE_ACK, OnEnterTableRep);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_APPRENTICE_QUANTITY, OnApprenticeQuantity);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_CLOSE_KICK, OnServerCloseKick);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_AUTOBET_STATE, OnAutoBetState);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_DAILY_GIFT_AMOUNT, OnDailyGiftAmount);
+			SetReqFunc(NetRecvdSubCmd.REQ_TYPE_KICK_TO_LOGIN, OnGMKickToLogin);
 		}
 
 		public void HandlerLifePacket(FlashResponseBase prt)
@@ -244,7 +245,7 @@ namespace Game.Net.NetReceiver
 				// type uses command 2, with the web type as a short and the uid as a string. The
 				// rest of the two layouts is the same.
 				if (Player.Instance.PlayerWeb.WebType == 2){
-					req = new FlashRequestWithStr(3);
+					req = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR_BY_EXTERNAL_ACC);
 					req.writeString(Player.Instance.PlayerAcc.InGameAccount.ToString());
 					req.writeString("1.0.0.0");	// version
 					req.writeString(authCode);		// authcode from harbor
@@ -263,7 +264,7 @@ namespace Game.Net.NetReceiver
 					req.writeInt(accuracy);
 					req.writeShort((short)loginDeviceType);
 				}else{
-					req = new FlashRequestWithStr(2);
+					req = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR);
 					req.writeShort(Player.Instance.PlayerWeb.WebType);
 					req.writeString(Player.Instance.PlayerInfo.uid);
 					req.writeString("1.0.0.0");
@@ -405,8 +406,8 @@ namespace Game.Net.NetReceiver
 		{
 			// Volumes come as percentages from 0 to 100 and are stored as 0 to 1, so 75 becomes
 			// 0.75.
-			float temp = Convert.ToSingle(prt.readUnsignedShort());
-			float tempS = Convert.ToSingle(prt.readUnsignedShort());
+			float musicVolume = Convert.ToSingle(prt.readUnsignedShort());
+			float soundEffectVolume = Convert.ToSingle(prt.readUnsignedShort());
 			ushort count = prt.readUnsignedShort();
 
 			// The count is read, but the loop body reads nothing, so any entries after it are left
@@ -414,8 +415,8 @@ namespace Game.Net.NetReceiver
 			for (ushort i = 0; i < count; i++)
 			{
 			}
-			Player.Instance.PlayerSetting.MusicVolume = temp / 100;
-			Player.Instance.PlayerSetting.SoundEffectVolume = tempS / 100;
+			Player.Instance.PlayerSetting.MusicVolume = musicVolume / 100;
+			Player.Instance.PlayerSetting.SoundEffectVolume = soundEffectVolume / 100;
 		}
 
 		private void OnPayment(FlashResponseBase prt)

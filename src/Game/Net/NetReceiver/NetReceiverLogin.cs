@@ -279,7 +279,7 @@ namespace Game.Net.NetReceiver
             switch (valueA)
             {
                 case 31: //建新角色
-                    FlashRequestWithStr message = new FlashRequestWithStr(32);
+                    FlashRequestWithStr message = new FlashRequestWithStr(NetSendCmd.CMD_FREE_FITTING_ROOM);
 
                     for (int i = 0; i < _iNewCharLoginData.Length; ++i)
                     {

@@ -23,6 +23,7 @@ using Game.Play;
 using Game.Racing;
 using TcpNet;
 using TitanUtil;
+using Game.Net.NetCmd;
 
 
 namespace Game.Net.NetReceiver
@@ -112,52 +113,52 @@ namespace Game.Net.NetReceiver
             _isShowReConnectMessage = true;
             // Every handler below is only reached after this registration runs, so a code that is
             // not registered here is never handled by this receiver.
-            this.SetReqType(18);
-            this.SetNetCbFun(50, HandlerLifePacket);
-            this.SetNetCbFun(81, HandlerHeartbeatCmd);
-            this.SetNetCbFun(91, UpdatePlayerData);
-            this.SetNetCbFun(89, OnUpdateJpMoney);
-            this.SetNetCbFun(102, OnWillWinMoney);
+            this.SetReqType(NetRecvdMainCmd.PRT_REQUIRE);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_NOT_DO_ANY_THING, HandlerLifePacket);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_HEARTBEAT_REP, HandlerHeartbeatCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_PLAYER_MONEY, UpdatePlayerData);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_MONEY, OnUpdateJpMoney);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_WILL_WIN_MONEY, OnWillWinMoney);
 
             //获得物品/金钱/积分的讯息提醒
-            this.SetNetCbFun(106, OnAwardShowMsg);
-            this.SetNetCbFun(105, OnPlayerQuest);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_AWARD_SHOW_MSG, OnAwardShowMsg);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_QUEST, OnPlayerQuest);
 
             //get overtake before self
-            this.SetNetCbFun(66, OnRankOvertake);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_RANK_OVERTAKE, OnRankOvertake);
 
-            this.SetNetCbFun(111, OnMyRankOvertake);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_MYRANK_OVERTAKE, OnMyRankOvertake);
 
             //self get frienship point
-            this.SetNetCbFun(25, OnFriendShare);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_FRIEND_SHARE, OnFriendShare);
 
-            this.SetNetCbFun(63, OnRankExData);
-            this.SetNetCbFun(118, OnShowDummyAwradMsg);
-            this.SetReqFunc(29, OnPlayerState);
-            this.SetReqFunc(44, OnChangePLHState);
-            this.SetReqFunc(50, OnIsShowHHRRedPoint);
-            this.SetReqFunc(13, OnLoginAck);
-            this.SetNetCbFun(2, HanderPlayerSelfDataCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_RANK_INFO, OnRankExData);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_DUMMY_AWARD_MSG, OnShowDummyAwradMsg);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLAYER_STATE, OnPlayerState);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_PLH_STATE, OnChangePLHState);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_HHR_IS_SHOW_RED_PROMET, OnIsShowHHRRedPoint);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, OnLoginAck);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_SELF, HanderPlayerSelfDataCmd);
 
-            this.SetNetCbFun(74, HandlerLocaleCmd);
-            this.SetNetCbFun(9, HandlerAjustSvrTimeCmd);
-            this.SetNetCbFun(87, OnSignInfo);
-            this.SetNetCbFun(96, HandlerOnGetPlayerSetting);
-            this.SetNetCbFun(93, HandlerOnGetRecmdFriend);
-            this.SetNetCbFun(6, OnChangeGameTableCmd);
-            this.SetNetCbFun(11, OnEnterGameTableTypeCmd);
-            this.SetNetCbFun(20, HandlerUpdatePlayerDataCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_LOGIN_EXTRA_INFO, HandlerLocaleCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_SERVER_TIME, HandlerAjustSvrTimeCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_SIGN_INFO, OnSignInfo);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_SETTING, HandlerOnGetPlayerSetting);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_RECMD_FRIEND, HandlerOnGetRecmdFriend);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_CHANGEGAMETABLE, OnChangeGameTableCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_ENTER_GAME_TABLE_TYPE, OnEnterGameTableTypeCmd);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_UPDATE_DATA, HandlerUpdatePlayerDataCmd);
 
-            this.SetNetCbFun(114, OnWHRStartEndDelayTime);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_WHR_OPEN_TIME, OnWHRStartEndDelayTime);
 
-            SetReqFunc(5, HandlerEnterProc);
-            SetReqFunc(34, OnRankRewardAck);
-            SetReqFunc(33, OnOptionNews);
-            SetReqFunc(26, OnBulletin);
-            SetReqFunc(53, OnMonthInfo);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_ENTER_PROC, HandlerEnterProc);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_RANK_REWARD_ACK, OnRankRewardAck);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_OPTION_NEWS, OnOptionNews);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_BULLETIN, OnBulletin);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_MONTHCAKE_INFO, OnMonthInfo);
 
-            SetReqFunc(62, OnServerCloseKick);
-            SetReqFunc(64, OnGMKickToLogin);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_CLOSE_KICK, OnServerCloseKick);
+            SetReqFunc(NetRecvdSubCmd.REQ_TYPE_KICK_TO_LOGIN, OnGMKickToLogin);
         }
 
         #endregion
@@ -292,7 +293,7 @@ namespace Game.Net.NetReceiver
 
             //TCP
             uint nAddrLen = (uint)prt.readC_StringLen();
-            int nPort = (int)prt.readC_WORD();
+            int nPort = prt.readC_WORD();
             uint nAuthLen = (uint)prt.readC_StringLen();
             string sAddr = prt.readUTFBytes((int)nAddrLen);
             string sAuth = prt.readUTFBytes((int)nAuthLen);
@@ -325,7 +326,7 @@ namespace Game.Net.NetReceiver
                 // both.
                 if (Game.Play.Player.Instance.PlayerWeb.WebType == 2)
                 {
-                    loginPrt = new FlashRequestWithStr(0x03);
+                    loginPrt = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR_BY_EXTERNAL_ACC);
                     loginPrt.writeString(Game.Play.Player.Instance.PlayerAcc.InGameAccount.ToString());
                     loginPrt.writeString("1.0.0.0");
                     loginPrt.writeString(authCode);
@@ -345,7 +346,7 @@ namespace Game.Net.NetReceiver
                 }
                 else
                 {
-                    loginPrt = new FlashRequestWithStr(0x02);
+                    loginPrt = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR);
                     loginPrt.writeShort(Game.Play.Player.Instance.PlayerWeb.WebType);
                     loginPrt.writeString(Game.Play.Player.Instance.PlayerInfo.uid);
                     loginPrt.writeString("1.0.0.0");
@@ -401,7 +402,7 @@ namespace Game.Net.NetReceiver
                             // auto-bet is running.
                             Game.Play.Player.Instance.PlayerInfo.money = 0;
                             SingletonBase<CommonSendAgent>.Instance
-                                .RequestAction(9, 0, 1);
+                                .RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
                         }
                     }
                     else

@@ -24,6 +24,7 @@ using Game.Play;
 using Game.Racing;
 using TcpNet;
 using TitanUtil;
+using Game.Net.NetCmd;
 
 
 namespace Game.Net.NetReceiver
@@ -102,24 +103,24 @@ namespace Game.Net.NetReceiver
             _isShowReConnectMessage = true;
             // Only the codes registered here reach this receiver; tutorial race data comes in on
             // 88, 98 and 99.
-            this.SetReqType(18);
-            this.SetNetCbFun(50, HandlerLifePacket);
-            this.SetNetCbFun(81, OnHeartBeatReply);
-            this.SetNetCbFun(88, DismantlingPacketByType);
-            this.SetNetCbFun(98, OnSetRacingData);
-            this.SetNetCbFun(99, OnSetRacingFinalData);
+            this.SetReqType(NetRecvdMainCmd.PRT_REQUIRE);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_NOT_DO_ANY_THING, HandlerLifePacket);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_HEARTBEAT_REP, OnHeartBeatReply);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_GAMBLE_JP_RANK, DismantlingPacketByType);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_RACING_PROCESS_DATAS, OnSetRacingData);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_RACING_END_DATAS, OnSetRacingFinalData);
 
             //任務板
-            this.SetNetCbFun(105, OnPlayerQuest);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_PLAYER_QUEST, OnPlayerQuest);
 
-            this.SetNetCbFun(114, OnWHRStartEndDelayTime);
+            this.SetNetCbFun(NetRecvdMainCmd.PRT_WHR_OPEN_TIME, OnWHRStartEndDelayTime);
 
             // 玩家登入回覆
-            this.SetReqFunc(13, OnLoginAck);
-            this.SetReqFunc(24, OnTimeReward);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_LOGIN_ACK, OnLoginAck);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_TIMEREWARD, OnTimeReward);
 
-            this.SetReqFunc(62, OnServerCloseKick);
-			this.SetReqFunc(64, OnGMKickToLogin);
+            this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_SERVER_CLOSE_KICK, OnServerCloseKick);
+			this.SetReqFunc(NetRecvdSubCmd.REQ_TYPE_KICK_TO_LOGIN, OnGMKickToLogin);
         }
 
         #endregion
