@@ -46,7 +46,7 @@ namespace GameServer
         public readonly List<Session> Sessions = new List<Session>();
         /// <summary>The table types the lobby lists (prt 10): the normal tables of InGameDefine.RACEING_SCENE_3DOBJ.</summary>
         public readonly List<int> TableTypes = new List<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9 };
-        /// <summary>Handlers by client cmd; later issues add theirs.</summary>
+        /// <summary>Handlers by client cmd.</summary>
         public readonly Dictionary<int, Action<Session, Req>> Handlers = new Dictionary<int, Action<Session, Req>>();
         /// <summary>CMD_ACTION (6) handlers by sub type, called with valueA and valueB.</summary>
         public readonly Dictionary<int, Action<Session, int, int>> Actions = new Dictionary<int, Action<Session, int, int>>();
