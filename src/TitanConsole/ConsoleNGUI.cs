@@ -45,7 +45,7 @@ namespace TitanConsole
 
         void SendCommend2Server(string cmd)
         {
-            TcpNet.FlashRequestWithStr send = new TcpNet.FlashRequestWithStr(1u);
+            TcpNet.FlashRequestWithStr send = new TcpNet.FlashRequestWithStr(Game.Net.NetCmd.NetSendCmd.CMD_STRCMD);
             send.writeString(cmd);
             Game.Core.TcpNet.NetAgent.Instance.Send(send.getPacketData());
         }

@@ -45,9 +45,9 @@ namespace Game.Activity
         {
             UIEventListener.Get(_btnDetermine).onClick = OnCheckTeacherName;
             _sysMsgTable = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>();
-            _T_bindingMeFriend.text = _sysMsgTable.GetMsg(88);
-            _T_myGID.text = _sysMsgTable.GetMsg(89);
-            _T_plsAddFriendGID.text = _sysMsgTable.GetMsg(90);
+            _T_bindingMeFriend.text = _sysMsgTable.GetMsg((int)SysMsgID.TBindingMeFriend);
+            _T_myGID.text = _sysMsgTable.GetMsg((int)SysMsgID.TMyGID);
+            _T_plsAddFriendGID.text = _sysMsgTable.GetMsg((int)SysMsgID.TPlsInputGID);
         }
 
         /// <summary>

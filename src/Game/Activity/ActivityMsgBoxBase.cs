@@ -250,7 +250,7 @@ namespace Game.Activity
                 return;
 
             //20140904:2014/09/04
-            _labelActivityDay.text = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(116),
+            _labelActivityDay.text = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.ActivityTime),
                                                    startYear, startMonth, startDay,
                                                    endYear, endMonth, endDay);
             _startYear = startYear;

@@ -4,6 +4,7 @@ using Game.Core.Scene;
 using Game.Gui.Panel;
 using Game.Common;
 using Game.Net;
+using Game.Net.NetCmd;
 using Game.Net.Gamble;
 using Game.Play;
 using Game.Design.Table;
@@ -130,7 +131,7 @@ namespace Game.Gamble
             {
                 SingletonBase<Player>.Instance.PlayerInfo.playerState = 0;
                 SingletonBase<Player>.Instance.PlayerLobby.isNeedShowNoRankMsg = true;
-                SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+                SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
             }
         }
 

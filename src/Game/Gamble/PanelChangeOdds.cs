@@ -8,6 +8,7 @@ using Game.Gui.Panel;
 using Game.Gui.Component;
 using Game.Core.Gui.Panel;
 using Game.Net;
+using Game.Net.NetCmd;
 using Game.Scene;
 
 
@@ -220,7 +221,7 @@ namespace Game.Gamble
         /// </summary>
         public void ReturnLobbyScene()
         {
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
         }
 
         private void AddExp()

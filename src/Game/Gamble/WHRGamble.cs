@@ -11,6 +11,7 @@ using Game.Gamble;
 using Game.Play.Gamble;
 using Game.Play.Rank;
 using Game.Net.Gamble;
+using Game.Net.NetCmd;
 using Game.Option.Rank;
 
 
@@ -166,7 +167,7 @@ namespace Game.Gamble
                 // the server.
                 if (diff > 30) {
                     SingletonBase<Game.Play.Player>.Instance.PlayerLobby.isNeedShowPauseTooLongMsg = true;
-                    SingletonBase<Game.Net.CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+                    SingletonBase<Game.Net.CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
                 }
             }
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 using TcpNet;
 using Game.Net;
+using Game.Net.NetCmd;
 using Game.Play;
 using Game.Core;
 using Game.Core.Common;
@@ -95,7 +96,7 @@ namespace Game.Login
 
             // Fields are written in sequence with no tags, so their order and widths must match
             // what the server reads.
-            FlashRequestWithStr firstPkt = new FlashRequestWithStr(2);
+            FlashRequestWithStr firstPkt = new FlashRequestWithStr(NetSendCmd.CMD_VALIDLOGIN_GAMESVR);
             firstPkt.writeShort(2);
             firstPkt.writeString(loginWebUid);
             firstPkt.writeString("1.0.0.0");

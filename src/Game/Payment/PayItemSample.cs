@@ -184,7 +184,7 @@ namespace Game.Payment
 				{
 					uint dayLeft = SingletonBase<Game.Play.Player>.Instance.PlayerPayment.MonthData.dayLeft;
 					
-					string effectDayString = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(117), dayLeft);
+					string effectDayString = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.MonthDaysText), dayLeft);
 					
 					_title.text = _title.text.Insert(_title.text.Length, "(" + effectDayString + ")");
 				}

@@ -8,6 +8,7 @@ using Game.Play.Payment;
 using Game.Core.Scene;
 using Game.Core.Common;
 using Game.Core.TcpNet;
+using Game.Net.NetCmd;
 using Game.Core.Billing;
 using Game.Core.Conf;
 using Game.Conf;
@@ -217,7 +218,7 @@ namespace Game.Payment
 				string ProductID = itemData.ProductID;
 				
 
-				FlashRequestWithStr cmd = new FlashRequestWithStr(41u);	
+				FlashRequestWithStr cmd = new FlashRequestWithStr(NetSendCmd.CMD_MDP_CREATE);	
 
 				cmd.writeString(ProductID);			
 				cmd.writeShort(_payItemID);
@@ -275,7 +276,7 @@ namespace Game.Payment
 		{
 			string tradeNo = _billingPlatform.TradeNo;
 			
-			FlashRequestWithStr cmd = new FlashRequestWithStr(42u);
+			FlashRequestWithStr cmd = new FlashRequestWithStr(NetSendCmd.CMD_MDP_FINISH);
 			
 			//交易單號
 			cmd.writeString(tradeNo);           //STR
@@ -302,7 +303,7 @@ namespace Game.Payment
 			buyingPayItemData.ProductID = purchase.productId;
 
 			
-			FlashRequestWithStr cmd = new FlashRequestWithStr(42u);
+			FlashRequestWithStr cmd = new FlashRequestWithStr(NetSendCmd.CMD_MDP_FINISH);
 			
 			cmd.writeString(tradeNo);           //STR
 			cmd.writeString(orderID);			//STR

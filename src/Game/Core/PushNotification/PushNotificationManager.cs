@@ -1,5 +1,6 @@
 using Game.Core.Common;
 using Game.Core.TcpNet;
+using Game.Net.NetCmd;
 using TcpNet;
 
 namespace Game.Core.PushNotification
@@ -78,12 +79,12 @@ namespace Game.Core.PushNotification
                 return;
             }
 
-            var pkt = new FlashRequestWithStr(44);
+            var pkt = new FlashRequestWithStr(NetSendCmd.CMD_CHECK_PUSH_KEY);
             pkt.writeString(_registrationId);
             SingletonBase<NetAgent>.Instance.Send(pkt.getPacketData());
 
-            var pkt1 = new FlashRequestWithStr(6);
-            pkt1.writeShort(74);
+            var pkt1 = new FlashRequestWithStr(NetSendCmd.CMD_ACTION);
+            pkt1.writeShort(NetSendSubCmd.ACT_TYPE_CHECK_PUSH_LANGUAGE);
             pkt1.writeInt(SingletonBase<Play.Player>.Instance.PlayerSetting.GetLanguageIndex());
             pkt1.writeInt(0);
             SingletonBase<NetAgent>.Instance.Send(pkt1.getPacketData());

@@ -1,3 +1,4 @@
+using Game.Common;
 using Game.Core.Common;
 using Game.Core.Data;
 using Game.Core.Design;
@@ -130,10 +131,10 @@ namespace Game.Gui.Panel
         private void InitUI()
         {
             //名前を決めてください。
-            _labelTitleAcc.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(71);
+            _labelTitleAcc.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.LabelAccTitle);
 
             //パスワードを決めてください。
-            _labelTitlePwd.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(72);
+            _labelTitlePwd.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.LabelPwdTitle);
 
             // Clears the fields before prefilling, so a panel with no trial account always opens
             // blank.

@@ -1,4 +1,5 @@
 using System.Collections;
+using Game.Common;
 using Game.Core.Common;
 using Game.Core.Data;
 using Game.Core.Design;
@@ -122,13 +123,13 @@ namespace Game.Gui.Panel
         private void InitUI()
         {
             //名前とパスワードは忘れづに記録しましょう。
-            _noteLabel.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(66);
+            _noteLabel.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.AccRecordNote);
 
             //名前：
-            _loginAccTitleLabel.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(67);
+            _loginAccTitleLabel.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.LoginAccLabelTitle);
 
             //パスワード：
-            _loginPwdTitleLabel.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(68);
+            _loginPwdTitleLabel.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.LoginPwdLabelTitle);
 
             AccContainer accContainer = SingletonBase<DataContainerManager>.Instance.GetDataContainer<AccContainer>();
             // The first trial account with a non-empty uid is shown.

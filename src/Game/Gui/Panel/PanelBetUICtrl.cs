@@ -14,6 +14,7 @@ using Game.Core.Extension;
 using Game.Gamble;
 using Game.Net;
 using Game.Net.Gamble;
+using Game.Net.NetCmd;
 using Game.Play.AutoBet;
 using Game.Play.Info;
 using Game.Core.TcpNet;
@@ -274,7 +275,7 @@ namespace Game.Gui.Panel
                 if (SingletonBase<Player>.Instance.PlayerAutoBet.autoBetState == AutoBetState.OfflineAutoBet)
                 {
                     SingletonBase<Player>.Instance.PlayerLobby.isNeedShowNoRankMsg = true;
-                    SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+                    SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
                 }
                 // Stopped by name because it was started by name; a resume-then-pause within a
                 // second must not set the foreground flag.
@@ -1193,7 +1194,7 @@ namespace Game.Gui.Panel
         void ReturnToLobbyAndShowMsg()
         {
             SingletonBase<Player>.Instance.PlayerLobby.isNeedShowPauseTooLongMsg = true;
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
         }
 
         /// <summary>
@@ -1207,7 +1208,7 @@ namespace Game.Gui.Panel
 
             SingletonBase<Player>.Instance.PlayerInfo.playerState = 0;
             SingletonBase<Player>.Instance.PlayerLobby.isNeedShowNoRankMsg = true;
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
 
             return false;
         }

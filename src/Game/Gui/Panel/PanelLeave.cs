@@ -7,6 +7,7 @@ using Game.Core.Gui.Panel;
 using Game.Core.Scene;
 using Game.Design.Table;
 using Game.Net;
+using Game.Net.NetCmd;
 using Game.Play;
 using UnityEngine;
 
@@ -74,14 +75,14 @@ namespace Game.Gui.Panel
             {
                 UIEventListener.Get(_btnYes).onClick = OnBtnYesClickToBack;
                 var csvDetail =
-                    SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(368);
+                    SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.LeaveBetMsg);
                 _detailLabel.text = csvDetail;
             }
             else
             {
                 UIEventListener.Get(_btnYes).onClick = OnBtnYesClickToQuit;
                 var csvDetail =
-                    SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(337);
+                    SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.LeaveMsg);
                 _detailLabel.text = csvDetail;}
         }
 
@@ -94,7 +95,7 @@ namespace Game.Gui.Panel
         {
             // The request is only sent here; this handler does not switch scenes or close the
             // panel itself.
-            SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+            SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
         }
 
         private void OnBtnNoClick(GameObject btn)

@@ -373,7 +373,7 @@ namespace Game.Gui.Panel
 			}
 
 			uint dayLeft = SingletonBase<Player>.Instance.PlayerPayment.MonthData.dayLeft;								
-			string title = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(117), dayLeft);
+			string title = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.MonthDaysText), dayLeft);
 			_monthDaysLabel.text = title;
 		}
 

@@ -104,7 +104,7 @@ public class PanelPlayerNickName : PanelBase
 	{
         if (_inputNickNameString == null || _inputNickNameString == string.Empty)
         {
-            string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(85);
+            string reason = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.NicknameNull);
             ShowCanNotUseNickNameMsg(reason, _inputNickNameString);
             return;
         }

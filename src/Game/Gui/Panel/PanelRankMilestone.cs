@@ -12,6 +12,7 @@ using Game.Common;
 using Game.Design;
 using Game.Design.Table;
 using Game.Net;
+using Game.Net.NetCmd;
 using Game.Play;
 using Game.Play.Rank;
 
@@ -158,7 +159,7 @@ namespace Game.Gui.Panel
                 _myRankS = _data.myRank.ToString();
             }
 
-            string _nMyRank = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(121), _myRankS);
+            string _nMyRank = string.Format(SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.MyRankUp), _myRankS);
 
             _myRankLabel.text = _nMyRank;
         }
@@ -219,7 +220,7 @@ namespace Game.Gui.Panel
 
 		private void ReturnLobbyScene()
 		{
-			SingletonBase<CommonSendAgent>.Instance.RequestAction(9, 0, 1);
+			SingletonBase<CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);
 		}
     }
 }

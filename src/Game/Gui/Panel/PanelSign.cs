@@ -159,7 +159,7 @@ namespace Game.Gui.Panel
 			int vipLv = SingletonBase<Player>.Instance.PlayerVip.VipLevel;
 			float signRate = _vipSettingDesignTable.GetSignRate(vipLv);
 
-			_loginDays.text = string.Format(_sysMsgDesignTable.GetMsg(346), sc.Days);
+			_loginDays.text = string.Format(_sysMsgDesignTable.GetMsg((int)Common.SysMsgID.LoginDays), sc.Days);
 			_rewardToday.text = rewardToday.ToString();
 			// Bonuses are rounded separately from the base, e.g. reward 150 at rate 0.15 gives a
 			// VIP bonus of 22.5, rounded to 22.

@@ -2,6 +2,7 @@ using Game.Common;
 using Game.Core.Common;
 using Game.Core.Gui.Panel;
 using Game.Core.Scene;
+using Game.Net.NetCmd;
 using Game.Play;
 using System;
 using System.Collections;
@@ -92,7 +93,7 @@ namespace Game.Gui.Panel
                     {                      
                         SingletonBase<Player>.Instance.PlayerGamble.isNeedGoWHRNow = true;
                     }
-                    SingletonBase<Net.CommonSendAgent>.Instance.RequestAction(9, 0, 1);     
+                    SingletonBase<Net.CommonSendAgent>.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_LEAVE_GAME, 0, 1);     
                 }
                 else
                 {

@@ -410,11 +410,11 @@ namespace Game.Option.Mail
             switch (gameType)
             {
                 case 1:
-                    return _db.GetMsg(365);
+                    return _db.GetMsg((int)SysMsgID.FbGood);
                 case 2:
-                    return _db.GetMsg(366);
+                    return _db.GetMsg((int)SysMsgID.GoogleGood);
                 case 3:
-                    return _db.GetMsg(367);
+                    return _db.GetMsg((int)SysMsgID.IosGood);
             }
             return string.Empty;
         }

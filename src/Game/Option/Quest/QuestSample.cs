@@ -2,6 +2,7 @@ using UnityEngine;
 using Game.Core.TcpNet;
 using TcpNet;
 using Game.Core.Scene;
+using Game.Common;
 using Game.Core.Common;
 using Game.Core.Design;
 using Game.Play;
@@ -107,19 +108,19 @@ namespace Game.Option.Quest
 			{
 			    _icon.spriteName = "icon_coin";
 
-				_rewardScribe.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg(104);
+				_rewardScribe.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg((int)SysMsgID.Gold);
 			}
 			else if(_questData.rewardtype == REWARDTYPE_HHR_SINGLE)
 			{
 				_icon.spriteName = "icon_TIRCKETfree";
 
-				_rewardScribe.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg(105);	
+				_rewardScribe.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg((int)SysMsgID.HHR_Free);	
 			}
 			else if(_questData.rewardtype == REWARDTYPE_HHR_DOUBLE)
 			{
 				_icon.spriteName = "icon_TIRCKETbonus";
 
-				_rewardScribe.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg(106);
+				_rewardScribe.text = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg((int)SysMsgID.HHR_Double);
 			}
 			
 			// Once finished, the current value shows as the goal, so progress beyond the goal is

@@ -1,3 +1,4 @@
+using Game.Common;
 using Game.Core.Common;
 using Game.Core.Design;
 using Game.Design.Table;
@@ -89,7 +90,7 @@ namespace Game.Option.Rank
 				return;
 
 			// Message 121 is used as a format string, and the rank fills its {0}.
-			var msg = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg(121);	
+			var msg = SingletonBase<DesignTableManager>.Instance.GetDesignTable<SysMsgDesignTable>().GetMsg((int)SysMsgID.MyRankUp);	
 			var rank = string.Format(msg, _myRank);
 			_rankLabel.text = rank;
 		}

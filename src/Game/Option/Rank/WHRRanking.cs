@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Game.Core.Design;
+using Game.Common;
 using Game.Core.Common;
 using Game.Design.Table;
 using Game.Play.Rank;
@@ -153,7 +154,7 @@ namespace Game.Option.Rank
             } else if (data.begin == SYS_BEGIN_TIME || data.end == SYS_BEGIN_TIME) {
                 DesignTableManager designManager = Game.Core.Common.SingletonBase<DesignTableManager>.Instance;
                 SysMsgDesignTable msgDT = designManager.GetDesignTable<SysMsgDesignTable>();
-                string message = msgDT.GetMsg (256);
+                string message = msgDT.GetMsg ((int)SysMsgID.LstRankLabel);
                 _rankTimeLabel.text = message;
             } else {
                 // Substrings assume 14 digits yyyyMMddHHmmss; for example 20240315093000 gives
@@ -171,7 +172,7 @@ namespace Game.Option.Rank
 
                 // Message 247 must hold eight placeholders, begin month, day, hour and minute,
                 // then the same for the end.
-                string message = string.Format (Game.Core.Common.SingletonBase<Game.Core.Design.DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg(247), begin_month, begin_day, begin_hour, begin_min, end_month, end_day, end_hour, end_min);
+                string message = string.Format (Game.Core.Common.SingletonBase<Game.Core.Design.DesignTableManager>.Instance.GetDesignTable<Game.Design.Table.SysMsgDesignTable>().GetMsg((int)SysMsgID.RankStTime), begin_month, begin_day, begin_hour, begin_min, end_month, end_day, end_hour, end_min);
                 _rankTimeLabel.text = message;
             }
         }

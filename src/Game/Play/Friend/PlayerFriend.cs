@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Game.Common;
 using Game.Core.TcpNet;
 using Game.Core.Common;
+using Game.Net.NetCmd;
 using TcpNet;
 
 namespace Game.Play.Friend {
@@ -148,7 +149,7 @@ namespace Game.Play.Friend {
 		/// </summary>
 		public void DoGetAllFriendShareData()
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(31);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_SHARE_GID);
 			// The count comes from FriendNum, not from the list length. A mismatch would make the
 			// server read a different number of strings than are written.
 			prt.writeShort((int)Player.Instance.PlayerFriend.FriendNum);
@@ -165,7 +166,7 @@ namespace Game.Play.Friend {
 		
 		public void DoGetFriendShareData(string GID)
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(31);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_SHARE_GID);
 			
 			// A single-entry request with the same layout as the full-roster request: a count
 			// followed by that many GIDs.
@@ -183,8 +184,8 @@ namespace Game.Play.Friend {
 		{
 			// Packet 46 layout: sub-action (WORD), account id (DWORD, 0 unless removing), GID
 			// count (DWORD), then the GIDs. Sub-action 2 adds a friend.
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
-			prt.writeShort(2);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
+			prt.writeShort(Option.Friend.friendAction.FRIEND_ACTION_ADDFRIEND);
 			prt.writeDword(0);
 			prt.writeDword((uint)1);
 			prt.writeString(_gid);
@@ -196,9 +197,9 @@ namespace Game.Play.Friend {
         /// </summary>
         public void SendAddBestFriend(string _gid)
         {
-            FlashRequestWithStr prt = new FlashRequestWithStr(46);
+            FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
             // Sub-action 8 is the best-friend variant of the add request.
-            prt.writeShort(8);
+            prt.writeShort(Option.Friend.friendAction.FRIEND_ACTION_ADD_BEST_FRIEND);
             prt.writeDword(0);
             prt.writeDword((uint)1);
             prt.writeString(_gid);
@@ -209,9 +210,9 @@ namespace Game.Play.Friend {
 		/// </summary>
 		public void SendCheckTeacherGIDIsExist(string _gid)
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
 			// Sub-action 10 asks whether the given GID exists as a teacher.
-			prt.writeShort(10);
+			prt.writeShort(Option.Friend.friendAction.FRIEND_ACTION_CHECK_TEACHER_GID_EXIST);
 			prt.writeDword(0);
 			prt.writeDword((uint)1);
 			prt.writeString(_gid);
@@ -223,9 +224,9 @@ namespace Game.Play.Friend {
 		/// </summary>
 		public void SendAddTeacher(string _gid)
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
 			// Sub-action 9 sends the teacher/apprentice request.
-			prt.writeShort(9);
+			prt.writeShort(Option.Friend.friendAction.FRIEND_ACTION_ADD_TEACHER);
 			prt.writeDword(0);
 			prt.writeDword((uint)1);
 			prt.writeString(_gid);
@@ -262,7 +263,7 @@ namespace Game.Play.Friend {
 			}
 			
 			// 發送到服務器端的請求
-			FlashRequestWithStr prt =new FlashRequestWithStr(38);
+			FlashRequestWithStr prt =new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_SYNC_ADD);
 			prt.writeByte(tmpFinalByte);			//是否為最後一筆訊息封包的標誌
 			prt.writeShort(tmpSize);				//更新的好友玩家數量
 			prt.writeShort(webtype);				//WEb類型封包
@@ -279,7 +280,7 @@ namespace Game.Play.Friend {
 		/// </summary>
 		public void AskBestFriendGID(){
 			// 要求知道最好的obj gid
-			Game.Net.CommonSendAgent.Instance.RequestAction (70, 0, 0);
+			Game.Net.CommonSendAgent.Instance.RequestAction (NetSendSubCmd.ACT_TYPE_ASK_BEST_FRIEND_GID, 0, 0);
 		}
 		
 		/// <summary>
@@ -291,8 +292,8 @@ namespace Game.Play.Friend {
 			// goes in the DWORD field and the GID string is left empty.
 			uint tmpAccid	= System.Convert.ToUInt32(_AccID);
 			
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
-			prt.writeShort(4);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
+			prt.writeShort(Option.Friend.friendAction.FRIEND_ACTION_REMOVEFRIEND);
 			prt.writeDword(tmpAccid);
 			prt.writeDword((uint)1);
 			prt.writeString(string.Empty);
@@ -304,9 +305,9 @@ namespace Game.Play.Friend {
 		/// </summary>
 		public void GetFriendRoster()
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
 			// Sub-action 5 asks for the roster. The reply arrives through OnFriendRoster.
-			prt.writeShort(5);
+			prt.writeShort(Option.Friend.friendAction.FRIEND_ACTION_GET_FRIENDROSTER);
 			prt.writeDword(0);
 			prt.writeDword((uint)1);
 			prt.writeString(string.Empty);
@@ -320,7 +321,7 @@ namespace Game.Play.Friend {
 		/// <param name="_gid">Gid.</param>
 		public void SendDoDaily(int _subActionType, string _gid)
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
 			prt.writeShort(_subActionType);
 			prt.writeDword(0);
 			prt.writeDword((uint)1);
@@ -334,7 +335,7 @@ namespace Game.Play.Friend {
 		/// <param name="_subActionType">Sub action type.</param>
 		public void SendDoDaily(int _subActionType, List<string> _gids)
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(46);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_FRIEND_ACTION);
 			prt.writeShort(_subActionType);
 			prt.writeDword(0);
 			// The count field carries the real number of GIDs, unlike the single-target overload,

@@ -96,7 +96,7 @@ namespace Game.Play.Lobby
         {
 			// Action 15 takes the game area, and gametable_id defaults to 0.
 			int gameArea = this.TableType2GameIDAreaGroup(tableType);//转大厅系列号(wTableType)
-            CommonSendAgent.Instance.RequestAction(15, gameArea, gametable_id);
+            CommonSendAgent.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_TRY_JOIN_GAME_BY_AREA, gameArea, gametable_id);
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Game.Play.Lobby
         /// <param name="photonum">客戶端更換大頭照編號</param>
         public void SendPhotoNumber(int photonum)
         {
-            CommonSendAgent.Instance.RequestAction(45, photonum, 0);
+            CommonSendAgent.Instance.RequestAction(NetSendSubCmd.ACT_TYPE_PLAYER_INFO_CHANGEPHOTO, photonum, 0);
         }
 
 		/// <summary>
@@ -113,7 +113,7 @@ namespace Game.Play.Lobby
 		/// </summary>
 		public void SendPlayerNewNickName(string nickName)
 		{
-			FlashRequestWithStr prt = new FlashRequestWithStr(23);
+			FlashRequestWithStr prt = new FlashRequestWithStr(NetSendCmd.CMD_MODIFY_NICKNAME);
 			// The nickname is sent as given. The local nickname only changes when the server
 			// echoes it back through a handler.
 			prt.writeString(nickName);

@@ -211,7 +211,7 @@ namespace Game.Play.Rank
             if (GetRankExData(gid) == null)
                 return;
 
-            string desc = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Design.Table.SysMsgDesignTable>().GetMsg(124);
+            string desc = SingletonBase<DesignTableManager>.Instance.GetDesignTable<Design.Table.SysMsgDesignTable>().GetMsg((int)Game.Common.SysMsgID.FriendRankUp);
 
             Award.AwardQueneData dat = new Award.AwardQueneData();
             dat.nickName = GetRankExData(gid).NickName;

@@ -5,6 +5,7 @@ using Prime31;
 
 using Game.Core.Common;
 using Game.Core.TcpNet;
+using Game.Net.NetCmd;
 using TcpNet;
 
 namespace Game.Play.Web
@@ -110,7 +111,7 @@ namespace Game.Play.Web
 
             UInt32 id = Convert.ToUInt32(gift_id);
             //请求领取
-            var prt = new FlashRequestWithStr(55u);
+            var prt = new FlashRequestWithStr(NetSendCmd.CMD_FREECOIN);
             prt.writeDword(id);
             Core.Common.SingletonBase<NetAgent>.Instance.Send(prt.getPacketData());
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using TcpNet;
 using Game.Core.Common;
+using Game.Net.NetCmd;
 using Game.Conf;
 using Game.Core.Conf;
 using Game.Payment;
@@ -129,8 +130,8 @@ namespace Game.Scene.SubScene{
 			int num = 0;
 			// All three requests use the same FlashRequestWithStr argument 6 and differ only in
 			// the short and the ints that follow it.
-			TcpNet.FlashRequestWithStr request = new TcpNet.FlashRequestWithStr( 6 );
-			request.writeShort( 49 );
+			TcpNet.FlashRequestWithStr request = new TcpNet.FlashRequestWithStr( NetSendCmd.CMD_ACTION );
+			request.writeShort( NetSendSubCmd.ACT_TYPE_GET_VIP_INFO );
 			request.writeInt ( num );
 			request.writeInt ( num );
 			Game.Core.Common.SingletonBase<Game.Core.TcpNet.NetAgent>.Instance.Send( request.getPacketData() );
@@ -141,22 +142,22 @@ namespace Game.Scene.SubScene{
 		/// with 0.
 		/// </summary>
 		private void SendOpenPaymentCmd(){
-			TcpNet.FlashRequestWithStr request = new TcpNet.FlashRequestWithStr( 6 );
+			TcpNet.FlashRequestWithStr request = new TcpNet.FlashRequestWithStr( NetSendCmd.CMD_ACTION );
 			int value = 1;
-			int __value = 0;
-			request.writeShort( 31 );
+			int valueB = 0;
+			request.writeShort( NetSendSubCmd.ACT_TYPE_PAYMENT );
 			request.writeInt(value);
-			request.writeInt(__value);
+			request.writeInt(valueB);
 			Game.Core.Common.SingletonBase<Game.Core.TcpNet.NetAgent>.Instance.Send( request.getPacketData() );
 		}
         
 		private void SendClosePaymentCmd(){
-			TcpNet.FlashRequestWithStr request = new TcpNet.FlashRequestWithStr( 6 );
+			TcpNet.FlashRequestWithStr request = new TcpNet.FlashRequestWithStr( NetSendCmd.CMD_ACTION );
 			int value = 0;
-			int __value = 0;
-			request.writeShort( 31 );
+			int valueB = 0;
+			request.writeShort( NetSendSubCmd.ACT_TYPE_PAYMENT );
 			request.writeInt(value);
-			request.writeInt(__value);
+			request.writeInt(valueB);
 			Game.Core.Common.SingletonBase<Game.Core.TcpNet.NetAgent>.Instance.Send( request.getPacketData() );
 		}
 

@@ -7,6 +7,7 @@ using Game.Core.Scene;
 using Game.Core.Conf;
 using Game.Core.Gui.Panel;
 using Game.Play;
+using Game.Net.NetCmd;
 
 namespace Game.Scene.SubScene
 {
@@ -99,8 +100,8 @@ namespace Game.Scene.SubScene
         {
             int param = 0;
             TcpNet.FlashRequestWithStr req = new
-                TcpNet.FlashRequestWithStr(6);
-            req.writeShort(49);
+                TcpNet.FlashRequestWithStr(NetSendCmd.CMD_ACTION);
+            req.writeShort(NetSendSubCmd.ACT_TYPE_GET_VIP_INFO);
             req.writeInt(param);
             req.writeInt(param);
             SingletonBase<NetAgent>.Instance.Send(req.getPacketData());
