@@ -60,8 +60,6 @@ namespace GameServer
         public const int MAIL_GIFT = 0, MAIL_RANK_REWARD = 3, MAIL_FRIEND = 15, MAIL_ASK = 23;
         public const int BTN_RECEIVE = 0, BTN_ACCEPT = 1, BTN_YES_NO = 2;
         const int FRIEND_OK = 0, FRIEND_INVITED = 10, FRIEND_ADDED = 11, FRIEND_SELF = 12, FRIEND_NOT_FOUND = 13;
-        // PlayerFriend's cmd 46 sub-actions that name no constant.
-        const int FRIEND_ADD = 2, FRIEND_ROSTER = 5, FRIEND_ADD_TEACHER = 9, FRIEND_CHECK_TEACHER = 10;
         const int QUEST_BET = 1, QUEST_WIN = 2, QUEST_INVITE = 3, NOTIFY_FRIEND = 1, NOTIFY_MAIL = 2, WHR_TABLE = 1, BIG_WIN_STAKES = 30;
         // PlayerAward.GetDescribeContent's jackpot mode.
         const int JP_MODE_JACKPOT = 2;
@@ -148,14 +146,14 @@ namespace GameServer
             Player p = me.Player;
             switch (sub)
             {
-                case FRIEND_ROSTER:
+                case friendAction.FRIEND_ACTION_GET_FRIENDROSTER:
                     var roster = new Msg(NetRecvdMainCmd.PRT_FRIEND_ROSTER).U32((uint)p.Friends.Count);
                     foreach (string f in p.Friends) roster.Str(f);
                     s.Send(roster);
                     s.Send(Require(NetRecvdSubCmd.REQ_TYPE_DAILY_GIFT_AMOUNT, DAILY_GIFT));
                     s.Send(RecmdMsg(me));
                     break;
-                case FRIEND_ADD:
+                case friendAction.FRIEND_ACTION_ADDFRIEND:
                     Account to = Known(gids.FirstOrDefault());
                     int ack = to == null ? FRIEND_NOT_FOUND : to == me ? FRIEND_SELF : p.Friends.Contains(to.Gid) ? FRIEND_ADDED
                         : to.Player.Mails.Any(m => m.Kind == MAIL_FRIEND && m.From == me.Gid) ? FRIEND_INVITED : FRIEND_OK;
@@ -179,12 +177,12 @@ namespace GameServer
                             : new Mail { From = me.Gid, Kind = MAIL_ASK, Buttons = BTN_ACCEPT, Money = gift });
                     }
                     break;
-                case FRIEND_CHECK_TEACHER:
+                case friendAction.FRIEND_ACTION_CHECK_TEACHER_GID_EXIST:
                     Account t = Known(gids.FirstOrDefault());
                     if (t != null && t != me) s.Send(Share(t, p));
                     else s.Send(Require(NetRecvdSubCmd.REQ_TYPE_FRIEND_ACK, FRIEND_NOT_FOUND));
                     break;
-                case FRIEND_ADD_TEACHER:
+                case friendAction.FRIEND_ACTION_ADD_TEACHER:
                     Account teacher = Known(gids.FirstOrDefault());
                     if (teacher == null || teacher == me || p.Teacher != null) break;
                     p.Teacher = teacher.Gid;
