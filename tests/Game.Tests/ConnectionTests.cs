@@ -134,6 +134,18 @@ public class ConnectionTests
             run.Do("wait 2");
             Assert.Null(Shown);
             Assert.DoesNotContain("NullReferenceException", run.GameLog.ToString());
+
+            // To a server whose key packet is late, nothing goes before it: not the heartbeat, not the log-in.
+            var late = new TcpListener(System.Net.IPAddress.Loopback, GameRun.TcpPort + 2);
+            late.Start();
+            run.Server.Game.Move(acc, "127.0.0.1", GameRun.TcpPort + 2);
+            Assert.True(run.WaitFor(() => late.Pending()), run.Report());
+            using (TcpClient client = late.AcceptTcpClient())
+            {
+                run.Do("wait 4");
+                Assert.Equal(0, client.Available);
+            }
+            late.Stop();
         }
     }
 

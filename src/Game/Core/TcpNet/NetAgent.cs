@@ -360,6 +360,8 @@ namespace Game.Core.TcpNet
             }
 
             _flashSocket = new FlashSocket(this);
+            // A new connection waits for its own key packet, whatever the last one received.
+            _firstPktRecvd = false;
 
             if (null == _flashSocket)
             {
