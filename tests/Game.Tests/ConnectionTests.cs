@@ -4,6 +4,7 @@ using System.Net.Sockets;
 using Game.Common;
 using Game.Core.Common;
 using Game.Core.Scene;
+using Game.Net.NetCmd;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -174,9 +175,23 @@ public class ConnectionTests
     {
         using (var run = new GameRun())
         {
-            run.LoginAsGuest();
+            Account acc = run.LoginAsGuest();
             Assert.True(run.WaitFor(() => SingletonBase<Player>.Instance.PlayerSession.ServerTime != 0), run.Report());
             Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - SingletonBase<Player>.Instance.PlayerSession.ServerTime, 0, 10);
+
+            // Kicked and logged in again, it still beats once each 3.1 s.
+            int beats = 0;
+            var beat = run.Server.Game.Handlers[NetSendCmd.CMD_HEARTBEAT_REQ];
+            run.Server.Game.Handlers[NetSendCmd.CMD_HEARTBEAT_REQ] = (s, r) => { beats++; beat(s, r); };
+            run.Do("wait 2");
+            run.Server.Game.Kick(acc);
+            Assert.True(run.WaitFor(() => run.Scene == "login" && Shows(SysMsgID.ConnectionStop)), run.Report());
+            run.Click("_middleBtn");
+            run.Click("_frontendBtn");
+            run.WaitForLobby();
+            beats = 0;
+            run.Do("wait 9.5");
+            Assert.InRange(beats, 2, 4);
         }
     }
 

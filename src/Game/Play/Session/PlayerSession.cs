@@ -47,13 +47,12 @@ namespace Game.Play.Session
         
         private void StartHeartbeatCoroutine()
         {
-            // The enumerator is reused if one exists. A second SESSION_LOGGED_IN event calls
-            // StartCoroutine on it again.
+            // Started once: a later SESSION_LOGGED_IN finds it running and leaves it.
             if (null == _heartbeatCoroutine)
             {
                 _heartbeatCoroutine = HeartbeatCoroutine();
+                SingletonBase<Player>.Instance.StartCoroutine(_heartbeatCoroutine);
             }
-            SingletonBase<Player>.Instance.StartCoroutine(_heartbeatCoroutine);
         }
         
         private void StopHeartbeatCoroutine()
