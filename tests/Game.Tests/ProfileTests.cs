@@ -379,6 +379,13 @@ public class ProfileTests
             Assert.Equal(money + 1000, acc.Player.Money);
             run.Click("btnExitLevelUp");
             Assert.True(run.WaitFor(() => EngineHost.FindActiveByName("panel_level_up") == null), run.Report());
+
+            // The next level up shows its own messages alone.
+            run.Server.Game.AddExp(acc, 300);
+            Assert.True(run.WaitFor(() => GameRun.Label("_lvLabel") == "3"), run.Report());
+            lines = EngineHost.RootObjects.SelectMany(r => r.GetComponentsInChildren<UILabel>()).Where(l => l.name == "msgBase(Clone)").Select(l => l.text).ToArray();
+            Assert.DoesNotContain(lines, l => l.EndsWith(string.Format(Msg(SysMsgID.OpenTable), "韓國")));
+            Assert.Equal(lines.Length, lines.Distinct().Count());
         }
     }
 

@@ -59,8 +59,8 @@ namespace Game.Gui.Panel
         }
 
         /// <summary>
-        /// The messages are built before _msgOrder is reset, so the numbering runs on from the
-        /// previous opening. The reset only affects the next opening.
+        /// The messages are built before _msgOrder is reset, so each opening numbers its messages
+        /// from 1.
         /// </summary>
         protected override void OnPanelEnable()
         {
@@ -70,6 +70,11 @@ namespace Game.Gui.Panel
 
         protected override void OnPanelDisable()
         {
+            // The panel is shown again at the next level up, which builds its own messages.
+            foreach (Transform msgObj in _msgGridAnchor.transform)
+            {
+                Destroy(msgObj.gameObject);
+            }
         }
 
         protected override void OnPanelDestroy()
@@ -194,7 +199,7 @@ namespace Game.Gui.Panel
         {
             // Numbering starts from 1 because the counter is incremented before formatting.
             _msgOrder++;
-            // Clones are only ever added to the grid and never removed here.
+            // Clones are added to the grid here and removed when the panel is hidden.
             var msgClone = Instantiate(msgBase) as GameObject;
             msgClone.transform.parent = _msgGridAnchor.transform;
             msgClone.transform.localScale = Vector3.one;
