@@ -279,6 +279,13 @@ public class SocialTests
             lock (run.Server.Game) { bob.Player.WhrScore = 300; carol.Player.WhrScore = 100; }
             Account me = run.LoginAsGuest();
             Assert.Equal(Game.Play.Gamble.WHRState.Wait_to_Open, Me.PlayerGamble.GetWhrNearlyData().GetWhrState);
+            // A second table opening later is not the nearest, until the first table's start moves past it.
+            Session session = run.Server.Game.Sessions.Single();
+            session.Send(new Msg(Game.Net.NetCmd.NetRecvdMainCmd.PRT_WHR_OPEN_TIME).U8(2).I32(7200).I32(9000));
+            Assert.True(run.WaitFor(() => Me.PlayerGamble.whrDataList.Count == 2), run.Report());
+            Assert.Equal(1, Me.PlayerGamble.GetWhrNearlyData().gameTableID);
+            session.Send(new Msg(Game.Net.NetCmd.NetRecvdMainCmd.PRT_WHR_OPEN_TIME).U8(1).I32(8000).I32(9000));
+            Assert.True(run.WaitFor(() => Me.PlayerGamble.GetWhrNearlyData().gameTableID == 2), run.Report());
 
             // Before it opens, the WHR button brings the notice.
             Tap(run, "_whrBtn");

@@ -103,17 +103,16 @@ namespace Game.Play.Gamble
 				whrData = new WhrData();
 				whrData.gameTableID = gameTableID;
 				whrDataList.Add(whrData);
-
-				// The sort runs before the times are assigned, so the new entry sorts with a start
-				// time of 0.
-				whrDataList.Sort(delegate (WhrData x, WhrData y)
-				{
-					return x.whrStartTime.CompareTo(y.whrStartTime);
-				});
 			}
 
 			whrData.whrStartTime = serverTime + startDelayTime * 10000000L;
 			whrData.whrEndTime = serverTime + endDelaytime * 10000000L;
+
+			// Sorted by the new start time, so the nearest table comes first.
+			whrDataList.Sort(delegate (WhrData x, WhrData y)
+			{
+				return x.whrStartTime.CompareTo(y.whrStartTime);
+			});
 
 			// A positive start delay means the table is still waiting to open. A zero delay treats
 			// it as open now.
