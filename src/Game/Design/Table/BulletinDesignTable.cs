@@ -13,7 +13,7 @@ namespace Game.Design.Table
     {
         public BulletinDesignTable()
         {
-            this.fileName = "vip_setting";
+            this.fileName = "bulletin";
         }
 
         public int GetBulletinType(int _id)
