@@ -87,6 +87,7 @@ namespace TcpNet
                 return false;
 
             _bFirstPacket = false;
+            _fnIncomingPacket = new FlashSocket.fnIncomingPacket(this.waitKeyPacket);
 
             IPAddress ipAddress = IPAddress.Parse(ip);
             IPEndPoint ipEndpoint = new IPEndPoint(ipAddress, port);
@@ -275,7 +276,7 @@ namespace TcpNet
             }
             
             // State is cleared even when there was no socket, so Connect can run again. The
-            // key-exchange delegate is not reset here.
+            // key-exchange delegate is reset by Connect.
             _read_packet.clear();
             _read_offset = 0;
 
